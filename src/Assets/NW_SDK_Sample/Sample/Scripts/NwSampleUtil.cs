@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// その他
+/// </summary>
+public class NwSampleUtil : MonoBehaviour {
+}

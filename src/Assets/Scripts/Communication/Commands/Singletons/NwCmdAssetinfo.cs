@@ -1,0 +1,35 @@
+public class NwCmdAssetinfo : NwCmdBase
+{
+	public class OutParam
+	{
+		public NwDataAssetBundleInfo _00;
+	}
+
+	public NwCmdAssetinfo()
+	{
+		urlData = new NwCmdBase.UrlData("/assetinfo/");
+	}
+
+	public OutParam outParam { get; private set; }
+
+	public override NetworkError Parse(byte[] bytes)
+	{
+		NwParseBase.Result<OutParam> result = parserClass.ToObject<NwParseBase.Result<OutParam>>(bytes);
+		return Result(result);
+	}
+
+	private NetworkError Result(NwParseBase.Result<OutParam> result)
+	{
+		NwLogger.WriteLog("==== Result ====");
+		NetworkError result2 = NetworkError.NoError;
+		if (result != null)
+		{
+			outParam = result.data;
+		}
+		else
+		{
+			result2 = NetworkError.ParseError;
+		}
+		return result2;
+	}
+}

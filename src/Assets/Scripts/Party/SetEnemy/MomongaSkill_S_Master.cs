@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/** インゲームのスキルマスターのクラス.
+ */
+public class MomongaSkill_S_Master : StandBySkillMaster {
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WaveSprite2 : MonoBehaviour {
+	
+	public UI2DSprite numSprite;
+	public Sprite[] waveNums;
+	
+	public void SetWaveNum(int num){
+		numSprite.nextSprite = waveNums [num];
+	}
+}

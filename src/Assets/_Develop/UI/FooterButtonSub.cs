@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FooterButtonSub : MonoBehaviour
+{
+	private void Awake ()
+	{
+	}
+
+	private void Start ()
+	{
+		
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SkillTextSprite : MonoBehaviour {
+
+	public SpriteRenderer text;
+}

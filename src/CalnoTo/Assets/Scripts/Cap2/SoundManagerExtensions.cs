@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+using CybeVex;
+
+public class SoundManagerExtensions
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class EnemyObject
+{
+	public SpriteRenderer	sprite;
+	public EnemyData data;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MomongaSkill_A_Master : SkillMaster
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DemoCreateEffect : MonoBehaviour {
+
+	public DeckData deckData = null;
+
+	// Use this for initialization
+	void Start () {
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DemoGetCard : MonoBehaviour {
+
+	public DeckData myDeckData = null;
+}

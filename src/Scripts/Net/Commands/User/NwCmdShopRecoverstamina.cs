@@ -1,0 +1,55 @@
+using MsgPack.Serialization;
+
+/// <summary>
+ /// 通信コマンド定義
+ ///
+/// スタミナ回復処理.
+/// </summary>
+public class NwCmdShopRecoverstamina : NwCmdBase
+{
+    public NwCmdShopRecoverstamina()
+    {
+        urlData = new UrlData(string.Format("/shop/recoverstamina/"));
+    }
+    
+    public OutParam outParam { get; private set; }
+
+    protected override void AddPost()
+    {
+        SetIntParam("version", authClass.DataVersion);
+    }
+    
+    public override NetworkError Parse(byte[] bytes)
+    {
+        return Result(parserClass.ToObject<NwParseBase.Result<OutParam>>(bytes));
+    }
+    
+    private NetworkError Result(NwParseBase.Result<OutParam> result)
+    {
+        NwLogger.WriteLog("==== Result ====");
+        NetworkError error = NetworkError.NoError;
+        
+        if (result != null)
+        {
+            authClass.DataVersion = result.data._00;
+            outParam = result.data;
+            NwLogger.WriteLog("DataVersion:" + authClass.DataVersion);
+        }
+        else
+        {
+            error = NetworkError.ParseError;
+        }
+        
+        return error;
+    }
+    
+    public class OutParam
+    {
+        /// データバージョン
+        public int _00;
+        /// 消費した無料石の数.
+        public int _01;
+        /// 消費した有料石の数.
+        public int _02;
+    }
+}

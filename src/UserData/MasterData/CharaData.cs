@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class CharaData : ScriptableObject
+{
+	public List<Sheet> sheets = new List<Sheet>();
+
+	[System.Serializable]
+	public class Sheet
+	{
+		public string           name = string.Empty;
+		public List<Param>      list = new List<Param>();
+	}
+
+	[System.Serializable]
+	public class Param
+	{
+		public int			id;
+		public int			masterId;
+		public int			level;
+	}
+}

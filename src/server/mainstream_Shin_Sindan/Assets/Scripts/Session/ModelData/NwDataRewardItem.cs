@@ -1,0 +1,9 @@
+/// <summary>
+/// アイテムデータ
+/// </summary>
+public class NwDataRewardItem
+{
+	public int _00;
+	public int _01;
+	public int _02;
+}

@@ -1,0 +1,6 @@
+public class NwDataShopBuy
+{
+	public int _00;
+	public int _01;
+	public int _02;
+}

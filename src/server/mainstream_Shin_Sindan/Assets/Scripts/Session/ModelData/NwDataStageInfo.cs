@@ -1,0 +1,5 @@
+public class NwDataStageInfo
+{
+	public int _00;
+	public int _01;
+}
