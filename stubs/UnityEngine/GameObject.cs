@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_placeholder;
 		internal bool m_persistent;
 		internal bool m_asset;
-		internal bool m_queued;
 		readonly Transform m_transform;
 
 		public string tag = "Untagged";
