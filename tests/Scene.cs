@@ -12,6 +12,14 @@ static class Scene
 		EngineHost.LoadScene("Test");
 	}
 
+	/// <summary>A scene holding one root of this type, as the player builds the debug and sample scenes; placeholders fill the rest.</summary>
+	public static T Root<T>() where T : Component
+	{
+		EngineHost.RegisterScene(typeof(T).Name, typeof(T));
+		EngineHost.LoadScene(typeof(T).Name);
+		return Object.FindObjectOfType<T>();
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)

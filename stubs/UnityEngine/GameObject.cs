@@ -122,7 +122,7 @@ namespace UnityEngine
 			try
 			{
 				c = AddComponent(type);
-				Engine.Fill(c, transform.root);
+				Engine.Fill(c);
 			}
 			finally
 			{
