@@ -88,7 +88,7 @@ public static class SpriteRenderer_Extension
             t += Time.deltaTime;
             yield return null;
         }
-        ExtensionClass.SetAlpha(renderer.color, alpha_to);
+        renderer.SetAlpha(alpha_to);
     }
 
     public static IEnumerator PlayFlash_Slow(this SpriteRenderer renderer, float scale_time = 3f, float scale_amp = 1f)

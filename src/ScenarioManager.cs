@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ScenarioMaster;
+using static ScenarioMaster;
 
 public class ScenarioManager : MonoBehaviour {
 

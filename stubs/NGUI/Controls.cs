@@ -249,8 +249,12 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public List<EventDelegate> onDoubleClick = new List<EventDelegate>();
-	public List<EventDelegate> onDragStart = new List<EventDelegate>();
-	public List<EventDelegate> onDragEnd = new List<EventDelegate>();
+	public List<EventDelegate> onHoverOver = new List<EventDelegate>();
+	public List<EventDelegate> onHoverOut = new List<EventDelegate>();
+	public List<EventDelegate> onSelect = new List<EventDelegate>();
+	public List<EventDelegate> onDeselect = new List<EventDelegate>();
+	public List<EventDelegate> onDragOver = new List<EventDelegate>();
+	public List<EventDelegate> onDragOut = new List<EventDelegate>();
 
 	void Run(List<EventDelegate> list)
 	{
@@ -264,8 +268,10 @@ public class UIEventTrigger : MonoBehaviour
 	void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
 	void OnClick() { Run(onClick); }
 	void OnDoubleClick() { Run(onDoubleClick); }
-	void OnDragStart() { Run(onDragStart); }
-	void OnDragEnd() { Run(onDragEnd); }
+	void OnHover(bool isOver) { Run(isOver ? onHoverOver : onHoverOut); }
+	void OnSelect(bool selected) { Run(selected ? onSelect : onDeselect); }
+	void OnDragOver() { Run(onDragOver); }
+	void OnDragOut() { Run(onDragOut); }
 }
 
 /// <summary>Nothing is heard: Play records that the sound was asked for.</summary>

@@ -58,6 +58,10 @@ public class UIWidget : UIRect
 		SetDimensions(Mathf.RoundToInt(w), Mathf.RoundToInt(h));
 	}
 
+	public void MarkAsChanged()
+	{
+	}
+
 	/// <summary>Sizes the widget to its art; blank art keeps the size it has.</summary>
 	public virtual void MakePixelPerfect()
 	{

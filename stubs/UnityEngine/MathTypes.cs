@@ -312,6 +312,30 @@ namespace UnityEngine
 			get { return keys[index]; }
 		}
 
+		/// <summary>Inserts the key in time order; answers its index.</summary>
+		public int AddKey(Keyframe key)
+		{
+			var list = new System.Collections.Generic.List<Keyframe>(keys);
+			int index = list.FindIndex(k => k.time > key.time);
+			if (index < 0)
+				index = list.Count;
+			list.Insert(index, key);
+			keys = list.ToArray();
+			return index;
+		}
+
+		public int AddKey(float time, float value)
+		{
+			return AddKey(new Keyframe(time, value));
+		}
+
+		public void RemoveKey(int index)
+		{
+			var list = new System.Collections.Generic.List<Keyframe>(keys);
+			list.RemoveAt(index);
+			keys = list.ToArray();
+		}
+
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;

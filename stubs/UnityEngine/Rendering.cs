@@ -14,6 +14,17 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+
+		/// <summary>World bounds: a sprite's size scaled by the object, around its position; otherwise a point.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Sprite sprite = (this as SpriteRenderer)?.sprite;
+				Vector3 size = sprite != null ? Vector3.Scale(sprite.bounds.size, transform.lossyScale) : Vector3.zero;
+				return new Bounds(transform.position, size);
+			}
+		}
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingLayerID { get; set; }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using BattleParamUtil;
-using DungeonNetWork;
+using static DungeonNetWork;
 using DebugMethods;
 using System.Collections.Generic;
 

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Io;
+
+public delegate void CloseEventFuncHandler( ListIcon2 icon );
 
 public class StetasMomonga : SingletonMonoBehaviour<StetasMomonga> {
 
-    public delegate void CloseEventFuncHandler( ListIcon2 icon );
     public event CloseEventFuncHandler CloseEvent;
 
     public bool IsOpen{ get; set; }
@@ -205,7 +205,6 @@ public class StetasMomonga : SingletonMonoBehaviour<StetasMomonga> {
 
 public class StetasView : SingletonMonoBehaviour<StetasView> {
 
-    public delegate void CloseEventFuncHandler( ListIcon2 icon );
     public event CloseEventFuncHandler CloseEvent;
 
     public GameObject M_Favorite{

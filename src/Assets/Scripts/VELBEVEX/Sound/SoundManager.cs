@@ -61,7 +61,9 @@ namespace CybeVex
 
 		GameOver,
 
-		Jingle
+		Jingle,
+		Se,
+		Voice
     }
     public class SoundManager : SingletonMonoBehaviour<SoundManager>
     {

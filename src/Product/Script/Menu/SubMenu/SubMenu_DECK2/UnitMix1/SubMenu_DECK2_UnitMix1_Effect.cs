@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Kpi;
+using static Kpi;
 using System.Collections.Generic;
 using CybeVex;
 

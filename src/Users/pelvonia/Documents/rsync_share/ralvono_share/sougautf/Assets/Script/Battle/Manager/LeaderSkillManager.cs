@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using DungeonNetWork;
+using static DungeonNetWork;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
