@@ -14,7 +14,7 @@ public class BuildVersion
 
 		TextAsset jString = Resources.Load ("JenkinsBuild") as TextAsset;
 		if (jString) {//ビルドに含まれるならビルドの名前表示
-			var dict = Json.Deserialize(jString.text) as Dictionary<string, object>;
+			var dict = MiniJSON.Json.Deserialize(jString.text) as Dictionary<string, object>;
 			if (dict.ContainsKey ("BuildId") && dict.ContainsKey ("BuildName")) {
 				versionString = " (" + dict["BuildName"] + ")";
 			} 

@@ -216,6 +216,8 @@ namespace UnityEngine
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
 		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+		public Vector2 min { get { return new Vector2(xMin, yMin); } }
+		public Vector2 max { get { return new Vector2(xMax, yMax); } }
 		public Vector2 size { get { return new Vector2(width, height); } }
 
 		public bool Contains(Vector2 point)

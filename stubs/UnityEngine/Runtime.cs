@@ -79,6 +79,14 @@ namespace UnityEngine
 		}
 	}
 
+	public static class StackTraceUtility
+	{
+		public static string ExtractStackTrace()
+		{
+			return Environment.StackTrace;
+		}
+	}
+
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,

@@ -5,7 +5,6 @@ using System;
 using AnimationOrTween;
 using CybeVex;
 using System.Runtime.InteropServices;
-using CreativeSpore.RpgMapEditor;
 
 /// <summary>
 /// インゲーム用ネットワークマネージャ
