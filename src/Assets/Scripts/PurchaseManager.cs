@@ -295,7 +295,7 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
 			bool isEnd = false;
 			
 			SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, (NetworkManager.Result result) => {
-				if (result.Error == NetworkError.Success) {
+				if (result.Error == NetworkError.NoError) {
 					info = SingletonMonoBehaviour<LocalSaveDataManager>.Instance.RemoveShopBuyInfo(data.receipt, data.signedData, data.signature, data.id);
 					LHDebug.Log("StartRetryNwCmdShopBuyCoroutine: " + cmd.outParam._01.Length);
 					// アイテムログ追加処理 

@@ -135,7 +135,7 @@ public class PurchaseSample : MonoBehaviour
   }
   
   void NwCmdShopListCompleted(NwCmdShopList cmd, NetworkManager.Result result) {
-    if (result.Error == NetworkError.Success) {
+    if (result.Error == NetworkError.NoError) {
       var newReqInfos = new List<PurchaseManager.RequestInfo>();
       
       MyLog("\n");

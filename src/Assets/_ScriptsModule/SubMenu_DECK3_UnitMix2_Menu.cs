@@ -143,7 +143,7 @@ public class SubMenu_DECK3_UnitMix2_Menu : SubMenuBase {
 			UnitNW.StartNwCmd_TutorialEndevo((result)=>
 			                                 {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-				if(result.Error == NetworkManager.OutputLog.NoError)
+				if(result.Error == NetworkError.NoError)
 				{
 					m_Menu_MixEffect.GetComponent<SubMenu_DECK3_UnitMix2_Effect>().SetUnit(m_BaseUnit, m_MatDataList );
 					M_MainMenu.MenuChange(m_Menu_MixEffect);
@@ -159,7 +159,7 @@ public class SubMenu_DECK3_UnitMix2_Menu : SubMenuBase {
 			UnitNW.StartNwCmd_UnitEvo(m_BaseUnit.M_UsedNo, MatList,(result)=>
 			                          {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-				if(result.Error == NetworkManager.OutputLog.NoError)
+				if(result.Error == NetworkError.NoError)
 				{
 					m_Menu_MixEffect.GetComponent<SubMenu_DECK3_UnitMix2_Effect>().SetUnit(m_BaseUnit, m_MatDataList );
 					M_MainMenu.MenuChange(m_Menu_MixEffect);

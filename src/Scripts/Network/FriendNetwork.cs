@@ -73,7 +73,7 @@ public class FriendNetwork{
 	{
 		var cmd = new NwCmdFriendFollowNum ();
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				friendTopInfo = new FriendTopInfo(cmd.outParam);
 			}
 			if (del != null) {
@@ -89,7 +89,7 @@ public class FriendNetwork{
 		var cmd = new NwCmdFriendFollowList (sortId, offset);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
 			
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				followInfos = cmd.outParam._00;
 				friendTopInfo.followCount = cmd.outParam._01;
 			}
@@ -105,7 +105,7 @@ public class FriendNetwork{
 
 		var cmd = new NwCmdFriendFollowerList (sortId, offset);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				followerInfos = cmd.outParam._00;
 				friendTopInfo.followerCount = cmd.outParam._01;
 			}
@@ -139,7 +139,7 @@ public class FriendNetwork{
 	{
 		var cmd = new NwCmdFriendSearch (userId);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				GetSearchFriendInfo = new CommonDataManager.cls_oneFriendData(convertOutParam(cmd.outParam));
 			}
 			if (del != null) {

@@ -19,7 +19,7 @@ public class GachaNetwork{
 	{
 		var cmd = new NwCmdGachaTop ();
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				gachaBannerInfo = cmd.outParam._00;
 				gachaFreeVersion = cmd.outParam._01;
 				gachaFreeText = cmd.outParam._03;
@@ -54,7 +54,7 @@ public class GachaNetwork{
 		LHDebug.LogWarning("GetGachaList Tutorial Flag:" + flag.ToString());
 		var cmd = new NwCmdGachaList (flag);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				gachaListInfo = cmd.outParam._00;
 			}
 			if (del != null) {
@@ -68,7 +68,7 @@ public class GachaNetwork{
 		LHDebug.LogWarning("Gacha Free Version:" + gachaFreeVersion.ToString());
 		var cmd = new NwCmdGachaFree (count , gachaFreeVersion);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				gachaResultInfo = cmd.outParam._01;
 				var itemIds = new List<int>();
 				for (var i =0 ;i < gachaResultInfo.Length; i++) {
@@ -93,7 +93,7 @@ public class GachaNetwork{
 			SingletonMonoBehaviour<ShopManager>.Instance.IsSelBoxID
 		);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				gachaResultInfo = cmd.outParam._01;
 				var itemIds = new List<int>();
 				for (var i =0 ;i < gachaResultInfo.Length; i++) {

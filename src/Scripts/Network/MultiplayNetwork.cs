@@ -9,7 +9,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayRegister ( DungeonType , areaId , stageId);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				RoomId = cmd.outParam._01;
 			} else {
 				//error
@@ -22,7 +22,7 @@ public class MultiplayNetwork{
 	{		
 		var cmd = new NwCmdMultiplaySelectdeck ( DungeonType , RoomId , deckNo );
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 			} else {
 				//error
 			}
@@ -34,7 +34,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayStart ( DungeonType ,  userIds);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				var dungeonNetWork = new DungeonNetWork();
 				dungeonNetWork.SetNwCmdMultiplayStartResult(cmd.outParam);
@@ -51,7 +51,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayGueststart ( DungeonType , joinType );
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle(cmd.outParam._01, AssetBundleManager.LoadTiming.Game);
 				SingletonMonoBehaviour<AssetBundleHelper>.Instance.ReserveDownloadGameBG(StageManager.GetStageBgId());
 				NwCmdShopContinuebattle.ResetGameoverId();
@@ -68,7 +68,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayChangehost ( DungeonType , RoomId );
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 			} else {
 				//error
@@ -81,7 +81,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayClear ( DungeonType , userClearFlags , lotteryUserId , single );
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				var dungeonNetWork = new DungeonNetWork();
 				dungeonNetWork.SetNwCmdMultiplayClearResult(cmd.outParam);
@@ -97,7 +97,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayGuestclear ( DungeonType  , single );
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				var dungeonNetWork = new DungeonNetWork();
 				dungeonNetWork.SetNwCmdMultiplayGuestclearResult(cmd.outParam);
@@ -114,7 +114,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayFail ( DungeonType , single);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				var data = cmd.outParam;
 				SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.SetStamina(data._01, data._02, data._03);
@@ -131,7 +131,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayGuestfail ( DungeonType , single);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				var data = cmd.outParam;
 				SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.SetStamina(data._01, data._02, data._03);
@@ -148,7 +148,7 @@ public class MultiplayNetwork{
 
 		var cmd = new NwCmdMultiplaylobbyLobby (SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_LV , recruitFlg);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok
 				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.m_LobbyId_A = cmd.outParam._00;
 				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.m_LobbyId_B = cmd.outParam._01;
@@ -164,7 +164,7 @@ public class MultiplayNetwork{
 	{
 		var cmd = new NwCmdMultiplayError ();
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				//ok	
 				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.m_MultiErrorFlag = cmd.outParam._00;
 			} else {

@@ -9,7 +9,7 @@ public class MultiPlayUnitNetWork {
 
 		var cmd = new NwCmdMultiplayunitLevelup (unitId , strengthType);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 			}				
 			if (del != null) {
 				del(result);
@@ -21,7 +21,7 @@ public class MultiPlayUnitNetWork {
 		
 		var cmd = new NwCmdMultiplayunitUnitopen (unitId);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 			}				
 			if (del != null) {
 				del(result);
@@ -32,7 +32,7 @@ public class MultiPlayUnitNetWork {
 	public void StartNNwCmd_MultiplayunitDeckset (int deck1 , int deck2 , int deck3 , int deck4 , int deck5 , NetworkManager.CompletedDelegate del) {
 		var cmd = new NwCmdMultiplayunitDeckset (deck1, deck2 , deck3 , deck4 , deck5);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 			}				
 			if (del != null) {
 				del(result);

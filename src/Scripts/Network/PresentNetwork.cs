@@ -16,7 +16,7 @@ public class PresentNetwork{
 	{
 		var cmd = new NwCmdPresentList ();
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				presentList = cmd.outParam._00;
 			}
 			if (del != null) {
@@ -29,7 +29,7 @@ public class PresentNetwork{
 	{
 		var cmd = new NwCmdPresentReceive (presentIds , hotenIds);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) {
-			if (result.Error == NetworkError.None) {
+			if (result.Error == NetworkError.NoError) {
 				receiveGetPresentCount(cmd.outParam._01);
 				reciveGetPresent(cmd.outParam._03);
 				reciveGetUnit(cmd.outParam._02);

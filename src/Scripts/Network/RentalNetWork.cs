@@ -14,7 +14,7 @@ public class RentalNetWork {
 		var cmd = new NwCmdRentalList ();
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, delegate (NetworkManager.Result result) 
 		{
-			if (result.Error == NetworkError.None) 
+			if (result.Error == NetworkError.NoError) 
 			{
 				m_RentalListDATA = new NwCmdRentalList.OutParam();
 				m_RentalListDATA = cmd.outParam;

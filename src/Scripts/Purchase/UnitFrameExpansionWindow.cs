@@ -245,7 +245,7 @@ public class UnitFrameExpansionWindow : MonoBehaviour {
 			
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(()=>{
 				
-				if( result.Error == NetworkManager.E_ERROR_MASSAGE_TYPE.NONE )
+				if( result.Error == NetworkError.NoError )
 				{
 					SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_WebMonney = connect.GetMoneyInfo.getTotal;
 					createResultWindow();

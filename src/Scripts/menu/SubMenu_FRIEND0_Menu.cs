@@ -160,7 +160,7 @@ public class SubMenu_FRIEND0_Menu : SubMenuBase
 		network.StartNwCmdFriendFollowList( delegate( NetworkManager.Result result ) 
 		                                {
 			loadingScreen.endConnect();
-			if( result.Error == NetworkManager.Result.ErrorCode.None ) {
+			if( result.Error == NetworkError.NoError ) {
 				SingletonMonoBehaviour<MainMenu>.Instance.MenuChange( m_button_1 );
 			} else {
 			}
@@ -181,7 +181,7 @@ public class SubMenu_FRIEND0_Menu : SubMenuBase
 		network.StartNwCmdFriendFollowerList( delegate( NetworkManager.Result result ) {
 			loadingScreen.endConnect();
 
-			if( result.Error == NetworkManager.Result.ErrorCode.None )
+			if( result.Error == NetworkError.NoError )
 			{
 				//粉丝数をクリア.
 				SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_NewFollowerCnt = 0;

@@ -280,7 +280,7 @@ public class SubMenu_FRIEND1_ : FriendListBase
 		{
 			loadingScreen.endConnect();
 			
-			if( result.Error == NetworkManager.Result.ErrorCode.None ){
+			if( result.Error == NetworkError.NoError ){
 				m_datas.Clear();
 				m_ListDatas.Clear();
 				for(int i = 0; i < connect.GetFollowList.Length; i++) {
@@ -318,7 +318,7 @@ public class SubMenu_FRIEND1_ : FriendListBase
 		{
 			loadingScreen.endConnect();
 			
-			if( result.Error == NetworkManager.Result.ErrorCode.None )
+			if( result.Error == NetworkError.NoError )
 			{
 				//50件ずつ取得して追加で入れてく.
 				for(int i = 0; i < connect.GetFollowList.Length; i++) {

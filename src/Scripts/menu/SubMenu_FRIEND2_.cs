@@ -224,7 +224,7 @@ public class SubMenu_FRIEND2_ : FriendListBase
 		{
 			loadingScreen.endConnect();
 			
-			if( result.Error == NetworkManager.Result.ErrorCode.None )
+			if( result.Error == NetworkError.NoError )
 			{
 				//50件ずつ取得して追加で入れてく.
 				for(int i = 0; i < connect.GetFollowerList.Length; i++) {
@@ -255,7 +255,7 @@ public class SubMenu_FRIEND2_ : FriendListBase
 		                                                {
 			loadingScreen.endConnect();
 			
-			if( result.Error == NetworkManager.Result.ErrorCode.None ){
+			if( result.Error == NetworkError.NoError ){
 				//情報表示を更新.
 				setCountLabel();
 			} else {
@@ -283,7 +283,7 @@ public class SubMenu_FRIEND2_ : FriendListBase
 		{
 			loadingScreen.endConnect();
 			
-			if( result.Error == NetworkManager.Result.ErrorCode.None ){
+			if( result.Error == NetworkError.NoError ){
 				m_ExScrollView.Reset();
 				m_datas.Clear();
 				m_ListDatas.Clear();

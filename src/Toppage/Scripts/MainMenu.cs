@@ -436,7 +436,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 				LoadEffectManager.Instance.endConnect(null);
 				isEnd = true;
 
-				if (result.Error == NetworkManager.ErrorCode.OK)
+				if (result.Error == NetworkError.NoError)
 				{
 					InGameNetWorkManager.Instance.SetOfflineMode(false);
 					InGameNetWorkManager.Instance.RoomName = connect.RoomId;
@@ -463,7 +463,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 					LoadEffectManager.Instance.endConnect(null);
 					isEnd = true;
 
-					if (result.Error == NetworkManager.ErrorCode.OK) 
+					if (result.Error == NetworkError.NoError) 
 					{
 						LHDebug.Log("############### lobbyIDA " + InGameNetWorkManager.Instance.m_LobbyId_A + " lobbyIDA " + InGameNetWorkManager.Instance.m_LobbyId_B);
 					}
@@ -516,7 +516,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 				LoadEffectManager.Instance.endConnect(null);
 				isEnd = true;
 
-				if (result.Error == NetworkManager.ErrorCode.OK) 
+				if (result.Error == NetworkError.NoError) 
 				{
 					LHDebug.Log("############### lobbyIDA " + InGameNetWorkManager.Instance.m_LobbyId_A + " lobbyIDA " + InGameNetWorkManager.Instance.m_LobbyId_B);
 				}

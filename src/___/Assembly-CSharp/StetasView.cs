@@ -193,7 +193,7 @@ public class StetasMomonga : SingletonMonoBehaviour<StetasMomonga> {
         connect.StartNwCmd_CmdUnitDetail( icon.M_UsedNo, userId, ( NetworkManager.Result result ) => {
 
             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkManager.Error.None) {
+            if (result.Error == NetworkError.NoError) {
                 icon.M_charaDATA = connect.GetDetailCard;
 
                 _ExplanationActive(icon);
@@ -512,7 +512,7 @@ public class StetasView : SingletonMonoBehaviour<StetasView> {
 
                 SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 
-                if (result.Error == NetworkManager.Error.None) {
+                if (result.Error == NetworkError.NoError) {
                     return;
                 } else {
                 }
@@ -627,7 +627,7 @@ public class StetasView : SingletonMonoBehaviour<StetasView> {
         connect.StartNwCmd_CmdUnitDetail( icon.M_UsedNo, userId, ( NetworkManager.Result result ) => {
 
             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkManager.Error.None) {
+            if (result.Error == NetworkError.NoError) {
                 icon.M_charaDATA = connect.GetDetailCard;
 
                 _ExplanationActive(icon);

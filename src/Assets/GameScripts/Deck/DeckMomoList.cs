@@ -122,7 +122,7 @@ public class DeckMomoList : MonoBehaviour {
             (NetworkManager.Result result) =>
             {
                 LoadEffectManager.Instance.endConnect();
-                if (result.Error == NetworkManager.ResultType.Success)
+                if (result.Error == NetworkError.NoError)
                 {
                     m_Data_Momonga.M_IsAcquired = true;
                     m_Data_Momonga.SetLv_1();
@@ -182,7 +182,7 @@ public class DeckMomoList : MonoBehaviour {
         (NetworkManager.Result result) =>
         {
             LoadEffectManager.Instance.endConnect();
-            if (result.Error == NetworkManager.ResultType.Success)
+            if (result.Error == NetworkError.NoError)
             {
                 Debug.Log("!!!!level Up!!!!");
 

@@ -261,7 +261,7 @@ public class Title_SubMenu_Support : SubMenuBase
 		                         {
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 
-			if( result.Error == NetworkError.Ok ){
+			if( result.Error == NetworkError.NoError ){
 				string title =  Localization.Get( "Option_TOInput_Result_S_Title" );
 				string text =  Localization.Get( "Option_TOInput_Result_S_Text" );
 				createResultWindow( title, text, ()=>{ StartCoroutine( GotoFadeTitle() ); } );
@@ -328,7 +328,7 @@ public class Title_SubMenu_Support : SubMenuBase
 					NwCmdTutorialSelect cmd = new NwCmdTutorialSelect(0);	//赤のパートナー
                     SingletonMonoBehaviour<NetworkManager>.Instance.Request( cmd, (NetworkManager.Result result2) =>
 					                                                        {
-						if (result2.Error == NetworkError.Ok ){
+						if (result2.Error == NetworkError.NoError ){
 							//チュートリアルステータスを更新
 							NwCmdTutorialUpdate cmd2 = new NwCmdTutorialUpdate( NwCmdTutorialUpdate.PROGRES._END );
                             SingletonMonoBehaviour<NetworkManager>.Instance.Request( cmd2, (NetworkManager.Result result3) =>
@@ -429,7 +429,7 @@ public class Title_SubMenu_Support : SubMenuBase
                     NwCmdTutorialSelect cmd = new NwCmdTutorialSelect(0);	//赤のパートナー
                     SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, (NetworkManager.Result result2) =>
                     {
-                        if (result2.Error == NetworkError.Ok)
+                        if (result2.Error == NetworkError.NoError)
                         {
                             //チュートリアルステータスを更新
                             NwCmdTutorialUpdate cmd2 = new NwCmdTutorialUpdate(progress);

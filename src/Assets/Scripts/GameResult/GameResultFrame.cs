@@ -1082,7 +1082,7 @@ public class GameResultFrame : SingletonMonoBehaviour<GameResultFrame>
                                                             // ===============================
                                                             // 正常処理
                                                             // ===============================
-                                                            if (th.Error == NetworkError.Ok)
+                                                            if (th.Error == NetworkError.NoError)
                                                             {
                                                                 // KPIログ出力連携情報
                                                                 DungeonKPI.isFriendRequest = true;

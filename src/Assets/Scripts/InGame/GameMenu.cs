@@ -289,7 +289,7 @@ public class GameMenu : MonoBehaviour {
 			// 通信終了
 			is_end = true;
 
-			if( ( NetworkManager.Error )result.Error == NetworkManager.Error.NONE ){
+			if( result.Error == NetworkError.NoError ){
 				// 成功
 			} else {
 				// 失敗

@@ -286,7 +286,7 @@ public class SubMenu_ADV1_Area : SubMenuBase
                         {
                             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 
-                            if (result.Error == NetworkError.Success) {
+                            if (result.Error == NetworkError.NoError) {
                                 ConnectDungeonTop_(DungeonNetWork.M_NwDataLoginbonus);
 
                                 SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect();
@@ -365,7 +365,7 @@ public class SubMenu_ADV1_Area : SubMenuBase
         SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0);
         preNet.StartNwCmdPresentList(new NetworkManager.CompletedDelegate((NetworkManager.Result result) => {
             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkError.Success) {
+            if (result.Error == NetworkError.NoError) {
                 // メニュー表示
                 m_button_3.GetComponent<SubMenuBase>().SetPrevMenu(m_SubMenu);
                 SingletonMonoBehaviour<MainMenu>.Instance.MenuChange(m_button_3);

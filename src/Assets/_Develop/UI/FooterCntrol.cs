@@ -255,7 +255,7 @@ public class FooterCntrol : SingletonMonoBehaviour<FooterCntrol>
 		Friend.StartNwCmdFriendFollowNum( ( NetworkManager.Result GachaResultIcon ) => {
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect( null );
 
-			if( GachaResultIcon.Error == NetworkManager.resulttype.RESULTTYPE_NORMAL )
+			if( GachaResultIcon.Error == NetworkError.NoError )
 			{
 				if( IsMulti() )
 				{
@@ -284,7 +284,7 @@ public class FooterCntrol : SingletonMonoBehaviour<FooterCntrol>
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect( null );
 
-			if( result.Error == NetworkManager.resulttype.RESULTTYPE_NORMAL )
+			if( result.Error == NetworkError.NoError )
 			{
 				if( IsMulti() )
 				{
@@ -311,7 +311,7 @@ public class FooterCntrol : SingletonMonoBehaviour<FooterCntrol>
 		Friend.StartNwCmdFriendFollowNum( ( NetworkManager.Result GachaResultIcon ) => {
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect( null );
 			
-			if( GachaResultIcon.Error == NetworkManager.resulttype.RESULTTYPE_NORMAL )
+			if( GachaResultIcon.Error == NetworkError.NoError )
 			{
 				if( IsMulti() )
 				{

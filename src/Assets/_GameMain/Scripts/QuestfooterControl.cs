@@ -290,7 +290,7 @@ public class QuestfooterControl : SingletonMonoBehaviour<QuestfooterControl>
             LoadEffectManager.Instance.endConnect(null);
 
             //エラーの時は無効化する
-            if (GachaResultIcon.Error != NetworkManager.Result.ErrorType.SUCCESS)
+            if (GachaResultIcon.Error != NetworkError.NoError)
             {
                 return;
             }
@@ -311,7 +311,7 @@ public class QuestfooterControl : SingletonMonoBehaviour<QuestfooterControl>
             LoadEffectManager.Instance.endConnect(null);
 
             //エラーの時は無効化する
-            if (result.Error != NetworkManager.Result.ErrorType.SUCCESS)
+            if (result.Error != NetworkError.NoError)
             {                                                    
                 return;
             }
@@ -333,7 +333,7 @@ public class QuestfooterControl : SingletonMonoBehaviour<QuestfooterControl>
             LoadEffectManager.Instance.endConnect(null);
 
             //エラーの時は無効化する
-            if (GachaResultIcon.Error != NetworkManager.Result.ErrorType.SUCCESS)
+            if (GachaResultIcon.Error != NetworkError.NoError)
             {
                 return; 
             }

@@ -1472,7 +1472,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				                                       {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 					is_end = true;
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						SingletonMonoBehaviour<InGameManager>.Instance.gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 						Debug.Log("############### StartNwCmdMultiplayClear host guest  result.Error " + result.Error);
@@ -1499,7 +1499,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				                                 {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 					is_end = true;
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						SingletonMonoBehaviour<InGameManager>.Instance.gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 					}else{
@@ -1591,7 +1591,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				                                 GetClearOrOverSingleFlag(), (NetworkManager.Result result) =>
 				                                 {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						SingletonMonoBehaviour<InGameManager>.Instance.gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 						isEnd = true;
@@ -1608,7 +1608,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				connect_.StartNwCmdMultiplayGuestclear(GetClearOrOverSingleFlag(),(NetworkManager.Result result) =>
 				                                       {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						SingletonMonoBehaviour<InGameManager>.Instance.gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 						isEnd = true;
@@ -1656,7 +1656,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				(GetClearOrOverSingleFlag (),(NetworkManager.Result result) => {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 				is_end = true;
-				if(result.Error == NetworkError.Success)
+				if(result.Error == NetworkError.NoError)
 				{
 						SingletonMonoBehaviour<InGameManager>.Instance.gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 				}else
@@ -1747,7 +1747,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				                                      {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 					is_end = true;
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						Debug.Log("############### StartNwCmdMultiplayFail host guest  result.Error " + result.Error);
 					}else
@@ -1762,7 +1762,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 				                                 {
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 					is_end = true;
-					if(result.Error == NetworkError.Success)
+					if(result.Error == NetworkError.NoError)
 					{
 						
 					}else{
@@ -1811,7 +1811,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 			                                      {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 				is_end = true;
-				if(result.Error == NetworkError.Success)
+				if(result.Error == NetworkError.NoError)
 				{
 				}else{
 					ok = false;
@@ -1984,7 +1984,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 			{
 			
 			// クエスト挑戦リザルトコマンド
-			if(result.Error == NetworkError.Success)
+			if(result.Error == NetworkError.NoError)
 			{
 				
 				Debug.Log("############### GameStart_ host  userID " + m_UserId);
@@ -2068,7 +2068,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 		                                      {
 			
 			// クエスト挑戦リザルトコマンド
-			if(result.Error == NetworkError.Success)
+			if(result.Error == NetworkError.NoError)
 			{
 				Debug.Log("############### GameStart_ guest  userID " + m_UserId);
 				
@@ -2476,7 +2476,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 			end = true;
 			// クエスト挑戦リザルトコマンド
-			if(result.Error == NetworkError.Success)
+			if(result.Error == NetworkError.NoError)
 			{	
 				Debug.Log("############### HostChangeWait " + m_UserId);
 			}else{
@@ -3779,7 +3779,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 			end = true;
-			if(result.Error == NetworkError.Success)
+			if(result.Error == NetworkError.NoError)
 			{
 				LHDebug.Log("############### StartNwCmdMultiplayError");
 			}else{

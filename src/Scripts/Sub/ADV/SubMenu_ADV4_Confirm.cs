@@ -436,7 +436,7 @@ public class SubMenu_ADV4_Confirm : SubMenuBase {
 		                               isTutorial, 
 		                               (NetworkManager.Result result) =>
 		                               {
-			if(result.Error == NetworkManager.Error.None)
+			if(result.Error == NetworkError.NoError)
 			{
 				
 				SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA = DungeonNetWork.GetDungeonStart_DATA;
@@ -641,7 +641,7 @@ public class SubMenu_ADV4_Confirm : SubMenuBase {
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request(action, (NetworkManager.Result result) =>
 		                                                        {
 			
-			if(result.Error == NetworkManager.Error.None)
+			if(result.Error == NetworkError.NoError)
 			{
 				setTutorialBattleMode(progress);
 				

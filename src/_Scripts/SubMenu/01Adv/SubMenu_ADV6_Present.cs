@@ -390,7 +390,7 @@ public class SubMenu_ADV6_Present : SubMenuBase
 		                           (NetworkManager.Result result) => 
 		{
 			LoadEffectManager.Instance.endConnect();
-			if (result.Error == NetworkManager.Error.ErrorNone)
+			if (result.Error == NetworkError.NoError)
 			{
 
 				switchResultWindow(nw.GetPresentReceiveCnt);
@@ -443,7 +443,7 @@ public class SubMenu_ADV6_Present : SubMenuBase
 		                         (NetworkManager.Result result) => 
 		{
 			LoadEffectManager.Instance.endConnect();
-			if (result.Error == NetworkManager.Error.ErrorNone)
+			if (result.Error == NetworkError.NoError)
 			{
 				m_data.Clear();
 				for(int i = 0; i < nw.GetPresentList.Length; i++)

@@ -226,7 +226,7 @@ public class FriendColumn : MonoBehaviour {
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 
-			if( result.Error == NetworkError.NONE )
+			if( result.Error == NetworkError.NoError )
 			{
 				IsFollow = true;
 				setBtnText();
@@ -248,7 +248,7 @@ public class FriendColumn : MonoBehaviour {
 		network.StartNwCmdFriendCancel(m_data.m_UserId, (NetworkManager.Result result) =>
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
-			if (result.Error == NetworkError.NONE)
+			if (result.Error == NetworkError.NoError)
 			{
 				IsFollow = false;
 				setBtnText();
@@ -265,7 +265,7 @@ public class FriendColumn : MonoBehaviour {
 		network.StartNwCmdFriendFollowNum((NetworkManager.Result result) =>
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
-			if (result.Error == NetworkError.NONE)
+			if (result.Error == NetworkError.NoError)
 			{
 				if (m_nw_end_del != null)
 				{

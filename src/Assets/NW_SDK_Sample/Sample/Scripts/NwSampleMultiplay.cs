@@ -49,7 +49,7 @@ public class NwSampleMultiplay : MonoBehaviour {
 			sample.SetVariable(result);
 
 			// 通信に成功していたら空きルームのroomId・Tokenを取得する
-			if( result.Error == NetworkManager.ErrorCode.NONE ) {
+			if( result.Error == NetworkError.NoError ) {
 				sample.RoomId    = cmd.outParam._01;
 				sample.RoomToken = cmd.outParam._02;
 
@@ -92,7 +92,7 @@ public class NwSampleMultiplay : MonoBehaviour {
 			NwCmdMultiplayCompleted(result);
 
 			// 通信に成功していたらバトルデータのアセットバンドルをダウンロードして、アセットバンドルロード処理を開始
-			if( result.Error == NetworkManager.ErrorCode.NONE ) {
+			if( result.Error == NetworkError.NoError ) {
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle( cmd.outParam._08, AssetBundleManager.LoadTiming.Game);
 				sample.StartLoadAssetBundle();
 			}
@@ -114,7 +114,7 @@ public class NwSampleMultiplay : MonoBehaviour {
 			NwCmdMultiplayCompleted(result);
 
 			// 通信に成功していたらバトルデータのアセットバンドルをダウンロードして、アセットバンドルロード処理を開始
-			if( result.Error == NetworkManager.ErrorCode.NONE ) {
+			if( result.Error == NetworkError.NoError ) {
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle( cmd.outParam._01, AssetBundleManager.LoadTiming.Game);
 				sample.StartLoadAssetBundle();
 			}
@@ -227,7 +227,7 @@ public class NwSampleMultiplay : MonoBehaviour {
 		sample.SetVariable(result);
 
 		// 通信に成功していたら
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 			//  受信したレスポンスが不要な場合はノーチェック
 		}
 

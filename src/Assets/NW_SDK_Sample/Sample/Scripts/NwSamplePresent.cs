@@ -69,7 +69,7 @@ public class NwSamplePresent : MonoBehaviour {
 		presentInfos.Clear();
 
 		// 通信に成功していたら通信結果をメイン情報に格納
-		if( result.Error == NetworkManager.ErrorCode.NONE ) {
+		if( result.Error == NetworkError.NoError ) {
 			foreach( var present in cmd.outParam._00) {
 				PresentInfo tempPresentInfo = new PresentInfo();
 
@@ -149,7 +149,7 @@ public class NwSamplePresent : MonoBehaviour {
 	private void NwCmdPresentReceiveCompleted(NwCmdPresentReceive cmd, NetworkManager.Result result) {
 		sample.SetVariable( result );
 
-		if(result.Error == NetworkManager.ErrorCode.NONE){
+		if(result.Error == NetworkError.NoError){
 			// 通信に成功していたら結果の受け取り
 			NwCmdPresentReceive.OutParam outParam = cmd.outParam;
 

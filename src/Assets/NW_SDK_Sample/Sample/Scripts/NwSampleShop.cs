@@ -44,7 +44,7 @@ public class NwSampleShop : MonoBehaviour {
 		sample.SetVariable( result );
 
 		// 通信に成功していたら
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 		}
 
 		sample.IsBusy = false;

@@ -50,7 +50,7 @@ public class NwSampleTutorial : MonoBehaviour {
 		sample.SetVariable( result );
 
 		// 通信に成功していたら
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 		}
 
 		sample.IsBusy = false;
@@ -116,7 +116,7 @@ public class NwSampleTutorial : MonoBehaviour {
 		sample.SetVariable( result );
 
 		// 通信に成功していたら
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 		}
 
 		sample.IsBusy = false;

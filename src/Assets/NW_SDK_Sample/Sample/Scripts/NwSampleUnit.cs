@@ -186,7 +186,7 @@ public class NwSampleUnit : MonoBehaviour {
 		sample.SetVariable( result );
 
 		// 通信に成功したら
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 			foreach( UnitInfo sale in saleUnitInfos) {
 				unitInfos.RemoveAll(u => u.id == sale.id);
 			}
@@ -230,7 +230,7 @@ public class NwSampleUnit : MonoBehaviour {
 	private void NwCmdUnitCommonCompleted(NetworkManager.Result result) {
 		sample.SetVariable( result );
 
-		if( result.Error == NetworkManager.ErrorCode.NONE) {
+		if( result.Error == NetworkError.NoError) {
 			//  通信成功時の処理
 
 		}

@@ -34,7 +34,7 @@ public class NwSampleDungeon : MonoBehaviour
 		);
         sample.GetNetworkManager().Request(cmd, delegate (NetworkManager.Result result) {
             sample.IsBusy = false;
-            if (result.Error == NetworkError.Success) {
+            if (result.Error == NetworkError.NoError) {
                 NwCmdDungeonTop.OutParam outParam = cmd.outParam;
                 if (outParam._05 > 0) {
                     sample.NormalAreaMasterVersion = outParam._06;
@@ -73,7 +73,7 @@ public class NwSampleDungeon : MonoBehaviour
             dungeonType, areaId, stageId, rentalUserId, deckNo, 0);
         sample.GetNetworkManager().Request(cmd, delegate (NetworkManager.Result result) {
             NwCmdDungeonCompleted(result);
-            if (result.Error == NetworkError.Success) {
+            if (result.Error == NetworkError.NoError) {
                 SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle(cmd.outParam._08, AssetBundleManager.LoadTiming.Game);
                 sample.StartLoadAssetBundle();
             }
@@ -99,7 +99,7 @@ public class NwSampleDungeon : MonoBehaviour
         sample.IsBusy = true;
         NwCmdRentalList cmd = new NwCmdRentalList();
         sample.GetNetworkManager().Request(cmd, delegate (NetworkManager.Result result) {
-            if (result.Error == NetworkError.Success) {
+            if (result.Error == NetworkError.NoError) {
                 if ((cmd.outParam._00.Length > 0)) {
                     rentalUserId = cmd.outParam._00[0]._00;
                     LHDebug.Log("rentalUserId: " + rentalUserId);

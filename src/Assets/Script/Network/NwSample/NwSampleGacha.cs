@@ -19,7 +19,7 @@ public class NwSampleGacha : MonoBehaviour
         sample.IsBusy = true;
         NwCmdGachaTop cmd = new NwCmdGachaTop();
         sample.GetNetworkManager().Request( cmd, delegate( NetworkManager.Result result ){
-            if( result.Error == NetworkError.Success ){
+            if( result.Error == NetworkError.NoError ){
                 SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle(cmd.outParam._02, AssetBundleManager.LoadTiming.MainMenuGacha);
                 SingletonMonoBehaviour<AssetBundleManager>.Instance.LoadAssetBundle(delegate (NetworkError err) {
                     //ここまで戻ってきたら、ロード完了

@@ -110,7 +110,7 @@ public class ContinueMenu : MonoBehaviour
 									(NetworkManager.Result result) => 
 									{
 										loadEffectMan.endConnect ();
-										if ((result.Error != NetworkError.None)) 
+										if ((result.Error != NetworkError.NoError)) 
 										{
 											m_State = 4;
 										} 
@@ -201,7 +201,7 @@ public class ContinueMenu : MonoBehaviour
                         (NetworkManager.Result result) =>
                         {
                             loadEffectMan.endConnect();
-                            if ((result.Error != NetworkError.None))
+                            if ((result.Error != NetworkError.NoError))
                             {
                                 m_State = 4;
                             }
@@ -550,7 +550,7 @@ public class ContinueMenu : MonoBehaviour
             (NetworkManager.Result result) =>
             {
                 loadEffectMan.endConnect();
-                if ((result.Error == NetworkError.None))
+                if ((result.Error == NetworkError.NoError))
                 {
                     m_State = 7;
 

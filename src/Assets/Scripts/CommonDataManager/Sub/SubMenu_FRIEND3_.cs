@@ -191,7 +191,7 @@ public class SubMenu_FRIEND3_ : FriendListBase
 		connect.StartNwCmdFriendSearch(userId, (result) =>
 		{
 			LoadEffectManager.Instance.endConnect();
-			if (result.Error == NetworkError.Success)
+			if (result.Error == NetworkError.NoError)
 			{
 				// 検索結果リストクリア
 				m_datas.Clear();

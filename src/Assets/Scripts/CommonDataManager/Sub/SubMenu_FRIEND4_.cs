@@ -216,7 +216,7 @@ public class SubMenu_FRIEND4_ : SubMenuBase
 		NetworkManager.Instance.Request(cmdInput,(result) =>
 		{
 			LoadEffectManager.Instance.endConnect();
-			if (result.Error == NetworkError.Success)
+			if (result.Error == NetworkError.NoError)
 			{
 				createResultWindow(Localization.Get("Friend_Invite"),
 					string.Format(Localization.Get("Friend_Invite_Dialog_SText"), code),

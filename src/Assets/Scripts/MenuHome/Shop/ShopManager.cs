@@ -104,7 +104,7 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager> {
 		(NetworkManager.Result result)=>{
 			LoadEffectManager.Instance.endConnect();
 
-			if( result.Error == NetworkError.None ) {
+			if( result.Error == NetworkError.NoError ) {
 				if( del != null ){ del(); }
 			} else {
 				switch( result.Error ) {

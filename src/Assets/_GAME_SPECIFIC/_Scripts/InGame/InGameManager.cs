@@ -603,7 +603,7 @@ static readonly int[] tipsID_GameOver =
 			SingletonMonoBehaviour<NetworkManager>.Instance.Request((NwCmdBase)cmd2, (NetworkManager.Result result) => 
 			{
 				Tut_end = true;
-				if(result.Error == NetworkError.None)
+				if(result.Error == NetworkError.NoError)
 				{
 					SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA.m_OP_Senario_ID = 1;
 				}
@@ -638,7 +638,7 @@ static readonly int[] tipsID_GameOver =
 				SingletonMonoBehaviour<NetworkManager>.Instance.Request((NwCmdBase)cmd2, (NetworkManager.Result result) => 
 				{
 					Tut_end = true;
-					if(result.Error == NetworkError.None)
+					if(result.Error == NetworkError.NoError)
 					{
 						SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA.m_OP_Senario_ID = 0;
 					}
@@ -3091,7 +3091,7 @@ static readonly int[] tipsID_GameOver =
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 			is_end = true;
-			if (result.Error == NetworkError.None)
+			if (result.Error == NetworkError.NoError)
 			{
 				gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 			}
@@ -3219,7 +3219,7 @@ static readonly int[] tipsID_GameOver =
 					{
 						SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 						is_end = true;
-						if (result.Error != NetworkError.None)
+						if (result.Error != NetworkError.NoError)
 						{
 							isResult = false;
 							Debug.Log("############### PhaseEnd  result.Error " + result.Error);
@@ -3298,7 +3298,7 @@ static readonly int[] tipsID_GameOver =
 																								{
 																									SingletonMonoBehaviour<NwErrorManager>.Instance.IsTitleBack = false;
 																									SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-																									if (result.Error == NetworkError.None)
+																									if (result.Error == NetworkError.NoError)
 																									{
 																										gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 																										is_end = true;
@@ -3348,7 +3348,7 @@ static readonly int[] tipsID_GameOver =
 					SingletonMonoBehaviour<NetworkManager>.Instance.Request((NwCmdBase)cmd, (NetworkManager.Result result) => 
 					{
 						is_end = true;
-						if(result.Error == NetworkError.None)
+						if(result.Error == NetworkError.NoError)
 						{
 							SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA.m_ED_Senario_ID = 1;
 						}
@@ -3376,7 +3376,7 @@ static readonly int[] tipsID_GameOver =
 					SingletonMonoBehaviour<NetworkManager>.Instance.Request((NwCmdBase)cmd, (NetworkManager.Result result) => 
 					{
 						is_end = true;
-						if(result.Error == NetworkError.None)
+						if(result.Error == NetworkError.NoError)
 						{
 							SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA.m_ED_Senario_ID = 2;
 						}
@@ -3524,7 +3524,7 @@ static readonly int[] tipsID_GameOver =
 				{
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 					isConnecting = false;
-					if (result.Error == NetworkError.None)
+					if (result.Error == NetworkError.NoError)
 					{
 						gameResultFrame.ClearData = connect.GetDungeonClear_DATA;
 						isEnd = true;

@@ -131,7 +131,7 @@ public class SubMenu_MultiPlay_In : SubMenuBase
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 			end = true;
-			if (result.Error == NetworkManager.ErrorType.NONE)
+			if (result.Error == NetworkError.NoError)
 			{
 				if (endEvent != null)
 				{

@@ -21,7 +21,7 @@ public class AppStartNetWork
             ( NetworkManager.Result result ) =>
             {
                 // 正常に通信完了した場合
-                if( result.Error == NetworkManager.Error.None )
+                if( result.Error == NetworkError.NoError )
                 {
                     m_AppStartDATA = new NwCmdApplstart.OutParam();
                     m_AppStartDATA = cmd.outParam;

@@ -776,7 +776,7 @@ public class SubMenu_ADV2_StageSelect : SingletonMonoBehaviour<SubMenu_ADV2_Stag
         RntNW.StartNwCmd_RentalList((NetworkManager.Result result) =>
         {
             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkManager.ErrorCode.None)
+            if (result.Error == NetworkError.NoError)
             {
                 //通信楽観対策
                 SingletonMonoBehaviour<CommonDataManager>.Instance.SetRental_NetWorkUpdate();

@@ -221,7 +221,7 @@ public class SubMenu_DECK2_UnitMix1_Menu : SubMenuBase
 
 				LoadEffectManager.Instance.endConnect();
 				//終了フラグ折る
-				if (result.Error == NetworkManager.Result.RESULT.SUCCESS)
+				if (result.Error == NetworkError.NoError)
 				{
 					m_NwTutorialCorect = true;
 				}
@@ -315,7 +315,7 @@ public class SubMenu_DECK2_UnitMix1_Menu : SubMenuBase
 			{
 				LoadEffectManager.Instance.endConnect();
 
-				if (result.Error == NetworkManager.Result.RESULT.SUCCESS)
+				if (result.Error == NetworkError.NoError)
 				{
 					m_Menu_MixEffect.GetComponent<SubMenu_DECK2_UnitMix1_Effect>().SetUnit(m_BaseUnit, this.m_MatIconList);
 					M_MainMenu.MenuChange(m_Menu_MixEffect);

@@ -180,7 +180,7 @@ public class SubMenu_SHOP2_FriendGacha : SubMenuBase
 		n.StartNwCmdGachaFree(count, delegate(NetworkManager.Result result)
 			{
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-				if (result.Error == NetworkError.Ok)
+				if (result.Error == NetworkError.NoError)
 				{
 					StartCoroutine(GotoGachaFadeWait());
 				}

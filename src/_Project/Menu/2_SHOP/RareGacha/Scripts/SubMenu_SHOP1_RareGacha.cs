@@ -245,7 +245,7 @@ public class SubMenu_SHOP1_RareGacha : SubMenuBase
 		n.StartNwCmdGachaExec( delegate(NetworkManager.Result result)
 			{
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-				if (result.Error == NetworkError.Ok)
+				if (result.Error == NetworkError.NoError)
 				{
 					 if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)AUTH_TUTORIAL.GACHA_PLAY_2 )
 					 {
@@ -285,7 +285,7 @@ public class SubMenu_SHOP1_RareGacha : SubMenuBase
 
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request( (NwCmdBase)cmd, delegate(NetworkManager.Result result)
 			{
-				if( result.Error == NetworkError.Ok )
+				if( result.Error == NetworkError.NoError )
 				{
 					StartCoroutine(GotoGachaFadeWait());;
 				}

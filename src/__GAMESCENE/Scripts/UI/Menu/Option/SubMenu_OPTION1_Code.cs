@@ -124,7 +124,7 @@ public class SubMenu_OPTION1_Code : SubMenuBase
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 			
 			// 通信結果
-			if (result.Error == NetworkError.NONE)
+			if (result.Error == NetworkError.NoError)
 			{
 				createResultWindow (
 					Localization.Get ("Option_CodeInput_Result_Success_Title"),

@@ -153,7 +153,7 @@ public class SubMenu_OPTION2_NameChange : SubMenuBase
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 				
 				// 通信結果
-				if( result.Error == NetworkError.NONE )
+				if( result.Error == NetworkError.NoError )
 				{
 					SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_UserName
 						= SingletonMonoBehaviour<NetworkManager>.Instance.DisplayUserName;

@@ -118,7 +118,7 @@ public class SubMenu_OPTION5_DeviceTakeOver : SubMenuBase
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect(null);
 			
 			// 通信結果
-			if (reuslt.Error == NetworkError.NONE)
+			if (reuslt.Error == NetworkError.NoError)
 			{
 				m_NextSubMenu = m_TakeOverIssue;
 				M_MainMenu.MenuChange(m_NextSubMenu.gameObject);

@@ -33,7 +33,7 @@ public class UnitNetWork
 
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result => 
 		{
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 
 			}
@@ -80,7 +80,7 @@ public class UnitNetWork
 
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result => 
 		{
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 				// デッキは読み込み時にキャッシュする
 			}
@@ -112,7 +112,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 			}
 			
@@ -130,7 +130,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 				
 			}
@@ -156,7 +156,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 
 			}
@@ -175,7 +175,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 				
 			}
@@ -208,7 +208,7 @@ public class UnitNetWork
         NwCmdUnitSale cmd = new NwCmdUnitSale(unit_ids.ToArray());
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
 
                 // SALEアンケートkpi 送信
@@ -249,7 +249,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-			if(result.Error == NetworkError.NONE)
+			if(result.Error == NetworkError.NoError)
 			{
 			}
 			
@@ -289,7 +289,7 @@ public class UnitNetWork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
                 detailCard = new CommonDataManager.cls_OneCardData(cmd.outParam._00, 0, cmd.outParam._02, cmd.outParam._04, cmd.outParam._05, cmd.outParam._06, 1,cmd.outParam._03);
                 detailCard.M_LV = detailCard.ExpToLv(cmd.outParam._02);

@@ -70,7 +70,7 @@ public class NwCmdTutorialUpdate : NwCmdBase
 	{
 		LoadEffectManager.Instance.startConnect (0f);
 		NwCmdTutorialUpdate CMD = new NwCmdTutorialUpdate(_progress);
-		NetworkManager.Instance.Request (CMD, completedDelegate: (result) => {                                                      
+		NetworkManager.Instance.Request (CMD, (result) => {                                                      
 			LoadEffectManager.Instance.endConnect (null);
 			//エラー判定
 			if (result.Error == NetworkError.NoError) {

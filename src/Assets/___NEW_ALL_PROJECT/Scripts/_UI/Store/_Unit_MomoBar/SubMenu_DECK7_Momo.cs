@@ -207,7 +207,7 @@ public class SubMenu_DECK7_Momo : SubMenu_DECK
         {
 
             LoadEffectManager.Instance.endConnect();
-            if (result.Error == NetworkManager.Error.None)
+            if (result.Error == NetworkError.NoError)
             {
                 for (int i = 0; i < m_MomoID_New.Count; i++)
                 {

@@ -415,7 +415,7 @@ public class SubMenu_DECK5_UnitSale : SubMenuIconListBase
         request.StartNwCmd_UnitSale(m_SelectIcon, delegate (NetworkManager.Result result)
         {
             LoadEffectManager.Instance.endConnect();
-            if (result.Error != NetworkManager.Error.None)
+            if (result.Error != NetworkError.NoError)
                 return;
 
             // 音を鳴らす

@@ -71,7 +71,7 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(shopList_cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
                 var tmpItemList = shopList_cmd.outParam._00;
                 get_list_end_del = del;
@@ -198,7 +198,7 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(shopRecoverstamina_cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
                 moneyInfo = new ShopMoneyInfo(shopRecoverstamina_cmd.outParam._01, shopRecoverstamina_cmd.outParam._02);
                 SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_WebMonneyFree = moneyInfo.webMoneyfree;
@@ -225,7 +225,7 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(shopContinuebattle_cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
                 moneyInfo = new ShopMoneyInfo(shopContinuebattle_cmd.outParam._00, shopContinuebattle_cmd.outParam._01);
                 SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_WebMonneyFree = moneyInfo.webMoneyfree;
@@ -250,7 +250,7 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(buyunitstorage_cmd, result =>
         {
-            if (result.Error == NetworkError.NONE)
+            if (result.Error == NetworkError.NoError)
             {
                 moneyInfo = new ShopMoneyInfo(buyunitstorage_cmd.outParam._01, buyunitstorage_cmd.outParam._02);
 

@@ -164,7 +164,7 @@ public class TitleMain : SubMenuBase
 		SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0f);
 		_connect.StartNwCmd_Applstart((res_data) =>
 		{
-			if(res_data.Error == NetworkError.OK)
+			if(res_data.Error == NetworkError.NoError)
 			{
 				SingletonMonoBehaviour<CommonDataManager>.Instance.SetData_NetWorkUpdate();
 				if(!viewLaunchSended)
@@ -202,7 +202,7 @@ public class TitleMain : SubMenuBase
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 
-			if( error == NetworkError.OK )
+			if( error == NetworkError.NoError )
 			{
 				m_StartBtn.enabled = false;
 				SingletonMonoBehaviour<TitleTransitionManager>.Instance.FadeOut(0.3f,()=>
@@ -430,7 +430,7 @@ public class TitleMain : SubMenuBase
 	{
 		SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 		
-		if( result.Error == NetworkError.OK )
+		if( result.Error == NetworkError.NoError )
 		{
 			// 正常
 			switchNextAction();
@@ -452,7 +452,7 @@ public class TitleMain : SubMenuBase
 		NwCmdUtil.StartTransfer(id, (result) =>
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-			if( result.Error == NetworkError.OK )
+			if( result.Error == NetworkError.NoError )
 			{
 				string title = Localization.Get("Option_TOInput_Result_S_Title");
 				string str = Localization.Get("Option_TOInput_Result_S_Text");
@@ -534,7 +534,7 @@ public class TitleMain : SubMenuBase
 			SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_MultiEventStage_MasterVer,
 			(result)=>
 		{
-			if(result.Error == NetworkError.OK)
+			if(result.Error == NetworkError.NoError)
 			{
 				// クエストダウンロード
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.ClearReserveDownloadAssetBundle();
@@ -601,7 +601,7 @@ public class TitleMain : SubMenuBase
 		{
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 
-			if( result.Error == NetworkError.OK )
+			if( result.Error == NetworkError.NoError )
 			{
 				endDel.Invoke();
 			}
@@ -646,7 +646,7 @@ public class TitleMain : SubMenuBase
 			{
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 				m_NameInputWindow.windowDestroy();
-				if (result.Error == NetworkError.OK)
+				if (result.Error == NetworkError.NoError)
 				{
                     SetPartnerSelectWindow();
 
@@ -710,7 +710,7 @@ public class TitleMain : SubMenuBase
         SingletonMonoBehaviour<NetworkManager>.Instance.Request(add, (result) =>
         {
             SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkError.OK)
+            if (result.Error == NetworkError.NoError)
             {
                 TutorialEnd(result);
             }
@@ -915,7 +915,7 @@ public class TitleMain : SubMenuBase
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 				
 				end=true;
-				if(_res_data.Error == NetworkError.OK)
+				if(_res_data.Error == NetworkError.NoError)
 				{
 					SingletonMonoBehaviour<CommonDataManager>.Instance.m_StageData.m_DATA = DungeonNetWork.GetDungeonStart_DATA;
 					
@@ -974,7 +974,7 @@ public class TitleMain : SubMenuBase
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 			end = true;
 			
-			if(error == NetworkError.OK)
+			if(error == NetworkError.NoError)
 			{
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.LoadAssetBundleBackground();
 			}
