@@ -127,6 +127,12 @@ namespace UnityEngine
 			get { return new Texture2D { name = url }; }
 		}
 
+		/// <summary>The downloaded bundle (see AssetBundle: its assets are blank placeholders).</summary>
+		public AssetBundle assetBundle
+		{
+			get { return isDone && m_error == null ? new AssetBundle { name = url } : null; }
+		}
+
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
 			tex.name = url;
