@@ -79,6 +79,19 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Android's Java bridge: no Java VM is here, so a static call answers the type's default.</summary>
+	public class AndroidJavaObject
+	{
+		public AndroidJavaObject(string className, params object[] args)
+		{
+		}
+
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			return default(T);
+		}
+	}
+
 	public static class StackTraceUtility
 	{
 		public static string ExtractStackTrace()

@@ -290,7 +290,7 @@ public class Title_SubMenu_Support : SubMenuBase
 			                   {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0f);
 
-				if( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)Auth.TUTORIAL_PROGRESS._2_OPNING_SCENARIO_START ){
+				if( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)NwCmdTutorialUpdate.PROGRES._2_OPNING_SCENARIO_START ){
 					// チュートリアル未完了=クリア報酬タイミング前
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 					return;
@@ -320,7 +320,7 @@ public class Title_SubMenu_Support : SubMenuBase
 			                   {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0f);
 
-				if( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)Auth.TUTORIAL_PROGRESS._2_OPNING_SCENARIO_START ){
+				if( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)NwCmdTutorialUpdate.PROGRES._2_OPNING_SCENARIO_START ){
 					// チュートリアル未完了・オープニングより前
 					// → キャラ報酬後まで一処理で進める
 					SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0f);
@@ -420,7 +420,7 @@ public class Title_SubMenu_Support : SubMenuBase
             {
                 SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0f);
 
-                if (SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)Auth.TUTORIAL_PROGRESS._2_OPNING_SCENARIO_START)
+                if (SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress < (int)NwCmdTutorialUpdate.PROGRES._2_OPNING_SCENARIO_START)
                 {
                     // チュートリアル未完了・オープニングより前
                     // → キャラ報酬後まで一処理で進める

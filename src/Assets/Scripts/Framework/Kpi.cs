@@ -31,6 +31,16 @@ public class Kpi
 	public static KpiBattleCommon kpiBattleCommon { get { return bc; } set { bc = value; } }
 
 	/// <summary>
+	/// 助っ人へのフレンド申請の状況（STAGE_END）
+	/// </summary>
+	public enum FriendRequestStatus { none, freeGot, freeRequest }
+
+	/// <summary>
+	/// ウェーブの終わり方（WAVE_END。STAGE_ENDのend_typeと同じく1がクリア）
+	/// </summary>
+	public enum WaveClearStatus { cleared = 1 }
+
+	/// <summary>
 	/// 出撃カード変更
 	/// </summary>
 	public class DeckChange

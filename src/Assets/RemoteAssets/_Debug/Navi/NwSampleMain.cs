@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using NaviPacket;
 
 public class NwSampleMain : MonoBehaviour
 {
@@ -375,29 +374,29 @@ public class NwSampleMain : MonoBehaviour
 		if( errorCode == NetworkError.NoError )
 		{
             NwCmdApplstart.OutParam outParam = cmd.outParam;
-            for( int i = 0 ; i < outParam.hv.Length ; i ++ )
+            for( int i = 0 ; i < outParam._15.Length ; i ++ )
             {
                 sampleUnit.AddUnitInfo(
-                    outParam.hv[i].strtype, 
-                    outParam.hv[i].strparameters, 
-                    outParam.hv[i].flg
+                    outParam._15[i]._00, 
+                    outParam._15[i]._01, 
+                    outParam._15[i]._04
                     );
             }
 
-            NormalAreaMasterVersion = outParam.am;
-            NormalStageMasterVersion = outParam.sm;
+            NormalAreaMasterVersion = outParam._04;
+            NormalStageMasterVersion = outParam._06;
 
-            EventAreaMasterVersion = outParam.eam;
-            EventStageMasterVersion = outParam.esm;
+            EventAreaMasterVersion = outParam._08;
+            EventStageMasterVersion = outParam._10;
 
-            MultiAreaMasterVersion = outParam.mam;
-            MultiStageMasterVersion = outParam.msm;
+            MultiAreaMasterVersion = outParam._17;
+            MultiStageMasterVersion = outParam._19;
 
-            MultiEventAreaMasterVersion = outParam.meam;
-            MultiEventStageMasterVersion = outParam.mesm;
+            MultiEventAreaMasterVersion = outParam._21;
+            MultiEventStageMasterVersion = outParam._23;
 
 			AssetBundleManager.Instance.ReserveDownloadAssetBundle(
-                outParam.abd, AssetBundleManager.LoadTiming.Install
+                outParam._16, AssetBundleManager.LoadTiming.Install
                 );
 
 			StartLoadAssetBundle();
@@ -424,7 +423,7 @@ public class NwSampleMain : MonoBehaviour
                 if (errorCode == NetworkError.NoError)
                 {
                     AssetBundleManager.Instance.ReserveDownloadAssetBundle(
-                        cmd.outParam.dataup,
+                        cmd.outParam._00,
                         AssetBundleManager.LoadTiming.MainMenuTop);
 
                     AssetBundleManager.Instance.ReserveDownloadAssetBundle(AssetBundleManager.LoadTiming.MainMenuGacha);

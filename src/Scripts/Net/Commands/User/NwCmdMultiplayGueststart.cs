@@ -1,5 +1,4 @@
 using System;
-using NetworkCommon;
 
 /// <summary>
  /// 通信コマンド定義

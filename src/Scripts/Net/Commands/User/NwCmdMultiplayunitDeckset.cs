@@ -1,4 +1,3 @@
-using NetworkCommon;
 
 /// <summary>
  /// 通信コマンド定義

@@ -1,5 +1,4 @@
 using MsgPack.Serialization;
-using NetworkCommon;
 
 /// <summary>
  /// 通信コマンド定義

@@ -64,6 +64,15 @@ public class NwCmdPresentList : NwCmdBase
         public int _05;
         public string _06;
 
+        /// <summary>
+        /// _03（品物の種類）
+        /// </summary>
+        public enum _03_GoodsKindType
+        {
+            CHARACTER_ID = 0,
+            MOMONGAITEM = 9,
+        }
+
         public Data00 (int __00, string __01, string __02, int __03, int __04, int __05, string __06) {
             this._00 = __00;
             this._01 = __01;

@@ -100,7 +100,7 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<PurchaseManager>.Instance.Request(requestList.ToArray(), (PurchaseManager.Error error, List<PurchaseManager.ProductInfo> producs) =>
         {
-            if (error == PurchaseManager.Error.None)
+            if (error == PurchaseManager.Error.NoError)
             {
                 convertItemList(tmpItemList, producs);
             }
@@ -168,8 +168,8 @@ public class ShopNetwork
 
         SingletonMonoBehaviour<PurchaseManager>.Instance.Purchase(productId,(PurchaseManager.Error error, NetworkManager.Result result, PurchaseManager.PurchaseInfo info) =>
         {
-            if (error == PurchaseManager.Error.None &&
-                error == PurchaseManager.Error.None &&
+            if (error == PurchaseManager.Error.NoError &&
+                error == PurchaseManager.Error.NoError &&
                 info.data.Count > 0)
             {
                 GrowthPush.TrackEvent("課金した");
