@@ -141,7 +141,7 @@ public class RoomReadyButton : MonoBehaviour
 		if (ok)
 		{
 			m_ready = true;
-			GetPlayerColumn().SendReadyState(Photon.READYSTATE.Ready);
+			GetPlayerColumn().SendReadyState((int)MultiPlay_PlayerColumn.ReadyState.READY);
 
 			//部屋情報ペインを表示
 			m_RoomPopupWindow.transform.localPosition = new Vector3(0, 0, 0);
@@ -254,7 +254,7 @@ public class RoomReadyButton : MonoBehaviour
 	public void Cancel()
 	{
 		m_ready = false;
-		GetPlayerColumn().SendReadyState(Photon.READYSTATE.NotReady);
+		GetPlayerColumn().SendReadyState((int)MultiPlay_PlayerColumn.ReadyState.NOTREADY);
 
 		m_FooterTween.PlayReverse();
 
@@ -265,7 +265,7 @@ public class RoomReadyButton : MonoBehaviour
 		// オーダーを０（未セット）に変更
 		SingletonMonoBehaviour<InGameNetWorkManager>.Instance.SelectOrderPlyaerCharaInfo(selfUserId,0);
 
-		SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerCharaInfo(selfUserId).SendReadyState(Photon.READYSTATE.NotReady);
+		SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerCharaInfo(selfUserId).SendReadyState((int)MultiPlay_PlayerColumn.ReadyState.NOTREADY);
 	}
 
 	public void OnButton_GO()

@@ -23,7 +23,7 @@ public class ServerMessage : MonoBehaviour {
 		if( SingletonMonoBehaviour<InGameNetWorkManager>.Instance != null && SingletonMonoBehaviour<InGameNetWorkManager>.Instance.IsOfflineMode () == false )
 		{
 			//メニューシーンからゲーム開始までのシーン状態だったら処理を続ける
-			if( SingletonMonoBehaviour<InGameNetWorkManager>.Instance.NetWorkSceneState < PhotonNetWorkSceneState.GameStart )
+			if( SingletonMonoBehaviour<InGameNetWorkManager>.Instance.NetWorkSceneState < InGameNetWorkManager.SceneState.Start )
 			{
 				//サーバーに接続されていない状態で
 				if( SingletonMonoBehaviour<InGameNetWorkManager>.Instance.IsConnected() == false && m_ServerMessageFlag == false )

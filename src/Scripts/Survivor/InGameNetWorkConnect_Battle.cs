@@ -126,7 +126,7 @@ public class InGameNetWorkConnect_Battle : Photon.MonoBehaviour
 			
 			
 			//部屋の状態をチェックして通信メッセージを行うか選択 					
-			if( InGameNetWorkManager.Instance.GetPlayerCustomProperties() < InGameNetWorkManager.GameState.End){
+			if( InGameNetWorkManager.Instance.GetPlayerCustomProperties() < InGameNetWorkManager.GameState.Dead){
 				InGameNetWorkManager.Instance.HostChange ();//人数変動させたから、ネットにも送る 
 				InGameNetWorkManager.Instance.GetPlayerInfo().Find(x=>player.ID == x.m_PhotonId ).SendParam_Auto(true);
 				

@@ -22,7 +22,7 @@ public class GameStartButton : MonoBehaviour
 		{
 			if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerCharaInfo(SingletonMonoBehaviour<InGameNetWorkManager>.Instance.UserId) != null)
 			{
-				if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerCharaInfo(SingletonMonoBehaviour<InGameNetWorkManager>.Instance.UserId).m_ReadyState == (int)MultiPlay_PlayerInfo.ReadyState.Ready)
+				if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerCharaInfo(SingletonMonoBehaviour<InGameNetWorkManager>.Instance.UserId).m_ReadyState == (int)MultiPlay_PlayerColumn.ReadyState.READY)
 				{
 					m_Button.gameObject.SetActive(true);
 				}

@@ -485,7 +485,7 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 					int cnt = 0;
 					for (int i = 0; i < GetPlayerInfo().Count; i++)
 					{
-						if (GetPlayerInfo()[i].m_RoomState >= 3)
+						if ((int)GetPlayerInfo()[i].m_RoomState >= 3)
 						{
 							cnt++;
 						}

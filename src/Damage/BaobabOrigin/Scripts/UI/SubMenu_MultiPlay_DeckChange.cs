@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using System;
 
-using ServerDataDefine;
 
 public class SubMenu_MultiPlay_DeckChange : SubMenu_ADV4_Confirm
 {

@@ -96,9 +96,9 @@ public class SubMenu_MultiPlay_In : SubMenuBase
 			{
 				SingletonMonoBehaviour<MainMenu>.Instance.MenuChange(m_NextSubMenu.gameObject);
 				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.m_Connect.RoomError = InGameNetWorkConnect.RoomErrorIndex.None;
-				if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin != InGameNetWorkManager.RoomWayOfJoin.Cmd)
+				if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin != (int)InGameNetWorkManager.Join.Input)
 				{
-					SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin = InGameNetWorkManager.RoomWayOfJoin.Randam;
+					SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin = (int)InGameNetWorkManager.Join.Random;
 				}
 			}
 			else
@@ -248,7 +248,7 @@ public class SubMenu_MultiPlay_In : SubMenuBase
 			RoomInfo roomInfo2 = list.Find((RoomInfo x) => x.name == roomId);
 			if (roomInfo2 != null)
 			{
-				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin = InGameNetWorkManager.RoomWayOfJoin.Cmd;
+				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.WayOfJoin = (int)InGameNetWorkManager.Join.Input;
 				SingletonMonoBehaviour<InGameNetWorkManager>.Instance.RoomName = roomId;
 				OnPushButton1();
 			}

@@ -346,7 +346,7 @@ public class MultiPlay_PlayerColumn : Photon.MonoBehaviour
     {
         if (photonView.isMine == false)
         {
-            M_Type = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.CheckDeckCardType();
+            M_Type = (CharaMaster.Type)id;
         }
     }
     public void SendParam_CulumDeckType(int id)
@@ -357,7 +357,7 @@ public class MultiPlay_PlayerColumn : Photon.MonoBehaviour
         }
 
         M_Type = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.CheckDeckCardType();
-        photonView.RPC("RPCSendParam_CulumDeckType", PhotonTargets.All, new object[] { id });
+        photonView.RPC("RPCSendParam_CulumDeckType", PhotonTargets.All, new object[] { (int)SingletonMonoBehaviour<InGameNetWorkManager>.Instance.CheckDeckCardType() });
     }
 
     private void ChangePlayer_num()
