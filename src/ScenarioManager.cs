@@ -513,7 +513,7 @@ public class ScenarioManager : MonoBehaviour {
 			if( m_Chara[(int)pos-1].gameObject.activeSelf == true ) {
 				bool find = false;
 				for( int i =0; i < m_Chara.Length; i++ ) {
-					if( m_Chara[i].m_Chara != Character.NONE ) {
+					if( m_Chara[i].m_Chara != CHARA.NONE ) {
 						if( m_Chara[i].m_Chara == m_ScenerioDataParams[m_ActiveNum].chara ) {
 							// 一致するキャラがいた場合
 							m_SamePos = m_Chara[i].CharaPos;
@@ -532,7 +532,7 @@ public class ScenarioManager : MonoBehaviour {
 				m_Chara[(int)pos-1].gameObject.SetActive( true );
 				
 				for( int i =0; i < m_Chara.Length; i++ ) {
-					if( m_Chara[i].m_Chara != Character.NONE ) {
+					if( m_Chara[i].m_Chara != CHARA.NONE ) {
 						if( m_Chara[i].m_Chara == m_ScenerioDataParams[m_ActiveNum].chara ) {
 							// 一致するキャラがいた場合
 							m_SamePos = m_Chara[i].CharaPos;

@@ -96,6 +96,11 @@ public partial class StandbySkillTrace
 		MOREUNIT_MORERECOVERY, // skill_id 64
 	}
 
+	public enum Branch2_Attack_Momonga
+	{
+		NONE,
+	}
+
 	public enum Branch2_Recovery_Momonga
 	{
 		NONE,

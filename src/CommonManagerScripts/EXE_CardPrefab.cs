@@ -1010,11 +1010,11 @@ public class CardData {
 	private int GetSkillTypeId()
 	{
 		int ret = 0;
-		if(SkillParam.element == CharaMaster.Element.None && SkillParam.skillType == SkillMaster.SkillType.Recovery)
+		if(SkillParam.element == SkillMaster.Element.None && SkillParam.skillType == SkillMaster.SkillType.Recovery)
 		{ // Skill回復
 			ret = SkillParam.skillType.GetHashCode() + 100;
 		}
-		else if(SkillParam.element != CharaMaster.Element.None)
+		else if(SkillParam.element != SkillMaster.Element.None)
 		{ // 属性
 			ret = SkillParam.skillType.GetHashCode() + SkillParam.element.GetHashCode() + 200;
 		}

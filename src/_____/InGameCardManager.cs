@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MsgPack.Serialization;
-using LH;
 
 
 public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManager>

@@ -432,6 +432,7 @@ namespace UnityEngine
 		public bool isStopped { get { return !isPlaying; } }
 		public Color startColor { get; set; } = Color.white;
 		public float startSize { get; set; } = 1f;
+		public float startLifetime { get; set; } = 5f;
 		public float playbackSpeed { get; set; } = 1f;
 		public bool playOnAwake { get; set; } = true;
 
@@ -455,6 +456,7 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
+		public float pan { get; set; }
 
 		public bool isPlaying
 		{

@@ -1484,7 +1484,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
                 rs_Attacker[index].transform.localScale  = new Vector3(1f, 1f, 1f);
                 rs_Attacker[index].StopAnimator();
                 rs_Attacker[index].SetData(attacker, moveTime, 0, index, pos);
-                yield return StartCoroutine(SingletonMonoBehaviour<InGameManager>.Instance.m_MultiBattleSeq[info.m_PlayerId - 1].ShowStandbySkill(index, false));
+                yield return StartCoroutine(SingletonMonoBehaviour<InGameManager>.Instance.m_MultiBattleSeq[info.m_PlayerId - 1].ShowStandbySkill(index, false, null));
 			    yield return new WaitForSeconds(this.time_WaitOnAttack1);
             }
 
@@ -2272,7 +2272,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
         {
             float ret = 0;
 
-            DeckData.Instance.ReceiveDamage(e_data.damage_player, damageSpritePos2);
+            DeckData.Instance.ReceiveDamage(e_data.damage_player, damageSpritePos2, 0, 0f, true);
             
             int afterHp = DeckData.Instance.afterHp;
             DeckData.Instance.UpdateHp(afterHp);
@@ -2697,7 +2697,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
 			value_recovery = card.m_ActiveSkillRecovery;
 		}
 
-        SingletonMonoBehaviour<DeckData>.Instance.ReceiveRecovery(value_recovery, healPos);
+        SingletonMonoBehaviour<DeckData>.Instance.ReceiveRecovery(value_recovery, healPos, 0);
         SingletonMonoBehaviour<DeckData>.Instance.UpdateHp(SingletonMonoBehaviour<DeckData>.Instance.afterHp);
 
 
@@ -2751,7 +2751,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
 
         yield return new WaitForSeconds(damageWait);
         
-		DeckData.Instance.ReceiveRecovery(healPower, healPos);
+		DeckData.Instance.ReceiveRecovery(healPower, healPos, 0);
         DeckData.Instance.UpdateHp(DeckData.Instance.afterHp);
 
         yield return new WaitForSeconds(skillWait);
@@ -2776,7 +2776,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
         yield return new WaitForSeconds(damageWait);
 
         healPower = Mathf.Max(1, healPower);
-		DeckData.Instance.ReceiveRecovery(healPower, pos);
+		DeckData.Instance.ReceiveRecovery(healPower, pos, 0);
         DeckData.Instance.UpdateHp(DeckData.Instance.afterHp);
 
         yield return new WaitForSeconds(skillWait);
@@ -2799,7 +2799,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
 
         yield return new WaitForSeconds(damageWait);
 		
-		DeckData.Instance.ReceiveRecovery(healPower, healPos);
+		DeckData.Instance.ReceiveRecovery(healPower, healPos, 0);
         DeckData.Instance.UpdateHp(DeckData.Instance.afterHp);
 
         yield return new WaitForSeconds(skillWait);
@@ -2991,7 +2991,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
         yield return new WaitForSeconds(param.damageWait);
 
 		
-		DeckData.Instance.ReceiveRecovery(recovery, healPos);
+		DeckData.Instance.ReceiveRecovery(recovery, healPos, 0);
         DeckData.Instance.UpdateHp(DeckData.Instance.afterHp);
 
         yield return new WaitForSeconds(param.skillWait);
@@ -3015,7 +3015,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
 
         yield return new WaitForSeconds(damageWait);
 
-		DeckData.Instance.ReceiveRecovery(healPower, healPos);
+		DeckData.Instance.ReceiveRecovery(healPower, healPos, 0);
         DeckData.Instance.UpdateHp(DeckData.Instance.afterHp);
 
         yield return new WaitForSeconds(skillWait);
@@ -3108,7 +3108,7 @@ public class EffectController : SingletonMonoBehaviour<EffectController>
             SingletonMonoBehaviour<EffectLoader>.Instance.Call(GetMasterEffect_ActiveSkill_Recovery(42), SingletonMonoBehaviour<InGameManager>.Instance.HpBarObj.transform);
             PlaySE_OptionalRecovery(14);
 
-            DeckData.Instance.ReceiveRecovery(Mathf.Abs(recovery), healPos);
+            DeckData.Instance.ReceiveRecovery(Mathf.Abs(recovery), healPos, 0);
         }
     }
 

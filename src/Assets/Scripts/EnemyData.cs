@@ -1,5 +1,4 @@
 using UnityEngine;
-using BattleParamUtil;
 using static DungeonNetWork;
 using DebugMethods;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using DebugUtil;
 
 public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManager>
 {
@@ -49,9 +48,9 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
             StockCards[id].Object.transform.position = SingletonMonoBehaviour<InGameLayoutStock>.Instance.transform.position;
 
             if (SingletonMonoBehaviour<PlayerStatusAilement>.Instance.IsAilement(PlayerStatusAilement.STATUS.SLOW))
-                MoveTouchCard(StockCards[id], SelectCardMoveTime * 1.4285714f);
+                MoveTouchCard(StockCards[id], SelectCardMoveTime * 1.4285714f, false);
             else
-                MoveTouchCard(StockCards[id], SelectCardMoveTime);
+                MoveTouchCard(StockCards[id], SelectCardMoveTime, false);
 
             StockCards[id].Object.transform.localScale = DrawCardPosition[i].localScale;
             ActiveDrawCard[i] = StockCards[id];
@@ -779,7 +778,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 // ゲーム終了の仕分け
                 if (GetStockCount() >= 1 && is_sel)
                 {
-                    GamePlayEndState = IsComplete() ? E_PLAY_END_STAT.E_PLAY_END_STAT_ATTACK_COMPLETE : E_PLAY_END_STAT.E_PLAY_END_STAT_ATTACK_COMPLETE;
+                    GamePlayEndState = IsComplete() ? E_PLAY_END_STAT.E_PLAY_END_STAT_ATTACK : E_PLAY_END_STAT.E_PLAY_END_STAT_ATTACK;
                 }
                 else
                 {
@@ -813,7 +812,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
             }
             else if (IsTouchSkill)
             {
-                GamePlayEndState = GetStockCount() >= 1 ? E_PLAY_END_STAT.E_PLAY_END_STAT_SKILL_1HAND : E_PLAY_END_STAT.E_PLAY_END_STAT_SKILL_ALL;
+                GamePlayEndState = GetStockCount() >= 1 ? E_PLAY_END_STAT.E_PLAY_END_STAT_SKILL : E_PLAY_END_STAT.E_PLAY_END_STAT_SKILL_REFRESH;
                 GamePlayTime_ = GAME_PLAY_TIME;
 
                 // 敵が選択されていないのなら、次の敵を選択状態に

@@ -148,6 +148,7 @@ public class SkillMaster : ScriptableObject
 		Attack,			// 攻撃数値
 		SkillPower,		// スキル攻撃力
 		Defense,		// 防御力
+		Vague,			// 曖昧系 (補正対象を特定しない)
 	}
 
 	/// 種族

@@ -781,7 +781,7 @@ public class StandBySkillManager : SingletonMonoBehaviour<StandBySkillManager>
 		// スタンバイスキルバフ
 		StartCoroutine(SingletonMonoBehaviour<EffectController>.Instance.StandbySkillSupport(param, index, endEvent));
 		// 特定のキャラ対象スキルは本人だけ
-		bool is_myOnryStandbyskill = param.multiRange == StandBySkillMaster.MultiRange.NONE ? true : false;
+		bool is_myOnryStandbyskill = param.multiRange == StandBySkillMaster.MultiRange.SELF ? true : false;
 		
 		//スキルを発生させた本人のデータを取ってくる
 		userId = attacker.PlayerUserId;
@@ -1213,7 +1213,7 @@ public class StandBySkillManager : SingletonMonoBehaviour<StandBySkillManager>
 		if( IsMulti() )
 		{
 			//自分専用のスキルは他人からはいらない
-			bool is_myOnryStandbyskill = param.multiRange == StandBySkillMaster.MultiRange.NONE ? true : false;
+			bool is_myOnryStandbyskill = param.multiRange == StandBySkillMaster.MultiRange.SELF ? true : false;
 			
 			//はいってない視点であるなら
 			if( is_myOnryStandbyskill && data.PlayerUserId != InGameManager.Instance.AttackUser)

@@ -1,5 +1,3 @@
-using GameDataEditor;
-using MasterDataTable;
 using UnityEngine;
 
 /// <summary>

@@ -22,6 +22,7 @@ public enum TweenType
 public class TweenData
 {
 	private GameObject m_Owner;
+	private bool m_HasOwner;
 	private TweenType m_Type;
 	private float m_Time;
 	private float m_From;
@@ -37,9 +38,18 @@ public class TweenData
 	{
 	}
 
+	/// <summary>
+	/// 持ち主なし (止めるまで、または終わるまで動く)
+	/// </summary>
+	public TweenData(TweenType type, float time, float from, float to, Action<float> onUpdate)
+		: this(null, type, time, from, to, onUpdate)
+	{
+	}
+
 	public TweenData(GameObject owner, TweenType type, float time, float from, float to, Action<float> onUpdate)
 	{
 		m_Owner = owner;
+		m_HasOwner = owner != null;
 		m_Type = type;
 		m_Time = time;
 		m_From = from;
@@ -65,13 +75,13 @@ public class TweenData
 		float t = 0f;
 		while (t < m_Time)
 		{
-			if (m_Owner == null)
+			if (m_HasOwner && m_Owner == null)
 				yield break;
 			m_OnUpdate(Mathf.LerpUnclamped(m_From, m_To, Ease(m_Type, t / m_Time)));
 			yield return null;
 			t += Time.deltaTime;
 		}
-		if (m_Owner == null)
+		if (m_HasOwner && m_Owner == null)
 			yield break;
 		m_OnUpdate(m_To);
 		m_Coroutine = null;

@@ -421,6 +421,7 @@ public class CharaMaster : ScriptableObject
 		Middle,
 		Long,
 		MAX,
+		WITHOUTACTION,	// 行動しないカード (属性なしのタイプ画像)
 	}
 
 	public enum Element

@@ -501,7 +501,7 @@ public class BattleLogic : SingletonMonoBehaviour<BattleLogic>
 		CardData butlerCard = null;
         if (isMulti)
         {
-            butlerCard = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.GetInstance().AttackUser).m_CardDatas[index_unit];
+            butlerCard = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.Instance.AttackUser).m_CardDatas[index_unit];
             //ダイヤェ・・・
             cardData = butlerCard;
         }
@@ -545,9 +545,9 @@ public class BattleLogic : SingletonMonoBehaviour<BattleLogic>
 
 							int damage = 0;
 							//マルチ時のアタック処理
-                            if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.GetInstance().AttackUser).m_CardDatas[index_unit].m_AttackDamage != null)
+                            if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.Instance.AttackUser).m_CardDatas[index_unit].m_AttackDamage != null)
                             {
-                                damage = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.GetInstance().AttackUser).m_CardDatas[index_unit].m_AttackDamage[target.index];
+                                damage = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.Instance.AttackUser).m_CardDatas[index_unit].m_AttackDamage[target.index];
                             }
 
                             if (attOption != null)
@@ -581,7 +581,7 @@ public class BattleLogic : SingletonMonoBehaviour<BattleLogic>
                             int number_unit = 1;
                             if (isMulti)
                             {
-                                number_unit = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.MultiGetAttackUnitCount(InGameManager.GetInstance().AttackUser);
+                                number_unit = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.MultiGetAttackUnitCount(InGameManager.Instance.AttackUser);
                             }
                             else
                             {
@@ -602,7 +602,7 @@ public class BattleLogic : SingletonMonoBehaviour<BattleLogic>
 							//情報に打ち込んでおく。
 							int afterHp = target.ReceiveDamage(damageInfo.damage_last, out damageInfo.damage_last, true, EnemyData.DamageType.Player_NormalAtttack);
 
-							Debug.Log("!!!!!!!!!" + damageInfo.damage_last + "damage = damageRate " + cardData.atk + "cardData.atk " + cardData.GetCorrectDamageSource(CardData.DamageSrcType.ATTACKPOWER));
+							Debug.Log("!!!!!!!!!" + damageInfo.damage_last + "damage = damageRate " + cardData.base_atk + "cardData.atk " + cardData.GetCorrectDamageSource(CardData.DamageSrcType.ATTACKPOWER));
 							AttackInfo attackInfo = new AttackInfo(butlerCard, target, damageInfo, afterHp,compatibility,false,param.element);
 							infos.Add(attackInfo);
 							#endregion
@@ -636,9 +636,9 @@ public class BattleLogic : SingletonMonoBehaviour<BattleLogic>
 
                                 int damage = 0;
                                 //マルチ時のアタック処理
-                                if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.GetInstance().AttackUser).m_CardDatas[index_unit].m_AttackDamage != null)
+                                if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.Instance.AttackUser).m_CardDatas[index_unit].m_AttackDamage != null)
                                 {
-                                    damage = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.GetInstance().AttackUser).m_CardDatas[index_unit].m_AttackDamage[enemy.index];
+                                    damage = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(InGameManager.Instance.AttackUser).m_CardDatas[index_unit].m_AttackDamage[enemy.index];
                                 }
                                 if (attOption != null)
                                 {

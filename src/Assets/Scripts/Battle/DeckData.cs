@@ -441,8 +441,8 @@ bool IsMulti()
 		{
 			string useNo = SingletonMonoBehaviour<CommonDataManager>.Instance.GetUseNo_5cards(deckIdx, i);
 			CommonDataManager.cls_OneCardData cardData = SingletonMonoBehaviour<CommonDataManager>.Instance.GetCardData_Use(useNo);
-			bool elementFlag = !element.HasValue || element == cardData.M_element && element.HasValue;
-			bool typeFlag = !type.HasValue || type == cardData.M_Type && type.HasValue;
+			bool elementFlag = !element.HasValue || element == (LeaderSkillMaster.Element)cardData.M_element && element.HasValue;
+			bool typeFlag = !type.HasValue || type == (LeaderSkillMaster.Type)cardData.M_Type && type.HasValue;
 
 			if (elementFlag && typeFlag)
 			{
@@ -463,8 +463,8 @@ bool IsMulti()
 
 		if (friendCard != null)
 		{
-			bool elementFlag = !element.HasValue || element == friendCard.CharaParam.element && element.HasValue;
-			bool typeFlag = !type.HasValue || type == friendCard.CharaParam.type && type.HasValue;
+			bool elementFlag = !element.HasValue || element == (LeaderSkillMaster.Element)friendCard.CharaParam.element && element.HasValue;
+			bool typeFlag = !type.HasValue || type == (LeaderSkillMaster.Type)friendCard.CharaParam.type && type.HasValue;
 
 			if (elementFlag && typeFlag)
 			{
@@ -488,7 +488,7 @@ bool IsMulti()
 			string useNo = SingletonMonoBehaviour<CommonDataManager>.Instance.GetUseNo_5cards(deckIdx, i);
 			CommonDataManager.cls_OneCardData cardData = SingletonMonoBehaviour<CommonDataManager>.Instance.GetCardData_Use(useNo);
 
-			if (element == cardData.M_element)
+			if (element == (LeaderSkillMaster.Element)cardData.M_element)
 			{
 				int hp = totalHp + Mathf.FloorToInt(cardData.M_HP * value) - cardData.M_HP;
 				totalHp = hp;
@@ -505,7 +505,7 @@ bool IsMulti()
 		int FriendUnitMasterID = fd.FriendUnitMasterID();
 		CardData friendCard = new CardData( null, _CharaMaster.sheets[0].list[FriendUnitMasterID], -1, CardData.USECARDTYPE.DECK_UNIT, SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserID);
 
-		if (friendCard != null && element == friendCard.CharaParam.element)
+		if (friendCard != null && element == (LeaderSkillMaster.Element)friendCard.CharaParam.element)
 		{
 			int hp = totalHp + Mathf.FloorToInt(friendCard.HP * value) - friendCard.HP;
 			totalHp = hp;
@@ -527,7 +527,7 @@ bool IsMulti()
 			string useNo = SingletonMonoBehaviour<CommonDataManager>.Instance.GetUseNo_5cards(deckIdx, i);
 			CommonDataManager.cls_OneCardData cardData = SingletonMonoBehaviour<CommonDataManager>.Instance.GetCardData_Use(useNo);
 
-			if (type != LeaderSkillMaster.Type.ALL && type == cardData.M_Type)
+			if (type != LeaderSkillMaster.Type.All && type == (LeaderSkillMaster.Type)cardData.M_Type)
 			{
 				int hp = totalHp + Mathf.FloorToInt(cardData.M_HP * value) - cardData.M_HP;
 				totalHp = hp;
@@ -544,7 +544,7 @@ bool IsMulti()
 		int FriendUnitMasterID = fd.FriendUnitMasterID();
 		CardData friendCard = new CardData( null, _CharaMaster.sheets[0].list[FriendUnitMasterID], -1, CardData.USECARDTYPE.DECK_UNIT, SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserID);
 
-		if (friendCard != null && type != LeaderSkillMaster.Type.ALL && type == friendCard.CharaParam.type)
+		if (friendCard != null && type != LeaderSkillMaster.Type.All && type == (LeaderSkillMaster.Type)friendCard.CharaParam.type)
 		{
 			int hp = totalHp + Mathf.FloorToInt(friendCard.HP * value) - friendCard.HP;
 			totalHp = hp;

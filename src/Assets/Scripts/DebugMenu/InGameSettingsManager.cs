@@ -1,6 +1,5 @@
 using UnityEngine;
 using Settings;
-using MathEx;
 
 public class InGameSettingsManager {
 

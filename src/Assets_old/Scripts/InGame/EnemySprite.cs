@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
 using CybeVex;
 using UnityEngine;
-using AppAnsyc;
 
 /// <summary>
 /// 敵キャラの表示を制御します

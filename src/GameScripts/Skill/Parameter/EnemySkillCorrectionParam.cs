@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FloorCarrierData;
-using EnemyAIData ;
 using System.Linq ;
 using UnityEngine;
 

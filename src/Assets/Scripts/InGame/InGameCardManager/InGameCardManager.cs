@@ -104,7 +104,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 this.CheatOnBoostCard(line_index);
             });
             boostCard.CardObj.SetCardInfo_Boost(boostCard.Number, activeCard.LCParam);
-            base.StartCoroutine(Helper.WaitAction(this.ENDTIME_SCALE_FADEOUT, delegate
+            base.StartCoroutine(Helper.WaitAction(ENDTIME_SCALE_FADEOUT, delegate
             {
                 boostCard.CardObj.renderer_Jewel.enabled = true;
             }));
@@ -203,7 +203,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
         {
             if (SingletonMonoBehaviour<InGameTimerUI>.Instance.isWaitForStartCountDown && this.CurrentGetFieldCardNum > 0)
             {
-                SingletonMonoBehaviour<InGameTimerUI>.Instance.StartCountDown(InGameCardManager.GAME_PLAY_TIME);
+                SingletonMonoBehaviour<InGameTimerUI>.Instance.StartCountDown(this.GAME_PLAY_TIME);
                 this.Reset_SkillCardHighlight();
             }
         }
@@ -211,7 +211,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
         {
             SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo(SingletonMonoBehaviour<InGameNetWorkManager>.Instance.UserId).SendSkillState_Update();
             SingletonMonoBehaviour<InGameNetWorkManager>.Instance.AutoPlaySkillSkillStateUpdate();
-            SingletonMonoBehaviour<InGameTimerUI>.Instance.StartCountDown(InGameCardManager.GAME_PLAY_TIME);
+            SingletonMonoBehaviour<InGameTimerUI>.Instance.StartCountDown(this.GAME_PLAY_TIME);
             this.Reset_SkillCardHighlight();
         }
     }

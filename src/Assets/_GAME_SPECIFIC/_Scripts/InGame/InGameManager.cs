@@ -688,7 +688,7 @@ static readonly int[] tipsID_GameOver =
 				icon.GetCardData().ResetSkillCount();
 			}
 
-			foreach ( CardData unit in SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( isSkipStun: false))
+			foreach ( CardData unit in SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( false))
 			{
 				if( ResumeDataManager.isResume)
 				{
@@ -738,7 +738,7 @@ static readonly int[] tipsID_GameOver =
 		EnemyWave.Clear();
 
 		//エネミーの出現リスト生成
-		EnemyData[] temp = StageMan.GetNextWave();
+		EnemyData[] temp = StageMan.GetNextWave().ToArray();
 		foreach (EnemyData value in temp)
 		{
 			EnemyWave.Add( value);
@@ -796,7 +796,7 @@ static readonly int[] tipsID_GameOver =
 					LHDebug.Log("PhaseEnemyWave End");
 					StartCoroutine(PhaseFirst());
 					LHDebug.Log("WAVE開始");
-					StartCoroutine(SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Battle_AdditiveAction(LeaderSkillMaster.AdditiveAction_Condition.OnWaveStart));
+					StartCoroutine(SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Battle_AdditiveAction(LeaderSkillMaster.AdditiveAction_Condition.OnWaveStart, null, null));
 				}
 			);
 			yield return null;
@@ -873,7 +873,7 @@ static readonly int[] tipsID_GameOver =
 		SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Battle_CheckLeaderSkillProbability();
 
 		// リーダースキル・フレンドスキル更新
-		SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Update_OnPhaseFirst(IsMulti());
+		SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Update_OnPhaseFirst(IsMulti(), string.Empty);
 
 		// ユニットカード取得効果音更新
 		SingletonMonoBehaviour<InGameCardManager>.Instance.Reset_IndexSEGetUnitCard();
@@ -926,7 +926,7 @@ static readonly int[] tipsID_GameOver =
 
 		// 追加攻撃スコアを初期化する
 		{
-			CardData[] units = SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( isSkipStun:false);
+			CardData[] units = SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( false);
 			for( int i = 0; i < units.Length; ++i)
 			{
 				units[i].additiveAttackData.Reset();
@@ -1175,7 +1175,7 @@ static readonly int[] tipsID_GameOver =
 
 		CardMan.ClearCurrentGetFieldCard();
 
-		CardData[] cards = SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( isSkipStun:false);
+		CardData[] cards = SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( false);
 		for (int i=0; i < cards.Length; i++)
 		{
 			cards[ i].ResetAttackDatas();
@@ -1669,7 +1669,7 @@ static readonly int[] tipsID_GameOver =
 				SkillIconObject icon = SingletonMonoBehaviour<InGameCardManager>.Instance.SkillIcon[i];
 				icon.gameObject.transform.position = SingletonMonoBehaviour<InGameCardManager>.Instance.pos_skillIcon_Under[ i].position;
 
-				icon.SetVisible( value: true);
+				icon.SetVisible( true);
 			}
 			StartCoroutine(PhaseEnemyWave());
 		}
@@ -1775,7 +1775,7 @@ static readonly int[] tipsID_GameOver =
 		SingletonMonoBehaviour<EffectController>.Instance.AuraEffectInit();
 
 		// リーダースキルの停止状態確認・リーダースキルボタンの色更新
-		SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Update_OnPhaseAttack( false);
+		SingletonMonoBehaviour<LeaderSkillManager>.Instance.LeaderSkillProcess_Update_OnPhaseAttack( false, string.Empty);
 		SingletonMonoBehaviour<LeaderSkillManager>.Instance.EntryPoint_LeaderSkill_Refresh( LeaderSkillManager.CorrectionPhase.ATTACK );
 
 		//スタンバイスキルを先にセットしておく
@@ -2831,7 +2831,7 @@ static readonly int[] tipsID_GameOver =
 		SingletonMonoBehaviour<InGameCardManager>.Instance.m_EnemyTarget.SetActive(false);
 
 		int i=0;
-		foreach (CardData cardData in SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( isSkipStun:false))
+		foreach (CardData cardData in SingletonMonoBehaviour<SkillManager>.Instance.GetCurCardDatas( false))
 		{
 			if( cardData.IsUseSkill)
 			{

@@ -1,12 +1,8 @@
-using Mogera;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using CybeVex;
-using SpriteRenderer_Extension;
-using LH_Extension;
-using UnityEGameFW;
-using UnityEGameFW.DataGate;
+using static SpriteRenderer_Extension;
 
 public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManager>
 {
@@ -375,7 +371,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 // 時間がたつとおわる
                 if (SingletonMonoBehaviour<InGameTimerUI>.Instance.isBackCountEnd || isComplete || (SingletonMonoBehaviour<InGameTutorialManager>.Instance.isTutorial && SingletonMonoBehaviour<InGameTutorialManager>.Instance.isEndPlay))
                 {
-					this.StopFieldCardSignAll();
+					StopFieldCardSignAll();
 					if (this.IsComplete())
 					{
 						EndFieldCardGet();
@@ -693,6 +689,20 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 			obj.renderer.enabled		= true;
 			obj.SetAlpha(1.0f);
 		}
+	}
+
+	/// <summary>
+	/// 中央のUI(山札・手札)をカーブで縮めて消す (ShowStockObject で戻る)
+	/// </summary>
+	public IEnumerator FadeOutCenterUI()
+	{
+		Vector3 scale	= m_CardPlace.transform.localScale;
+		float time		= curve_CenterUIScaleDown != null && curve_CenterUIScaleDown.length > 0 ? curve_CenterUIScaleDown[curve_CenterUIScaleDown.length - 1].time : 0f;
+		for (float t = 0f; t < time; t += Time.deltaTime) {
+			m_CardPlace.transform.localScale = scale * curve_CenterUIScaleDown.Evaluate(t);
+			yield return null;
+		}
+		m_CardPlace.SetActive (false);
 	}
 
 	protected void SetCardTexture(CardInfo card)

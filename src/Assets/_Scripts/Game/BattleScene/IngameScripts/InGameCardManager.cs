@@ -2,13 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LHDebugDraw;
-using LHDebugDraw.Extension;
 using CybeVex;
-using LHDataStructure;
 using System.Linq;
-using ExExtensionMethod = ExtensionMethod.ExtensionMethod;
-using MyExtension;
 
 /// <summary>
 /// カードの管理を行うクラス
@@ -122,7 +117,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 				Debug.Log("!!!!!!!!! Destroy :" + index);
 				return;
 			}
-			CybeVex.EffectLoader_Extension.DestroyEffect(SingletonMonoBehaviour<EffectLoader>.Instance, effects[index], 0)  ;
+			EffectLoader_Extension.DestroyEffect(SingletonMonoBehaviour<EffectLoader>.Instance, effects[index], 0)  ;
 		}
 
 		public static void DestroyAll(){

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using CybeVex;
 using System.Collections.Generic;
-using ExtensionMethod;
 
 /// <summary>
 /// インゲームシーンのステージレイアウトカード置き場を管理するクラス

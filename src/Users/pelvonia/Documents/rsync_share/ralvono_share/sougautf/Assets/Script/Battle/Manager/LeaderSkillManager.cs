@@ -1584,11 +1584,11 @@ public class LeaderSkillManager : SingletonMonoBehaviour<LeaderSkillManager>
             }
 
             isSpecialConditionPassed [(int)LeaderSkillMaster.SpecialCondition.None] = true;
-            isSpecialConditionPassed [(int)LeaderSkillMaster.SpecialCondition.IsComplete] = SingletonMonoBehaviour<InGameCardManager>.Instance.IsComplete ();
+            isSpecialConditionPassed [(int)LeaderSkillMaster.SpecialCondition.FieldCard_Complete] = SingletonMonoBehaviour<InGameCardManager>.Instance.IsComplete ();
 
             if (isMulti && userId != string.Empty) 
             {
-                isSpecialConditionPassed [(int)LeaderSkillMaster.SpecialCondition.IsComplete] = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo (userId).m_IsComplete;
+                isSpecialConditionPassed [(int)LeaderSkillMaster.SpecialCondition.FieldCard_Complete] = SingletonMonoBehaviour<InGameNetWorkManager>.Instance.GetMyPlyaerInfo (userId).m_IsComplete;
             }
         }
 
