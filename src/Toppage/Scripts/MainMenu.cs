@@ -155,7 +155,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 		
 			yield return null;
 		}
-		SoundManager.Instance.Play(CybeVex.SoundPlayerType.Bgm, m_Bgm);
+		CybeVex.SoundManager.Instance.Play(CybeVex.SoundPlayerType.Bgm, m_Bgm);
 
 		bool isFadeEnd = false;
 		TransitionManager.Instance.FadeIn(0.3f, () => isFadeEnd = true);
@@ -332,7 +332,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 			if (m_TouchBlocker != null) { m_TouchBlocker.SetActive(true); }
 			Debug.Log("メニューの退場 待ち処理　" + subMenuPost);
 			AnimationUtil.ReversePlay(gameObject.animation);
-			yield return StartCoroutine(m_activeMenu.GetComponent<SubMenu>().MenuOut());
+			yield return StartCoroutine(m_activeMenu.GetComponent<SubMenu>().MenuOut(null));
 			if (subMenuPost != null)
 			{
 				Debug.Log("起動終了　事後処理　" + subMenuPost);
@@ -353,7 +353,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 			Debug.Log("起動　開始　事前処理" + subMenuPre);
 			subMenuPre.PreProcess();
 			Debug.Log("起動　開始　事前処理 Ｗａｉｔ" + subMenuPre);
-			yield return StartCoroutine(subMenuPre.PreProcess_Wait());
+			yield return StartCoroutine(subMenuPre.PreProcess_Wait(null));
 		}
 
 		yield return null;
@@ -373,7 +373,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 
 		Debug.Log("選択メニューの入場 待ち処理");
 		AnimationUtil.NormalOrderPlay(gameObject.animation);
-		yield return StartCoroutine(m_activeMenu.GetComponent<SubMenu>().MenuIn());
+		yield return StartCoroutine(m_activeMenu.GetComponent<SubMenu>().MenuIn(null));
 
 		if (subMenuPre != null)
 		{
@@ -406,7 +406,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 
 		yield return new WaitForSeconds(0.3f);
 
-		SoundManager.Instance.Stop(CybeVex.SoundPlayerType.Bgm);
+		CybeVex.SoundManager.Instance.Stop(CybeVex.SoundPlayerType.Bgm);
 
 		yield return new WaitForSeconds(1.0f);
 

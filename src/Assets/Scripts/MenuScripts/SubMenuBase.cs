@@ -130,7 +130,7 @@ public abstract class SubMenuBase : MonoBehaviour
 		SingletonMonoBehaviour<LoadEffectManager>.Instance.startConnect(0);
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request(cmd,	(NetworkManager.Result result) =>
 		{
-			if (result.Error == NwError.NONE)
+			if (result.Error == NetworkError.NoError)
 			{
 //				ガチャとトップメニューのAssetBundle予約
 				SingletonMonoBehaviour<AssetBundleManager>.Instance.ReserveDownloadAssetBundle(cmd.outParam._00, AssetBundleManager.LoadTiming.MainMenuTop);

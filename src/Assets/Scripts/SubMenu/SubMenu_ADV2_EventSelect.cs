@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DungeonSystem;
 
 public class SubMenu_ADV2_EventSelect : SingletonMonoBehaviour<SubMenu_ADV2_EventSelect> {
 
@@ -69,7 +68,7 @@ public class SubMenu_ADV2_EventSelect : SingletonMonoBehaviour<SubMenu_ADV2_Even
     
             GameObject obj = NGUITools.AddChild(m_ScrollGrid.gameObject, m_ListItemPrefs);
             m_ListItem.Add(obj.GetComponent<EventListItem>());
-            EventListItem.ListMode mode = eventArea.Count > i ? EventListItem.ListMode.Open : EventListItem.ListMode.LateOpen;
+            EventListItem.ListMode mode = eventArea.Count > i ? EventListItem.ListMode.Solo : EventListItem.ListMode.Multi;
 
             m_ListItem[i].setData(i, area[i], mode, pushEventSelect);
             m_ListItem[i].setName(eventArea.Count <= i , area[i]._00-1);

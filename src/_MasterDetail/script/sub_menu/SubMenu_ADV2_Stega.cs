@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CsffDowndloadVo = GameDowndloadManager.DownloadStatus.CsffDowndloadVo;
-using DownloadTask = GameDowndloadManager.DownloadStatus.DownloadTask;
 
 public class SubMenu_ADV2_Stega : SubMenuBase {
 

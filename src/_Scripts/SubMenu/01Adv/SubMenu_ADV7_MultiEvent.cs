@@ -64,7 +64,7 @@ public class SubMenu_ADV7_MultiEvent : SubMenuBase
 			createEmptyWindow();
 		}
 
-		FooterScroolText.Instance.Reset((int)FooterScroolText.TEXT_TAG._43_);
+		FooterScroolText.Instance.Reset((int)FooterScroolText.TEXT_TAG._43_MULTI_EVENT);
 	}
 	
 	// ===========================================================
@@ -122,7 +122,7 @@ public class SubMenu_ADV7_MultiEvent : SubMenuBase
 		{
 			m_btns.Add(NGUITools.AddChild(m_buttonGrid, m_stageButtonPrefab));
 			item = m_btns[i];
-			mode = normal.Count > i ? EventListItem.ListMode.CHARA : EventListItem.ListMode.EVENT;
+			mode = normal.Count > i ? EventListItem.ListMode.Multi : EventListItem.ListMode.Solo;
 			item_s = item.GetComponent<EventListItem>();
 			item_s.setData(i, m_data[i], mode, pushSelectEvent);
 			item_s.setName(normal.Count > i, m_data[i]._00-1);

@@ -49,7 +49,7 @@ public class SubMenu_FRIEND3_ : FriendListBase
 
 		m_showEditWindow = true;
 
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.Type.FRIEND_LIST);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._30_PLAYRE_SEARCH);
 	}
 
 	// 後処理

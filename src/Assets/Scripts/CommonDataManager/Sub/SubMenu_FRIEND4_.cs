@@ -49,7 +49,7 @@ public class SubMenu_FRIEND4_ : SubMenuBase
 	{
 		base.PreProcess();
 		setInviteStatus();
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.Type.FRIEND_INVITE);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._33_FRIEND_INVITES);
 	}
 
 	// 後処理
@@ -156,7 +156,7 @@ public class SubMenu_FRIEND4_ : SubMenuBase
 	// LINEで送信を押下
 	public void pushLineBtn()
 	{
-		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.CategoryType.CODE_LINE];
+		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.eCategory.SHARE_LINE];
 		string str = string.Empty;
 		for (int i = 0; i < temp.m_text.Count; i++)
 		{
@@ -170,7 +170,7 @@ public class SubMenu_FRIEND4_ : SubMenuBase
 	// Twitterで送信を押下
 	public void pushTwitterBtn()
 	{
-		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.CategoryType.CODE_TWITTER];
+		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.eCategory.SHARE_TWITTER];
 		string str = string.Empty;
 		for (int i = 0; i < temp.m_text.Count; i++)
 		{
@@ -185,7 +185,7 @@ public class SubMenu_FRIEND4_ : SubMenuBase
 	// メールで送信を押下
 	public void pushMailBtn()
 	{
-		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.CategoryType.CODE_MAIL];
+		InfomationTextMaster.Category temp = DataLoader.GetMasterData<InfomationTextMaster>().category[(int)InfomationTextMaster.eCategory.SHARE_MAIL];
 		string str = string.Empty;
 		for (int i = 0; i < temp.m_text.Count; i++)
 		{

@@ -196,7 +196,7 @@ public class SubMenu_OPTION0_Menu : SubMenuBase
 		KpiSendWrapper.SendEvent("VIEW_OPTION_HOME");
 
 		// フッタースクロールテキスト設定
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset();
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._31_OPTION_TOP);
 	}
 
 	public override void PostProcess()

@@ -179,7 +179,7 @@ public class PurchaseWindow : MonoBehaviour {
 
 				NwErrorManager.Instance.IsTitleBack = false;
 
-				if( result.Error == NetworkError.NoError && error == PurchaseManager.Error.NONE ) {
+				if( result.Error == NetworkError.NoError && error == PurchaseManager.Error.NoError ) {
 					NwErrorManager.Instance.IsTitleBack = true;
 					if( m_datas[index].m_TradeCnt != -1 ){
 						m_datas[index].m_TradeCnt = Mathf.Max(m_datas[index].m_TradeCnt - 1, 0);

@@ -30,7 +30,7 @@ public class SubMenu_ADV7_MultiStageSelect : SubMenuBase {
         name;
         m_AreaName.text =
         name;
-        SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._44_ADV7_MULTI_EVENT);
+        SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._44_MULTI_STAGE);
     }
     public override void PostProcess() {
         base.PostProcess();

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CsffDowndloadVo = GameDowndloadManager.DownloadStatus.CsffDowndloadVo;
-using DownloadTask = GameDowndloadManager.DownloadStatus.DownloadTask;
 
 public class SubMenu_ADV2_StageSelect : SingletonMonoBehaviour<SubMenu_ADV2_StageSelect>
 {

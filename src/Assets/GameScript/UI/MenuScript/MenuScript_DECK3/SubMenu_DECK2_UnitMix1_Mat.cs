@@ -281,7 +281,7 @@ public class SubMenu_DECK2_UnitMix1_Mat : SubMenuIconListBase
 		}
 
 		//インフォに何か表示がある場合、合成の材料には使えないので、強制解除をかける
-		if (icon.M_infoType != ListIcon2.IconInfoType.None)
+		if (icon.M_infoType != ListIcon2.e_INFO_TYPE.NON)
 		{
 			m_SelectUsedNo.Remove(icon.M_UsedNo);
 		}

@@ -220,7 +220,7 @@ public class SubMenu_SHOP3_Purchase : SubMenuBase
         n.StartShopBuy(m_datas[index].m_Product, delegate(NetworkManager.Result result, PurchaseManager.Error error)
         {
 			SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
-            if (result.Error == NetworkError.NoError && error == PurchaseManager.Error.PurchaseOk)
+            if (result.Error == NetworkError.NoError && error == PurchaseManager.Error.NoError)
             {
                 //リストを更新
                 if (m_datas[index].m_TradeCnt != -1)

@@ -99,13 +99,13 @@ public class SubMenu_SHOP1_RareGacha : SubMenuBase
 
 
 		// チュートリアル進行がガチャ引き誘導プレイ中だったらstepフレームを出す
-		if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)AUTH_TUTORIAL.GACHA_PLAY_2 )
+		if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)NwCmdTutorialUpdate.PROGRES._11_GACHA_START )
 		{
 			SingletonMonoBehaviour<MenuTutorialControl>.Instance.SetTutorial("GACHA_PLAY_2");
 		}
 
 		// チュートリアル進行がガチャ引き誘導プレイ完了だったらstepフレームを出す
-		if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)AUTH_TUTORIAL.GACHA_PLAY_4 )
+		if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)NwCmdTutorialUpdate.PROGRES._12_DECK_EDIT )
 		{
 			// チュートリアル テキスト、フレーム の呼び出し
 			SingletonMonoBehaviour<MenuTutorialControl>.Instance.SetTutorial("GACHA_PLAY_4");
@@ -247,7 +247,7 @@ public class SubMenu_SHOP1_RareGacha : SubMenuBase
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 				if (result.Error == NetworkError.NoError)
 				{
-					 if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)AUTH_TUTORIAL.GACHA_PLAY_2 )
+					 if ( SingletonMonoBehaviour<NetworkManager>.Instance.Auth.TutorialProgress == (int)NwCmdTutorialUpdate.PROGRES._11_GACHA_START )
 					 {
 						 connectTutorialUpdate();
 						 return;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION1_Code : SubMenuBase
 {
@@ -27,7 +26,7 @@ public class SubMenu_OPTION1_Code : SubMenuBase
 	{
 		base.PreProcess();
 		
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_CODE);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._32_SERIAL_CODE_INPUT);
 	}
 	
 	public override void PostProcess()

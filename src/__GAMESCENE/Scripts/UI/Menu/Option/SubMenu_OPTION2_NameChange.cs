@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION2_NameChange : SubMenuBase
 {
@@ -28,7 +27,7 @@ public class SubMenu_OPTION2_NameChange : SubMenuBase
 		base.PreProcess();
 		
 		m_editWindow.EditText = SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_UserName;
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_NAME);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._37_NAME_CHANGE);
 	}
 	
 	public override void PostProcess()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION2_PlayerInfo : SubMenuBase
 {
@@ -53,7 +52,7 @@ public class SubMenu_OPTION2_PlayerInfo : SubMenuBase
 		}
 		
 		createList();
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_PLAYER);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._36_PLAYER_INFO);
 	}
 	
 	public override void PostProcess()
@@ -75,7 +74,7 @@ public class SubMenu_OPTION2_PlayerInfo : SubMenuBase
 		{
 			m_btns.Add( NGUITools.AddChild( m_buttonGrid, m_stageButtonPrefab ) );
 			OptionListItem a = m_btns[i].GetComponent<OptionListItem>();
-			a.setData(ModeMng.ModeID.OPTION_LIST_PLAYER_0 + i, getItemName(i), OptionListItem.ListMode.PlayerInfo);
+			a.setData((int)ItemMode.NameChange + i, getItemName(i), OptionListItem.ListMode.PlayerInfo);
 			a.setPushITemDel(cbPushItem);
 		}
 		

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION2_PurchaseHistory : SubMenuBase
 {
@@ -29,7 +28,7 @@ public class SubMenu_OPTION2_PurchaseHistory : SubMenuBase
 		
 		setWindow();
 		
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_HISTORY);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._38_PURCHASE_SITUATION);
 	}
 	
 	public override void PostProcess()

@@ -56,7 +56,7 @@ public class SubMenu_OPTION3_Setting : SubMenuBase
 	public override void PreProcess()
 	{
 		base.PreProcess();
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_GRAVITY);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._34_SETTING);
 	}
 	
 	public override void PostProcess()

@@ -25,7 +25,7 @@ public class SubMenu_OPTION4_Help : SubMenuBase
 		m_data = DataLoader.GetMasterData<HelpMaster>().category;
 		createList();
 		
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_HELP);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._35_HELP);
 	}
 	
 	public override void PostProcess()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION5_DeviceTakeOver : SubMenuBase
 {
@@ -52,7 +51,7 @@ public class SubMenu_OPTION5_DeviceTakeOver : SubMenuBase
 		}
 		
 		createList();
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_MIGRATION);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._40_TERMINAL_TAKEOVER_TOP);
 	}
 	
 	public override void PostProcess()
@@ -74,7 +73,7 @@ public class SubMenu_OPTION5_DeviceTakeOver : SubMenuBase
 		{
 			m_btns.Add( NGUITools.AddChild( m_buttonGrid, m_stageButtonPrefab ) );
 			OptionListItem a = m_btns[i].GetComponent<OptionListItem>();
-			a.setData(ModeMng.ModeID.OPTION_LIST_TAKE_0 + i, getItemName(i), OptionListItem.ListMode.TakeOver);
+			a.setData((int)ItemMode.Issue + i, getItemName(i), OptionListItem.ListMode.TakeOver);
 			a.setPushITemDel(cbPushItem);
 		}
 		

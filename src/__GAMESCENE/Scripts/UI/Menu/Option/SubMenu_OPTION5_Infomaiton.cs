@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 public class SubMenu_OPTION5_Infomaiton : SubMenuBase
 {
@@ -28,7 +27,7 @@ public class SubMenu_OPTION5_Infomaiton : SubMenuBase
 		base.PreProcess();
 		setDescription();
 		
-		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(Message.HELP_TEXT_CONTENTID.OPTION_INFORMATION);
+		SingletonMonoBehaviour<FooterScroolText>.Instance.Reset(FooterScroolText.TEXT_TAG._39_SUPPORT_TOP);
 	}
 	
 	public override void PostProcess()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mst;
 
 public class ListIconConfirm : ListIcon2 {
 	//コスト

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mst;
 
 public class ListIconDeck : ListIcon2 {
 	[System.Serializable]

@@ -279,7 +279,7 @@ public class SubMenu_DECK5_UnitSale : SubMenuIconListBase
             m_SelectIcon.Add(icon.M_UsedNo);
         }
 
-        if (icon.M_infoType != ListIcon2.BattleInfoType.OFF)
+        if (icon.M_infoType != ListIcon2.e_INFO_TYPE.NON)
         {
             m_SelectIcon.Remove(icon.M_UsedNo);
         }

@@ -44,13 +44,13 @@ public class SubMenu_DECK5_UnitSaleWarning2 : SubMenuWarningBase
                 string data = unitIcon[i];
                 CommonDataManager.cls_OneCardData card = SingletonMonoBehaviour<CommonDataManager>.Instance.GetCardData_Use(data);
 
-                if (card.M_Rera < CommonDataManager.CARD_RERA.CARD_RERA_6 && card.M_exp == 0)
+                if (card.M_Rera < CharaMaster.Rare.Rare_6 && card.M_exp == 0)
                 {
                     m_UnitIconS_Mat[i].gameObject.SetActive(false);
                     continue;
                 }
 
-                if(card.M_Rera >= CommonDataManager.CARD_RERA.CARD_RERA_6) { evol = true; }
+                if(card.M_Rera >= CharaMaster.Rare.Rare_6) { evol = true; }
                 if (card.M_exp > 0) { levelup = true; }
 
                 m_UnitIconS_Mat[i].SetCharaParam_Card(i, card, data);

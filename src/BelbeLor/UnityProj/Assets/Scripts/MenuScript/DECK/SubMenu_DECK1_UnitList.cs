@@ -367,7 +367,7 @@ public class SubMenu_DECK1_UnitList : SubMenuIconListBase
         nw.StartNwCmd_UnitSetdeck(SingletonMonoBehaviour<CommonDataManager>.Instance.M_SelectDeck, m_UnitUsedNoList,
                                   (NetworkManager.Result result) =>
 		{
-			if (result.Error == Error.None)
+			if (result.Error == NetworkError.NoError)
 			{
 				this.KpiPostProcess();
 			}

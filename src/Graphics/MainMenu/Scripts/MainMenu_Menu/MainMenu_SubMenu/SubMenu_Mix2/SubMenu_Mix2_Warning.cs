@@ -52,7 +52,7 @@ public class SubMenu_Mix2_Warning : MonoBehaviour
 
 
         // 進化前と進化後のコストを取得
-        Dictionary<int, CharaMaster.Param> pDictionary = DataLoader.GetMasterData<CharaMaster>().sheets[ 0x00 ].list;
+        List<CharaMaster.Param> pDictionary = DataLoader.GetMasterData<CharaMaster>().sheets[ 0x00 ].list;
         CharaMaster.Param _MatParam = pDictionary[ _EvolParam.baseId ];
         CharaMaster.Param _AfterParam = pDictionary[ _EvolParam.afterId ];
 

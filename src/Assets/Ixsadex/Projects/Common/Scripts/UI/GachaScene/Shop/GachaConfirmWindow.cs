@@ -354,7 +354,7 @@ public class GachaConfirmWindow : MonoBehaviour
     /// </summary>
     private void setTutorial()
     {
-        if (NetworkManager.Instance.Auth.TutorialProgress == TutorialFlags.ShopStep11_Gacha_Play_3)
+        if (NetworkManager.Instance.Auth.TutorialProgress == (int)NwCmdTutorialUpdate.PROGRES._11_GACHA_START)
         {
             MenuTutorialControl.Instance.SetTutorial("GACHA_PLAY_3");
         }
