@@ -1,6 +1,7 @@
 // The start: what the Unity player does for the game. It registers each scene's root objects, builds
 // the first scene, runs frames of game time, and plays the scripted input given on the command line.
 //   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type.Method]... [--click "text"]...
+// Unless the setting GAME_SERVER names a server, it starts the game server stand-in on a free port of 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,12 +9,29 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
+/// <summary>The scenes the player knows, as the Unity project's build settings list them.</summary>
+public static class PlayerScenes
+{
+	/// <summary>The game's scenes (ScenesName) and the debug scenes with their root components; the engine's placeholders fill the rest.</summary>
+	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
+	{
+		{ "NwSampleMain", new[] { typeof(NwSampleMain), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
+			typeof(AssetBundleHelper), typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(UIRoot) } },
+	};
+
+	/// <summary>The game's scenes, and a debug or sample scene named after its one root, a MonoBehaviour of the game.</summary>
+	public static void Register(string first)
+	{
+		foreach (var s in Scenes)
+			EngineHost.RegisterScene(s.Key, s.Value);
+		Type root = typeof(ScenesName).Assembly.GetType(first);
+		if (!Scenes.ContainsKey(first) && root != null && typeof(MonoBehaviour).IsAssignableFrom(root))
+			EngineHost.RegisterScene(first, root);
+	}
+}
+
 static class Program
 {
-	/// <summary>The game's scenes (ScenesName) and their root components; the engine's placeholders fill the rest.</summary>
-	static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
-	{
-	};
 
 	static int Main(string[] args)
 	{
@@ -36,13 +54,20 @@ static class Program
 			}
 		}
 
-		Register(scene);
+		// The game server stand-in runs beside the game unless the setting GAME_SERVER names a server.
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
+		{
+			var server = new GameServer();
+			server.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER", server.Host);
+		}
+		PlayerScenes.Register(scene);
 		EngineHost.LoadScene(scene);
 		float stepAt = Time.time + wait;
 		int next = 0;
 		while (Time.time < seconds && !EngineHost.QuitRequested)
 		{
-			if (next < steps.Count && (EngineHost.Idle || Time.time >= stepAt))
+			if (next < steps.Count && Time.frameCount > 0 && (EngineHost.Idle || Time.time >= stepAt))
 			{
 				Play(steps[next++]);
 				stepAt = Time.time + wait;
@@ -52,16 +77,6 @@ static class Program
 		EngineHost.Quit();
 		Console.WriteLine("Ended in scene: " + EngineHost.SceneName);
 		return 0;
-	}
-
-	/// <summary>The game's scenes, and a debug or sample scene named after its one root, a MonoBehaviour of the game.</summary>
-	static void Register(string first)
-	{
-		foreach (var s in Scenes)
-			EngineHost.RegisterScene(s.Key, s.Value);
-		Type root = typeof(ScenesName).Assembly.GetType(first);
-		if (!Scenes.ContainsKey(first) && root != null && typeof(MonoBehaviour).IsAssignableFrom(root))
-			EngineHost.RegisterScene(first, root);
 	}
 
 	static void Play(KeyValuePair<string, string> step)

@@ -55,6 +55,18 @@ namespace UnityEngine
 			return (Component)Object.FindObjectOfType(type);
 		}
 
+		/// <summary>A fresh start of the player: every object goes (kept ones too), with what waited on them.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in Engine.s_objects.ToList())
+				if (!go.m_destroyed && go.transform.m_parent == null)
+					Engine.DestroyNow(go);
+			Engine.s_coroutines.Clear();
+			Engine.s_invokes.Clear();
+			Engine.s_nextScene = null;
+			Application.s_quit = false;
+		}
+
 		/// <summary>The player quits: OnApplicationQuit on every live MonoBehaviour.</summary>
 		public static void Quit()
 		{

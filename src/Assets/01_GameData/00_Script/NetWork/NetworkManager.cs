@@ -344,7 +344,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager> {
 
 		NwCmdBoot cmd	= new NwCmdBoot(config.Stage);
 		Request(cmd);
-		while (!request.IsDone) {
+		while (!isDone) {
 			yield return null;
 		}
 
@@ -365,7 +365,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager> {
 
 			if (auth.UserId == string.Empty) {
 				Request(new NwCmdEntry());
-				while (!request.IsDone) {
+				while (!isDone) {
 					yield return null;
 				}
 			}

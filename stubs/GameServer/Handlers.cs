@@ -1,0 +1,275 @@
+// The game server stand-in's answers, one per API path (see GameServer.cs): the login and the plain
+// state the client reads back are kept; every other path answers a success whose fields are all
+// present and plain, with the user's data version where the reply carries it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+public partial class GameServer
+{
+	const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
+	const int InvalidTransferId = 10005;
+
+	static string Now
+	{
+		get { return DateTime.Now.ToString(TimeFormat, CultureInfo.InvariantCulture); }
+	}
+
+	void On(string path, Func<Request, object> handler)
+	{
+		m_handlers[path] = handler;
+	}
+
+	/// <summary>A path whose answer is the blank reply, with the data version in _00 when the reply has one.</summary>
+	void Plain<T>(string path)
+	{
+		On(path, r =>
+		{
+			T reply = Blank<T>();
+			var dv = typeof(T).GetField("_00");
+			if (r.User != null && dv != null && dv.FieldType == typeof(int))
+				dv.SetValue(reply, r.User.DataVersion);
+			return reply;
+		});
+	}
+
+	void AddHandlers()
+	{
+		// start-up and login
+		On("/boot", r => new NwParseBase.Data<string, string, string> { _00 = Host, _01 = new NwConfig().Stage, _02 = "http://" + Host + "/webview/" });
+		On("/entry", Entry);
+		On("/token", r =>
+		{
+			User user = Require(r);
+			user.Token = Random16();
+			return new NwParseBase.Data<string> { _00 = m_encrypt.EncryptByToken(user.Token, FixedHashKey) };
+		});
+		On("/login", Login);
+		On("/transfer", r =>
+		{
+			User user = m_users.Values.FirstOrDefault(u => u.TransferId != "" && u.TransferId == r.Str("transfer_id"));
+			if (user == null)
+				throw new Failure(InvalidTransferId, "transfer id not found");
+			user.TransferId = "";
+			return new NwParseBase.Data<string, string, int> { _00 = user.Id, _01 = m_encrypt.EncryptByToken(user.Password, FixedHashKey), _02 = user.DataVersion };
+		});
+		On("/maketransfer", r =>
+		{
+			User user = Require(r);
+			user.TransferId = Random16().ToUpperInvariant();
+			return new NwParseBase.Data<string> { _00 = user.TransferId };
+		});
+		On("/dataver", r => new NwParseBase.Data<int> { _00 = Require(r).DataVersion });
+		On("/template", r => new NwParseBase.Data<int> { _00 = Require(r).DataVersion });
+		On("/policy/update", r => "");
+
+		// player
+		On("/name", r =>
+		{
+			Require(r).Name = r.Str("name");
+			return new NwParseBase.Data<string, string> { _00 = "ok", _01 = null };
+		});
+		On("/tutorial/update", r =>
+		{
+			Require(r).TutorialProgress = r.Int("progress");
+			return "";
+		});
+		On("/tutorial/select", TutorialSelect);
+		On("/applstart", Applstart);
+		On("/resume", r => Stamina());
+		On("/stamina", r => Stamina());
+
+		// units and decks
+		On("/unit/decklist", r =>
+		{
+			var reply = Blank<NwCmdUnitDecklist.OutParam>();
+			reply._00 = Require(r).SelectedDeck;
+			reply._01 = r.User.Decks.ToArray();
+			return reply;
+		});
+		On("/unit/setdeck", SetDeck);
+		On("/unit/favorite", r =>
+		{
+			NwDataPlayerUnit unit = Require(r).Units.FirstOrDefault(u => u._00 == r.Str("unit_id"));
+			if (unit != null)
+				unit._04 = r.Int("favorite");
+			var reply = Blank<NwCmdUnitFavorite.OutParam>();
+			reply._00 = r.User.DataVersion;
+			return reply;
+		});
+		On("/unit/sale", r =>
+		{
+			string[] sold = r.Array("unit_ids");
+			Require(r).Units.RemoveAll(u => sold.Contains(u._00));
+			var reply = Blank<NwCmdUnitSale.OutParam>();
+			reply._00 = r.User.DataVersion;
+			return reply;
+		});
+		Plain<NwCmdUnitDetail.OutParam>("/unit/detail");
+		Plain<NwCmdUnitEvo.OutParam>("/unit/evo");
+		Plain<NwCmdUnitMix.OutParam>("/unit/mix");
+		On("/unit/getmode", r => new NwParseBase.Data<int> { _00 = 0 });
+		Plain<NwCmdTutorialEndmix.OutParam>("/tutorial/endmix");
+		Plain<NwCmdTutorialEndevo.OutParam>("/tutorial/endevo");
+
+		// quests
+		Plain<NwCmdDungeonTop.OutParam>("/dungeon/top");
+		Plain<NwCmdDungeonStart.OutParam>("/dungeon/start");
+		On("/dungeon/clear", r =>
+		{
+			var reply = Blank<NwCmdDungeonClear.OutParam>();
+			reply._00 = Require(r).DataVersion;
+			reply._03 = Now;
+			return reply;
+		});
+		On("/dungeon/fail", r =>
+		{
+			var reply = Blank<NwCmdDungeonFail.OutParam>();
+			reply._00 = Require(r).DataVersion;
+			reply._03 = Now;
+			return reply;
+		});
+		Plain<NwCmdLoginbonus.OutParam>("/loginbonus");
+		Plain<NwCmdAssetinfo.OutParam>("/assetinfo");
+		Plain<NwCmdRentalList.OutParam>("/rental/list");
+
+		// friends
+		Plain<NwCmdFriendFollowNum.OutParam>("/friend/getFollowNum");
+		Plain<NwCmdFriendFollowList.OutParam>("/friend/getFollowList");
+		Plain<NwCmdFriendFollowerList.OutParam>("/friend/getAreFollowerList");
+		Plain<NwCmdFriendSearch.OutParam>("/friend/search");
+		On("/friend/apply", r => "");
+		On("/friend/cancel", r => "");
+
+		// gacha, presents, shop, codes
+		Plain<NwCmdGachaTop.OutParam>("/gacha/top");
+		Plain<NwCmdGachaList.OutParam>("/gacha/list");
+		Plain<NwCmdGachaExec.OutParam>("/gacha/gachaExec");
+		Plain<NwCmdGachaFree.OutParam>("/gacha/gachaFreePoint");
+		Plain<NwCmdPresentList.OutParam>("/present/list");
+		Plain<NwCmdPresentReceive.OutParam>("/present/receive");
+		Plain<NwCmdShopList.OutParam>("/shop/list");
+		Plain<NwCmdShopBuy.OutParam>("/shop/buy");
+		Plain<NwCmdShopRecoverstamina.OutParam>("/shop/recoverstamina");
+		Plain<NwCmdShopContinuebattle.OutParam>("/shop/continuebattle");
+		Plain<NwCmdShopBuyunitstorage.OutParam>("/shop/buyunitstorage");
+		Plain<NwCmdRewardInput.OutParam>("/reward/input");
+
+		// multiplay
+		Plain<NwCmdMultiFirstMeetBonus.OutParam>("/multi/first_meet_bonus");
+		Plain<NwCmdMultiplayRegister.OutParam>("/multiplay/register");
+		Plain<NwCmdMultiplaySelectdeck.OutParam>("/multiplay/selectdeck");
+		Plain<NwCmdMultiplayStart.OutParam>("/multiplay/start");
+		Plain<NwCmdMultiplayGueststart.OutParam>("/multiplay/gueststart");
+		Plain<NwCmdMultiplayChangehost.OutParam>("/multiplay/changehost");
+		Plain<NwCmdMultiplayClear.OutParam>("/multiplay/clear");
+		Plain<NwCmdMultiplayGuestclear.OutParam>("/multiplay/guestclear");
+		Plain<NwCmdMultiplayFail.OutParam>("/multiplay/fail");
+		Plain<NwCmdMultiplayFail.OutParam>("/multiplay/guestfail");
+		Plain<NwCmdMultiplayError.OutParam>("/multiplay/error");
+		Plain<NwCmdMultiplaylobbyLobby.OutParam>("/multiplaylobby/lobby");
+		Plain<NwCmdMultiplayunitLevelup.OutParam>("/multiplayunit/levelup");
+		Plain<NwCmdMultiplayunitDeckset.OutParam>("/multiplayunit/deckset");
+		On("/multiplayunit/unitopen", r => "");
+	}
+
+	/// <summary>A new user: id, password and token, encrypted as NwCmdEntry decrypts them.</summary>
+	object Entry(Request r)
+	{
+		var user = new User { Id = (m_nextUserId++).ToString(), Password = Random16(), Token = Random16() };
+		m_users[user.Id] = user;
+		return new NwParseBase.Data<string, string, string>
+		{
+			_00 = m_encrypt.EncryptByToken(user.Id, user.Token),
+			_01 = m_encrypt.EncryptByToken(user.Password, user.Token),
+			_02 = m_encrypt.EncryptByToken(user.Token, FixedHashKey),
+		};
+	}
+
+	/// <summary>The password (encrypted with the token) checked, a new session, the tutorial progress kept.</summary>
+	object Login(Request r)
+	{
+		User user = Require(r);
+		if (m_encrypt.DecryptByFixedIV(r.Str("pwd"), user.Token) != user.Password)
+			throw new Failure(10099, "wrong password");
+		user.SessionId = Random16();
+		var reply = Blank<NwCmdLogin.OutParam>();
+		reply._00 = m_encrypt.EncryptByToken(user.SessionId, FixedHashKey);
+		reply._01 = user.TutorialProgress;
+		reply._02 = Now;
+		reply._04 = 1;
+		reply._05 = "http://" + Host + "/webview/policy";
+		return reply;
+	}
+
+	/// <summary>The partner picked in the tutorial becomes the user's first unit and the leader of every deck.</summary>
+	object TutorialSelect(Request r)
+	{
+		User user = Require(r);
+		var unit = Blank<NwDataPlayerUnit>();
+		unit._00 = (user.Units.Count + 1).ToString();
+		unit._01 = r.Int("unit");
+		unit._02 = 1;
+		unit._06 = Now;
+		user.Units.Add(unit);
+		user.Decks.Clear();
+		for (int i = 0; i < 5; i++)
+		{
+			var deck = Blank<NwDataPlayerDeck>();
+			deck._00 = i;
+			deck._01 = unit._00;
+			user.Decks.Add(deck);
+		}
+		var reply = Blank<NwCmdTutorialSelect.OutParam>();
+		reply._00 = user.DataVersion;
+		reply._04 = user.Decks.ToArray();
+		reply._05 = user.Units.ToArray();
+		return reply;
+	}
+
+	object Applstart(Request r)
+	{
+		User user = Require(r);
+		var reply = Blank<NwCmdApplstart.OutParam>();
+		reply._00._00 = user.Name;
+		reply._00._01 = 1;
+		reply._00._05 = Now;
+		reply._13 = user.SelectedDeck;
+		reply._14 = user.Decks.ToArray();
+		reply._15 = user.Units.ToArray();
+		return reply;
+	}
+
+	/// <summary>deckN (set when deck N changed) with deckNids[], and equip, the deck in use.</summary>
+	object SetDeck(Request r)
+	{
+		User user = Require(r);
+		user.SelectedDeck = r.Int("equip");
+		for (int n = 0; n < 5; n++)
+		{
+			if (r.Int("deck" + n) == 0)
+				continue;
+			string[] ids = r.Array("deck" + n + "ids");
+			NwDataPlayerDeck deck = user.Decks.FirstOrDefault(d => d._00 == n);
+			if (deck == null)
+			{
+				deck = Blank<NwDataPlayerDeck>();
+				deck._00 = n;
+				user.Decks.Add(deck);
+			}
+			deck._01 = ids.Length > 0 ? ids[0] : "";
+			deck._02 = ids.Length > 1 ? ids[1] : "";
+			deck._03 = ids.Length > 2 ? ids[2] : "";
+			deck._04 = ids.Length > 3 ? ids[3] : "";
+			deck._05 = ids.Length > 4 ? ids[4] : "";
+		}
+		return new NwParseBase.Data<int> { _00 = user.DataVersion };
+	}
+
+	/// <summary>Stamina: full, at the current time.</summary>
+	static NwDataStamina Stamina()
+	{
+		return new NwDataStamina { _00 = Now, _01 = 100, _02 = 100, _03 = Now };
+	}
+}
