@@ -17,6 +17,8 @@ public static class PlayerScenes
 	{
 		{ "NwSampleMain", new[] { typeof(NwSampleMain), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
 			typeof(AssetBundleHelper), typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(UIRoot) } },
+		{ "PurchaseSample", new[] { typeof(PurchaseSample), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
+			typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(PurchaseManager), typeof(UIRoot) } },
 	};
 
 	/// <summary>The game's scenes, and a debug or sample scene named after its one root, a MonoBehaviour of the game.</summary>

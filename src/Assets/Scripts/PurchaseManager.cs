@@ -51,7 +51,7 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
 	// 課金成功時の情報
 	public class PurchaseInfo
 	{
-		public List<NwDataShopBuy> data = null;
+		public List<NwDataShopBuy> data = new List<NwDataShopBuy>();
 	}
 
     // リクエスト処理完了時のコールバック
