@@ -1,6 +1,6 @@
 // The start: what the Unity player does for the game. It registers each scene's root objects, builds
 // the first scene, runs frames of game time, and plays the scripted input given on the command line.
-//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type.Method]... [--click "text"]...
+//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type.Method]... [--click "text"]... [--set Type.member=value]...
 // Unless the setting GAME_SERVER names a server, it starts the game server stand-in on a free port of 127.0.0.1.
 using System;
 using System.Collections.Generic;
@@ -13,13 +13,25 @@ using UnityEngine;
 public static class PlayerScenes
 {
 	/// <summary>The game's scenes (ScenesName) and the debug scenes with their root components; the engine's placeholders fill the rest.</summary>
-	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
+	public static readonly Dictionary<string, SceneObject[]> Scenes = new Dictionary<string, SceneObject[]>
 	{
-		{ "NwSampleMain", new[] { typeof(NwSampleMain), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
-			typeof(AssetBundleHelper), typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(UIRoot) } },
-		{ "PurchaseSample", new[] { typeof(PurchaseSample), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
-			typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(PurchaseManager), typeof(UIRoot) } },
+		{ ScenesName.Boot, new[] { new SceneObject("Boot", typeof(Boot)) } },
+		{ ScenesName.Title, new[] {
+			new SceneObject("UI Root", typeof(UIRoot)),
+			new SceneObject("UI Root/TitleMain", typeof(TitleMain), typeof(SubMenu)),
+			new SceneObject("TitleTransitionManager", typeof(TitleTransitionManager)).Link("m_ActiveObj", "UI Root/TitleMain"),
+			new SceneObject("ListIconManager", typeof(ListIconManager)) } },
+		{ "NwSampleMain", Roots(typeof(NwSampleMain), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
+			typeof(AssetBundleHelper), typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(UIRoot)) },
+		{ "PurchaseSample", Roots(typeof(PurchaseSample), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
+			typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(PurchaseManager), typeof(UIRoot)) },
 	};
+
+	/// <summary>One root object for each component, named after it.</summary>
+	static SceneObject[] Roots(params Type[] components)
+	{
+		return components.Select(t => new SceneObject(t.Name, t)).ToArray();
+	}
 
 	/// <summary>The game's scenes, and a debug or sample scene named after its one root, a MonoBehaviour of the game.</summary>
 	public static void Register(string first)
@@ -49,6 +61,7 @@ static class Program
 				case "--seconds": seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
 				case "--wait": wait = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
 				case "--call":
+				case "--set":
 				case "--click": steps.Add(new KeyValuePair<string, string>(args[i], args[i + 1])); break;
 				default:
 					Console.Error.WriteLine("unknown option " + args[i]);
@@ -81,12 +94,57 @@ static class Program
 		return 0;
 	}
 
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	/// <summary>
+	/// Type.member.member=value: what the player types or picks into a field, set on the live component of that
+	/// type by following its fields and properties (the value converted to the last member's type).
+	/// </summary>
+	static void Set(string assignment)
+	{
+		int eq = assignment.IndexOf('=');
+		string[] path = assignment.Substring(0, eq).Split('.');
+		Type type = typeof(ScenesName).Assembly.GetType(path[0]) ?? typeof(UILabel).Assembly.GetType(path[0]);
+		object target = type == null ? null : EngineHost.Find(type);
+		for (int i = 1; target != null && i < path.Length; i++)
+		{
+			Type t = target.GetType();
+			MemberInfo member = null;
+			for (Type b = t; b != null && member == null; b = b.BaseType)
+				member = (MemberInfo)b.GetField(path[i], Members | BindingFlags.DeclaredOnly) ?? b.GetProperty(path[i], Members | BindingFlags.DeclaredOnly);
+			if (member == null)
+			{
+				target = null;
+				break;
+			}
+			if (i < path.Length - 1)
+			{
+				target = member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
+				continue;
+			}
+			Type valueType = member is FieldInfo fi ? fi.FieldType : ((PropertyInfo)member).PropertyType;
+			object value = valueType.IsEnum ? Enum.Parse(valueType, assignment.Substring(eq + 1))
+				: Convert.ChangeType(assignment.Substring(eq + 1), valueType, CultureInfo.InvariantCulture);
+			if (member is FieldInfo field)
+				field.SetValue(target, value);
+			else
+				((PropertyInfo)member).SetValue(target, value);
+			return;
+		}
+		Console.WriteLine("[player] no live " + assignment.Substring(0, eq));
+	}
+
 	static void Play(KeyValuePair<string, string> step)
 	{
 		Console.WriteLine("[player] " + step.Key.TrimStart('-') + " " + step.Value);
 		if (step.Key == "--click")
 		{
 			EngineHost.Click(step.Value);
+			return;
+		}
+		if (step.Key == "--set")
+		{
+			Set(step.Value);
 			return;
 		}
 		int dot = step.Value.LastIndexOf('.');

@@ -31,13 +31,13 @@ public class NetworkTests
 	{
 		Net.Ready();
 		Net.Login();
-		var select = new NwCmdTutorialSelect(7);
+		var select = new NwCmdTutorialSelect(1);
 		Assert.Equal(NetworkError.NoError, Net.Send(new NwCmdName("Momo"), select).Error);
 
 		var start = new NwCmdApplstart();
 		Assert.Equal(NetworkError.NoError, Net.Send(start).Error);
 		Assert.Equal("Momo", start.outParam._00._00);
-		Assert.Equal(7, start.outParam._15.Single()._01);
+		Assert.Equal(84, start.outParam._15.Single()._01);
 		Assert.Equal(start.outParam._15[0]._00, start.outParam._14[0]._01);
 	}
 
@@ -46,7 +46,7 @@ public class NetworkTests
 	{
 		Net.Ready();
 		Net.Login();
-		Net.Send(new NwCmdTutorialSelect(7));
+		Net.Send(new NwCmdTutorialSelect(1));
 		var param = new NwCmdUnitSetdeck.InParam { equip = 2, deck2 = 1, deck2ids = new[] { "1", "1", "", "", "" } };
 		Assert.Equal(NetworkError.NoError, Net.Send(new NwCmdUnitSetdeck(param)).Error);
 

@@ -8,7 +8,7 @@ static class Scene
 {
 	public static void Fresh()
 	{
-		EngineHost.RegisterScene("Test");
+		EngineHost.RegisterScene("Test", new SceneObject[0]);
 		EngineHost.LoadScene("Test");
 	}
 

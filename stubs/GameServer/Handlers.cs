@@ -203,22 +203,26 @@ public partial class GameServer
 		return reply;
 	}
 
+	/// <summary>The tutorial's partners by the index the client sends (red, blue, green): the units they are.</summary>
+	static readonly int[] Partners = { 41, 84, 127 };
+
+	/// <summary>A deck slot with no unit.</summary>
+	const string EmptySlot = "0";
+
 	/// <summary>The partner picked in the tutorial becomes the user's first unit and the leader of every deck.</summary>
 	object TutorialSelect(Request r)
 	{
 		User user = Require(r);
 		var unit = Blank<NwDataPlayerUnit>();
 		unit._00 = (user.Units.Count + 1).ToString();
-		unit._01 = r.Int("unit");
+		unit._01 = Partners[r.Int("unit") % Partners.Length];
 		unit._02 = 1;
 		unit._06 = Now;
 		user.Units.Add(unit);
 		user.Decks.Clear();
 		for (int i = 0; i < 5; i++)
 		{
-			var deck = Blank<NwDataPlayerDeck>();
-			deck._00 = i;
-			deck._01 = unit._00;
+			var deck = new NwDataPlayerDeck { _00 = i, _01 = unit._00, _02 = EmptySlot, _03 = EmptySlot, _04 = EmptySlot, _05 = EmptySlot };
 			user.Decks.Add(deck);
 		}
 		var reply = Blank<NwCmdTutorialSelect.OutParam>();
@@ -258,11 +262,11 @@ public partial class GameServer
 				deck._00 = n;
 				user.Decks.Add(deck);
 			}
-			deck._01 = ids.Length > 0 ? ids[0] : "";
-			deck._02 = ids.Length > 1 ? ids[1] : "";
-			deck._03 = ids.Length > 2 ? ids[2] : "";
-			deck._04 = ids.Length > 3 ? ids[3] : "";
-			deck._05 = ids.Length > 4 ? ids[4] : "";
+			deck._01 = ids.Length > 0 ? ids[0] : EmptySlot;
+			deck._02 = ids.Length > 1 ? ids[1] : EmptySlot;
+			deck._03 = ids.Length > 2 ? ids[2] : EmptySlot;
+			deck._04 = ids.Length > 3 ? ids[3] : EmptySlot;
+			deck._05 = ids.Length > 4 ? ids[4] : EmptySlot;
 		}
 		return new NwParseBase.Data<int> { _00 = user.DataVersion };
 	}

@@ -1,18 +1,46 @@
 // Host side of the engine stand-in: what the Unity player itself does. The start (player/) registers
 // each scene's root objects, loads the first scene and runs the frames.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
+	/// <summary>An object of a scene: its path ("UI Root/TitleMain"), components, and fields set to other objects of the scene.</summary>
+	public sealed class SceneObject
+	{
+		internal readonly string m_path;
+		internal readonly Type[] m_components;
+		internal readonly List<KeyValuePair<string, string>> m_links = new List<KeyValuePair<string, string>>();
+
+		public SceneObject(string path, params Type[] components)
+		{
+			m_path = path;
+			m_components = components;
+		}
+
+		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type.</summary>
+		public SceneObject Link(string field, string targetPath)
+		{
+			m_links.Add(new KeyValuePair<string, string>(field, targetPath));
+			return this;
+		}
+	}
+
 	public static class EngineHost
 	{
 		/// <summary>A scene: one root object for each component type, named after it; placeholders fill the rest.</summary>
 		public static void RegisterScene(string name, params Type[] roots)
 		{
+			RegisterScene(name, roots.Select(t => new SceneObject(t.Name, t)).ToArray());
+		}
+
+		/// <summary>A scene: its objects (by path, parents made as needed) with their components and the references between them that the code needs.</summary>
+		public static void RegisterScene(string name, params SceneObject[] objects)
+		{
 			if (!Engine.s_sceneNames.Contains(name))
 				Engine.s_sceneNames.Add(name);
-			Engine.s_scenes[name] = roots;
+			Engine.s_scenes[name] = objects;
 		}
 
 		/// <summary>Builds the scene now, as the player does with its first scene.</summary>
@@ -37,10 +65,14 @@ namespace UnityEngine
 			get { return Application.s_quit; }
 		}
 
-		/// <summary>No scene change waits and no coroutine is running.</summary>
+		/// <summary>No scene change waits, every behaviour has started, and no coroutine is running.</summary>
 		public static bool Idle
 		{
-			get { return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done); }
+			get
+			{
+				return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done)
+					&& Engine.Behaviours().All(mb => mb.m_started || !mb.m_onEnabled);
+			}
 		}
 
 		/// <summary>Presses the GUI button with this text on the next OnGUI.</summary>

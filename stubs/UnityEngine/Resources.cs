@@ -84,6 +84,7 @@ namespace UnityEngine
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = Path.GetFileName(path);
 			JsonSerializer.Create(s_settings).Populate(json.CreateReader(), so);
+			Engine.Normalize(so);
 			ScriptableObject.Wake(so);
 			return so;
 		}
@@ -132,6 +133,7 @@ namespace UnityEngine
 					return Load((string)reader.Value, objectType);
 				var so = (ScriptableObject)Activator.CreateInstance(objectType, true);
 				serializer.Populate(reader, so);
+				Engine.Normalize(so);
 				ScriptableObject.Wake(so);
 				return so;
 			}
