@@ -10,7 +10,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>The scenes the player knows, as the Unity project's build settings list them.</summary>
-public static class PlayerScenes
+public static partial class PlayerScenes
 {
 	/// <summary>The game's scenes (ScenesName) and the debug scenes with their root components; the engine's placeholders fill the rest.</summary>
 	public static readonly Dictionary<string, SceneObject[]> Scenes = new Dictionary<string, SceneObject[]>
@@ -21,6 +21,10 @@ public static class PlayerScenes
 			new SceneObject("UI Root/TitleMain", typeof(TitleMain), typeof(SubMenu)),
 			new SceneObject("TitleTransitionManager", typeof(TitleTransitionManager)).Link("m_ActiveObj", "UI Root/TitleMain"),
 			new SceneObject("ListIconManager", typeof(ListIconManager)) } },
+		{ ScenesName.MainMenu, MainMenuScene() },
+		{ ScenesName.Quest, QuestScene() },
+		{ ScenesName.Game, GameScene() },
+		{ ScenesName.MultiPlay_Menu, MultiPlayMenuScene() },
 		{ "NwSampleMain", Roots(typeof(NwSampleMain), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),
 			typeof(AssetBundleHelper), typeof(LocalSaveDataManager), typeof(NwErrorManager), typeof(UIRoot)) },
 		{ "PurchaseSample", Roots(typeof(PurchaseSample), typeof(NetworkSetting), typeof(NetworkManager), typeof(AssetBundleManager),

@@ -24,7 +24,7 @@ using MsgPack;
 public partial class GameServer : IDisposable
 {
 	/// <summary>A user of the server, as its replies need it.</summary>
-	public class User
+	public partial class User
 	{
 		public string Id;
 		public string Password;

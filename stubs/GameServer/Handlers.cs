@@ -172,7 +172,18 @@ public partial class GameServer
 		Plain<NwCmdMultiplayunitLevelup.OutParam>("/multiplayunit/levelup");
 		Plain<NwCmdMultiplayunitDeckset.OutParam>("/multiplayunit/deckset");
 		On("/multiplayunit/unitopen", r => "");
+
+		// the answers that keep each part of the game's state, in their own files; they replace the plain ones above
+		AddMenuHandlers();
+		AddQuestHandlers();
+		AddBattleHandlers();
+		AddMultiplayHandlers();
 	}
+
+	partial void AddMenuHandlers();
+	partial void AddQuestHandlers();
+	partial void AddBattleHandlers();
+	partial void AddMultiplayHandlers();
 
 	/// <summary>A new user: id, password and token, encrypted as NwCmdEntry decrypts them.</summary>
 	object Entry(Request r)
@@ -239,10 +250,46 @@ public partial class GameServer
 		reply._00._00 = user.Name;
 		reply._00._01 = 1;
 		reply._00._05 = Now;
+		reply._04 = reply._06 = 1;
+		reply._05 = NormalAreas();
+		reply._07 = NormalStages();
 		reply._13 = user.SelectedDeck;
 		reply._14 = user.Decks.ToArray();
 		reply._15 = user.Units.ToArray();
 		return reply;
+	}
+
+	/// <summary>The normal quest world: area 0 holds the two tutorial stages, areas 1 and 2 ten stages each (stage 2-1 is master 13).</summary>
+	static readonly int[] AreaStages = { 2, 10, 10 };
+
+	static NwDataDungeonNormalArea[] NormalAreas()
+	{
+		return Enumerable.Range(0, AreaStages.Length).Select(a =>
+		{
+			var area = Blank<NwDataDungeonNormalArea>();
+			area._00 = a;
+			area._01 = area._03 = a;
+			area._06 = "Area " + a;
+			return area;
+		}).ToArray();
+	}
+
+	static NwDataDungeonNormalStage[] NormalStages()
+	{
+		var stages = new List<NwDataDungeonNormalStage>();
+		for (int a = 0; a < AreaStages.Length; a++)
+			for (int n = 1; n <= AreaStages[a]; n++)
+			{
+				var stage = Blank<NwDataDungeonNormalStage>();
+				stage._00 = stages.Count + 1;
+				stage._01 = a;
+				stage._02 = n;
+				stage._03 = a + "-" + n;
+				stage._04 = 5;
+				stage._13 = 1;
+				stages.Add(stage);
+			}
+		return stages.ToArray();
 	}
 
 	/// <summary>deckN (set when deck N changed) with deckNids[], and equip, the deck in use.</summary>
