@@ -1,7 +1,8 @@
 // The start: what the Unity player does for the game. It registers each scene's root objects, builds
 // the first scene, runs frames of game time, and plays the scripted input given on the command line.
-//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type.Method]... [--click "text"]... [--set Type.member=value]...
-// Unless the setting GAME_SERVER names a server, it starts the game server stand-in on a free port of 127.0.0.1.
+//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type[#n].Method]... [--click "text"]... [--set Type.member=value]...
+// Unless the setting GAME_SERVER names a server, it starts the game server stand-in on a free port of 127.0.0.1,
+// keeping its users in the game's data folder.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,10 +16,12 @@ public static partial class PlayerScenes
 	/// <summary>The game's scenes (ScenesName) and the debug scenes with their root components; the engine's placeholders fill the rest.</summary>
 	public static readonly Dictionary<string, SceneObject[]> Scenes = new Dictionary<string, SceneObject[]>
 	{
-		{ ScenesName.Boot, new[] { new SceneObject("Boot", typeof(Boot)) } },
+		{ ScenesName.Boot, new[] { new SceneObject("Boot", typeof(Boot)), new SceneObject("UI Root", typeof(UIRoot)) } },
 		{ ScenesName.Title, new[] {
 			new SceneObject("UI Root", typeof(UIRoot)),
-			new SceneObject("UI Root/TitleMain", typeof(TitleMain), typeof(SubMenu)),
+			new SceneObject("UI Root/TitleMain", typeof(TitleMain), typeof(SubMenu)).Link("m_SupportPrefs", "Support"),
+			new SceneObject("Support", typeof(Title_SubMenu_Support), typeof(SubMenu)).Link("m_InfomationPrefs", "Infomation").AsPrefab(),
+			new SceneObject("Infomation", typeof(Title_SubMenu_Infomation), typeof(SubMenu)).AsPrefab(),
 			new SceneObject("TitleTransitionManager", typeof(TitleTransitionManager)).Link("m_ActiveObj", "UI Root/TitleMain"),
 			new SceneObject("ListIconManager", typeof(ListIconManager)) } },
 		{ ScenesName.MainMenu, MainMenuScene() },
@@ -76,7 +79,8 @@ static class Program
 		// The game server stand-in runs beside the game unless the setting GAME_SERVER names a server.
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
 		{
-			var server = new GameServer();
+			// its users kept beside the game's saved data, so a second run finds the user of the first
+			var server = new GameServer { DataFile = System.IO.Path.Combine(Application.persistentDataPath, "server.json") };
 			server.Start();
 			Environment.SetEnvironmentVariable("GAME_SERVER", server.Host);
 		}
@@ -151,9 +155,12 @@ static class Program
 			Set(step.Value);
 			return;
 		}
+		// Type#n.Method: the n-th live one (from 0), as a tap on one item of a list
 		int dot = step.Value.LastIndexOf('.');
-		Type type = dot < 0 ? null : typeof(ScenesName).Assembly.GetType(step.Value.Substring(0, dot));
-		Component target = type == null ? null : EngineHost.Find(type);
+		string[] typeAndIndex = dot < 0 ? new string[0] : step.Value.Substring(0, dot).Split('#');
+		Type type = dot < 0 ? null : typeof(ScenesName).Assembly.GetType(typeAndIndex[0]);
+		Component target = type == null ? null : typeAndIndex.Length > 1
+			? UnityEngine.Object.FindObjectsOfType(type).Skip(int.Parse(typeAndIndex[1])).FirstOrDefault() as Component : EngineHost.Find(type);
 		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(m => m.Name == step.Value.Substring(dot + 1) && m.GetParameters().All(p => p.IsOptional));
 		if (target == null || method == null)

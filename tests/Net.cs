@@ -24,10 +24,10 @@ static class Net
 		}
 	}
 
-	/// <summary>A fresh player (new save folder) on a scene the player registers, talking to the stand-in.</summary>
-	public static void Scene(string name)
+	/// <summary>A fresh player (new save folder) on a scene the player registers, talking to the stand-in (or to this server).</summary>
+	public static void Scene(string name, GameServer server = null)
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER", Server.Host);
+		Environment.SetEnvironmentVariable("GAME_SERVER", (server ?? Server).Host);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N")));
 		EngineHost.Reset();
 		PlayerScenes.Register(name);

@@ -17,6 +17,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Web;
 using MsgPack;
@@ -35,6 +36,7 @@ public partial class GameServer : IDisposable
 		public int DataVersion = 1;
 		public int SelectedDeck;
 		public string TransferId = "";
+		public bool PolicyAccepted;
 		public List<NwDataPlayerUnit> Units = new List<NwDataPlayerUnit>();
 		public List<NwDataPlayerDeck> Decks = new List<NwDataPlayerDeck>();
 	}
@@ -77,6 +79,9 @@ public partial class GameServer : IDisposable
 	readonly object m_lock = new object();
 	int m_nextUserId = 1000001;
 
+	/// <summary>Where the users are kept across runs (none: only while the server runs).</summary>
+	public string DataFile { get; set; }
+
 	public int Port { get; private set; }
 	public string FixedHashKey { get; private set; }
 
@@ -111,6 +116,12 @@ public partial class GameServer : IDisposable
 
 	public void Start()
 	{
+		if (DataFile != null && File.Exists(DataFile))
+			foreach (User user in JsonSerializer.Deserialize<List<User>>(File.ReadAllText(DataFile), s_json))
+			{
+				m_users[user.Id] = user;
+				m_nextUserId = Math.Max(m_nextUserId, int.Parse(user.Id) + 1);
+			}
 		m_listener.Start();
 		new Thread(Listen) { IsBackground = true, Name = "GameServer" }.Start();
 	}
@@ -178,6 +189,8 @@ public partial class GameServer : IDisposable
 				}
 				if (request.User != null && !string.IsNullOrEmpty(request.User.Token) && !FixedKeyPaths.Contains(path.TrimEnd('/')))
 					key = request.User.Token;
+				if (DataFile != null)
+					File.WriteAllText(DataFile, JsonSerializer.Serialize(m_users.Values.ToList(), s_json));
 			}
 			byte[] bytes = new ObjectPacker().Pack(Wrap(data));
 			Reply(context, 200, bytes, new Dictionary<string, string> { { "result", result.ToString() }, { "hash", Hash(bytes, key) } });
@@ -188,6 +201,8 @@ public partial class GameServer : IDisposable
 			Reply(context, 500, new byte[0], null);
 		}
 	}
+
+	static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { IncludeFields = true };
 
 	/// <summary>Commands the client signs and checks with the fixed key.</summary>
 	static readonly HashSet<string> FixedKeyPaths = new HashSet<string> { "/boot", "/entry", "/token", "/transfer" };

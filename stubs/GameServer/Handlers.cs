@@ -16,7 +16,7 @@ public partial class GameServer
 		get { return DateTime.Now.ToString(TimeFormat, CultureInfo.InvariantCulture); }
 	}
 
-	void On(string path, Func<Request, object> handler)
+	public void On(string path, Func<Request, object> handler)
 	{
 		m_handlers[path] = handler;
 	}
@@ -62,7 +62,11 @@ public partial class GameServer
 		});
 		On("/dataver", r => new NwParseBase.Data<int> { _00 = Require(r).DataVersion });
 		On("/template", r => new NwParseBase.Data<int> { _00 = Require(r).DataVersion });
-		On("/policy/update", r => "");
+		On("/policy/update", r =>
+		{
+			Require(r).PolicyAccepted = true;
+			return "";
+		});
 
 		// player
 		On("/name", r =>
@@ -209,7 +213,7 @@ public partial class GameServer
 		reply._00 = m_encrypt.EncryptByToken(user.SessionId, FixedHashKey);
 		reply._01 = user.TutorialProgress;
 		reply._02 = Now;
-		reply._04 = 1;
+		reply._04 = user.PolicyAccepted ? 0 : 1;
 		reply._05 = "http://" + Host + "/webview/policy";
 		return reply;
 	}

@@ -19,6 +19,15 @@ namespace UnityEngine
 			m_components = components;
 		}
 
+		internal bool m_prefab;
+
+		/// <summary>The object is a prefab the scene refers to: an asset, out of the scene, that the code instantiates.</summary>
+		public SceneObject AsPrefab()
+		{
+			m_prefab = true;
+			return this;
+		}
+
 		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type.</summary>
 		public SceneObject Link(string field, string targetPath)
 		{
