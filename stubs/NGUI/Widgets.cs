@@ -111,9 +111,14 @@ public class UISprite : UIBasicSprite
 		set { mSpriteName = value; }
 	}
 
+	/// <summary>The sprite of the atlas; without a name, as NGUI, the atlas's first one (an atlas of blank art always has one).</summary>
 	public UISpriteData GetAtlasSprite()
 	{
-		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+		if (mAtlas == null)
+			return null;
+		if (string.IsNullOrEmpty(mSpriteName))
+			mSpriteName = mAtlas.spriteList.Count > 0 ? mAtlas.spriteList[0].name : "blank";
+		return mAtlas.GetSprite(mSpriteName);
 	}
 
 	public override void MakePixelPerfect()

@@ -1,0 +1,41 @@
+// The debug and sample scenes that hold more than their own root component: the managers they call,
+// and the parent or children that their code reaches through the hierarchy.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class PlayerScenes
+{
+	/// <summary>The debug and sample scenes with more roots than their own component, by scene name.</summary>
+	public static Dictionary<string, SceneObject[]> DebugScenes()
+	{
+		return new Dictionary<string, SceneObject[]>
+		{
+			{ "LoginSample", Roots(typeof(LoginSample), typeof(NetworkSetting)) },
+			{ "SoundDemo", Roots(typeof(SoundDemo), typeof(CybeVex.SoundManager)) },
+			{ "MapCreate", new[] {
+				new SceneObject("UI Root", typeof(UIRoot)),
+				new SceneObject("UI Root/MainMenu", typeof(MainMenu)),
+				new SceneObject("UI Root/MapCreateManager", typeof(MapCreateManager)),
+				new SceneObject("LoadEffectManager", typeof(LoadEffectManager)) } },
+			{ "InMainMenuDebugScreen", InMainMenuDebugScreenScene() },
+			{ "EnemySkillCheck_Window", new[] {
+				new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
+				new SceneObject("InGameCardManager", typeof(InGameCardManager)),
+				new SceneObject("StageManager", typeof(StageManager)),
+				new SceneObject("SkillManager", typeof(SkillManager)) } },
+		};
+	}
+
+	/// <summary>The main menu's debug screen: its six sliders.</summary>
+	static SceneObject[] InMainMenuDebugScreenScene()
+	{
+		var screen = new SceneObject("InMainMenuDebugScreen", typeof(InMainMenuDebugScreen));
+		var objects = new List<SceneObject> { screen };
+		for (int i = 1; i <= 6; i++)
+		{
+			objects.Add(new SceneObject("InMainMenuDebugScreen/Slider" + i, typeof(UILabelSlider)));
+			screen.Link("uiLabelSlider", "InMainMenuDebugScreen/Slider" + i);
+		}
+		return objects.ToArray();
+	}
+}
