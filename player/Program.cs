@@ -48,6 +48,8 @@ public static partial class PlayerScenes
 		Type root = typeof(ScenesName).Assembly.GetType(first);
 		if (!Scenes.ContainsKey(first) && root != null && typeof(MonoBehaviour).IsAssignableFrom(root))
 			EngineHost.RegisterScene(first, root);
+		foreach (var s in DebugScenes())
+			EngineHost.RegisterScene(s.Key, s.Value);
 	}
 }
 
