@@ -1,10 +1,76 @@
 // The Game scene's root objects, as the Unity scene holds them.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class PlayerScenes
 {
+	const string Cards = "InGameManager/Cards";
+
+	/// <summary>Paths name, name0..name(count-1).</summary>
+	static string[] Numbered(string path, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => path + i).ToArray();
+	}
+
 	static SceneObject[] GameScene()
 	{
-		return new[] { new SceneObject("InGameManager", typeof(InGameManager)) };
+		// the project's script execution order: the battle's sequence starts before the card table reads what it sets up
+		EngineHost.SetExecutionOrder(typeof(InGameNetWorkManager), -200);
+		EngineHost.SetExecutionOrder(typeof(InGameManager), -100);
+		var objects = new List<SceneObject>
+		{
+			// the battle's managers, on one object as InGameManager requires them
+			new SceneObject("InGameManager", typeof(InGameManager), typeof(ScenarioManager), typeof(DeckData), typeof(PlayerStatusAilement), typeof(EnemySkillManager))
+				.Link("CardPosition_six", Numbered(Cards + "/Line", 6))
+				.Link("SkillIcon", Numbered(Cards + "/SkillIcon", 6))
+				.Link("pos_skillIcon_Under", Numbered(Cards + "/SkillIconUnder", 6))
+				.Link("pos_skillIcon_Upper", Numbered(Cards + "/SkillIconUpper", 6))
+				.Link("DrawCardPosition", Numbered(Cards + "/Draw", 1))
+				.Link("EnemyIconPosition", Numbered(Cards + "/EnemyIcon", 5))
+				.Link("EnemyFrontPosition_num1", Numbered(Cards + "/Enemy1_", 1))
+				.Link("EnemyFrontPosition_num2", Numbered(Cards + "/Enemy2_", 2))
+				.Link("EnemyFrontPosition_num3", Numbered(Cards + "/Enemy3_", 3))
+				.Link("EnemyFrontPosition_num4", Numbered(Cards + "/Enemy4_", 4))
+				.Link("EnemyFrontPosition_num5", Numbered(Cards + "/Enemy5_", 5))
+				.Link("m_MultiBattle", "Prefabs/BattleSequence").Link("m_MultiHpBar_", "Prefabs/MultiPlayer_HpObject")
+				.Link("gameResultFrame", "UI Root/GameResultFrame").Link("CardPrefab", "Prefabs/Card"),
+			// effects, damage and sounds of the battle
+			new SceneObject("EffectController", typeof(EffectController), typeof(BattleLogic), typeof(SoundEffectManager)).Link("m_InGameManager", "InGameManager")
+				.Link("damageSprite", "Prefabs/DamageSprite").Link("realizeSprite", "Prefabs/RealizeSprite").Link("m_TotalDamageSprite", "Prefabs/TotalDamageSprite")
+				.Link("m_Result", "UI Root/GameResultFrame"),
+			// the prefabs the battle instantiates
+			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
+				.Size("sprite_arabic", 13).Size("sprite_roman", 13).Size("sprite_kanji", 13).Size("sprite_stone", CardObject.NUM_STONECARDSPRITE),
+			new SceneObject("Prefabs/DamageSprite", typeof(DamageSprite)).Prefab(),
+			new SceneObject("Prefabs/RealizeSprite", typeof(RealizeSprite)).Prefab(),
+			new SceneObject("Prefabs/TotalDamageSprite", typeof(TotalDamageSprite)).Prefab(),
+			new SceneObject("Prefabs/BattleSequence", typeof(BattleSequence)).Prefab(),
+			new SceneObject("Prefabs/MultiPlayer_HpObject", typeof(MultiPlayer_HpObject)).Prefab(),
+			// the room connections a multiplay scene holds (found at run time, none here)
+			new SceneObject("Prefabs/InGameNetWorkConnect", typeof(InGameNetWorkConnect)).Prefab(),
+			new SceneObject("Prefabs/InGameNetWorkConnect_Battle", typeof(InGameNetWorkConnect_Battle)).Prefab(),
+			new SceneObject("InGameTutorialManager", typeof(InGameTutorialManager)),
+			// the room manager, offline in a single play
+			new SceneObject("InGameNetWorkManager", typeof(InGameNetWorkManager))
+				.Link("m_Connect", "Prefabs/InGameNetWorkConnect").Link("m_ConnectBattle", "Prefabs/InGameNetWorkConnect_Battle")
+				.Link("m_MultiPlayer_HP", "Prefabs/MultiPlayer_HpObject"),
+			new SceneObject("InGameLayoutStock", typeof(InGameLayoutStock), typeof(SpriteRenderer)),
+			new SceneObject("EffectLoader", typeof(CybeVex.EffectLoader)),
+			new SceneObject("UI Root", typeof(UIRoot)),
+			new SceneObject("UI Root/InGameTimerUI", typeof(InGameTimerUI)),
+			new SceneObject("UI Root/PlayerHpNum", typeof(PlayerHpNum)),
+			new SceneObject("UI Root/WindowManager", typeof(WindowManager)),
+			new SceneObject("UI Root/GameResultFrame", typeof(GameResultFrame)),
+			// the debug window (auto-play, skill checks), shown as InGameSettings says
+			new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
+		};
+		foreach (string path in Numbered(Cards + "/Line", 6).Concat(Numbered(Cards + "/SkillIconUnder", 6)).Concat(Numbered(Cards + "/SkillIconUpper", 6))
+			.Concat(Numbered(Cards + "/Draw", 1)).Concat(Numbered(Cards + "/EnemyIcon", 5))
+			.Concat(Enumerable.Range(1, 5).SelectMany(n => Numbered(Cards + "/Enemy" + n + "_", n))))
+			objects.Add(new SceneObject(path));
+		foreach (string path in Numbered(Cards + "/SkillIcon", 6))
+			objects.Add(new SceneObject(path, typeof(SkillIconObject), typeof(SpriteRenderer)));
+		return objects.ToArray();
 	}
 }

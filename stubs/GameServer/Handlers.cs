@@ -286,6 +286,7 @@ public partial class GameServer
 				stage._02 = n;
 				stage._03 = a + "-" + n;
 				stage._04 = 5;
+				stage._07 = 3;
 				stage._13 = 1;
 				stages.Add(stage);
 			}

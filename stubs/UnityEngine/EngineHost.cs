@@ -11,7 +11,9 @@ namespace UnityEngine
 	{
 		internal readonly string m_path;
 		internal readonly Type[] m_components;
-		internal readonly List<KeyValuePair<string, string>> m_links = new List<KeyValuePair<string, string>>();
+		internal readonly List<KeyValuePair<string, string[]>> m_links = new List<KeyValuePair<string, string[]>>();
+		internal bool m_prefab;
+		internal readonly List<KeyValuePair<string, int>> m_sizes = new List<KeyValuePair<string, int>>();
 
 		public SceneObject(string path, params Type[] components)
 		{
@@ -19,10 +21,24 @@ namespace UnityEngine
 			m_components = components;
 		}
 
-		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type.</summary>
-		public SceneObject Link(string field, string targetPath)
+		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or list field to each of the targets, in order.</summary>
+		public SceneObject Link(string field, params string[] targetPaths)
 		{
-			m_links.Add(new KeyValuePair<string, string>(field, targetPath));
+			m_links.Add(new KeyValuePair<string, string[]>(field, targetPaths));
+			return this;
+		}
+
+		/// <summary>An array field (of a component here) holds this many elements in the scene data, each a blank placeholder.</summary>
+		public SceneObject Size(string field, int count)
+		{
+			m_sizes.Add(new KeyValuePair<string, int>(field, count));
+			return this;
+		}
+
+		/// <summary>The object is a prefab the scene's components refer to (an asset: never active itself, the code instantiates it).</summary>
+		public SceneObject Prefab()
+		{
+			m_prefab = true;
 			return this;
 		}
 	}
@@ -43,7 +59,13 @@ namespace UnityEngine
 			Engine.s_scenes[name] = objects;
 		}
 
-		/// <summary>Builds the scene now, as the player does with its first scene.</summary>
+		/// <summary>The project's script execution order for a MonoBehaviour type (lower runs its Start and Update first; 0 is the default).</summary>
+		public static void SetExecutionOrder(Type type, int order)
+		{
+			Engine.s_executionOrder[type] = order;
+		}
+
+				/// <summary>Builds the scene now, as the player does with its first scene.</summary>
 		public static void LoadScene(string name)
 		{
 			Engine.RequestScene(name);

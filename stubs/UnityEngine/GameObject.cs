@@ -58,9 +58,9 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_active)
+					if (!t.m_gameObject.m_active || t.m_gameObject.m_asset)
 						return false;
-				return !m_asset && !m_destroyed;
+				return !m_destroyed;
 			}
 		}
 
@@ -112,11 +112,14 @@ namespace UnityEngine
 			return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c));
 		}
 
-		/// <summary>On a placeholder, a MonoBehaviour that is asked for and not here is added, filled like scene data.</summary>
+		/// <summary>On a placeholder, a component (a MonoBehaviour or the engine's own) that is asked for and not here is added, filled like scene data.</summary>
 		Component AddForPlaceholder(Type type)
 		{
-			if (!m_placeholder || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
+			if (!m_placeholder || !typeof(Component).IsAssignableFrom(type) || type == typeof(Component) || type == typeof(Transform) || type.IsAbstract || type.ContainsGenericParameters)
 				return null;
+			// Renderer itself is never added (abstract in Unity): a blank object's renderer is a sprite's, as the game's 2D objects carry
+			if (type == typeof(Renderer))
+				type = typeof(SpriteRenderer);
 			Engine.s_building++;
 			Component c;
 			try

@@ -1,0 +1,125 @@
+// The game server stand-in's battle answers: /dungeon/start hands the client the plain data it plays a
+// stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear what the result
+// screen reads back, /dungeon/fail the stamina. The battle itself is played by the client.
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	public partial class User
+	{
+		/// <summary>The stage being played (its master id), 0 when none.</summary>
+		public int PlayingStage;
+		public int Coin;
+		public int Exp;
+		public int ClearedStages;
+	}
+
+	/// <summary>Enemy masters the stages use: id (a CharaMaster row for its art), name, element (fire, water, wood).</summary>
+	static readonly (int Id, string Name, int Element)[] Enemies = { (1, "Slime", 1), (2, "Goblin", 2), (3, "Golem", 3) };
+
+	/// <summary>Enemy skills: 1 a plain attack on the player; 2 a poison attack (two turns).</summary>
+	const int SkillAttack = 1;
+	const int SkillPoison = 2;
+
+	/// <summary>Routine 1: attack, attack, poison, again.</summary>
+	const int RoutineId = 1;
+
+	/// <summary>Waves of a stage, numbered from 1 (the stage's wave count, _07 of NormalStages).</summary>
+	const int Waves = 3;
+
+	partial void AddBattleHandlers()
+	{
+		On("/dungeon/start", DungeonStart);
+		On("/dungeon/clear", DungeonClear);
+		On("/dungeon/fail", r =>
+		{
+			Require(r).PlayingStage = 0;
+			var reply = Blank<NwCmdDungeonFail.OutParam>();
+			reply._00 = r.User.DataVersion;
+			reply._01 = reply._02 = 100;
+			reply._03 = Now;
+			return reply;
+		});
+	}
+
+	/// <summary>The stage asked (stage_id, its master id): one to three enemies a wave, stronger as the stages go on.</summary>
+	object DungeonStart(Request r)
+	{
+		User user = Require(r);
+		int stage = r.Int("stage_id");
+		user.PlayingStage = stage;
+		var waves = new List<NwDataWave>();
+		for (int w = 0; w < Waves; w++)
+			for (int n = 0; n <= w % 3; n++)
+			{
+				var wave = Blank<NwDataWave>();
+				wave._00 = Enemies[(w + n) % Enemies.Length].Id;
+				wave._01 = stage;
+				wave._02 = 200 + 100 * stage + 150 * w;
+				wave._03 = 30 + 10 * stage;
+				wave._04 = 10;
+				wave._05 = 5 * stage;
+				wave._07 = 10 * (w + 1);
+				wave._08 = w + 1;
+				wave._09 = 5;
+				wave._10 = 2;
+				wave._11 = RoutineId;
+				waves.Add(wave);
+			}
+		var reply = Blank<NwCmdDungeonStart.OutParam>();
+		reply._00 = user.DataVersion;
+		reply._04 = waves.ToArray();
+		reply._05 = Enemies.Select(e =>
+		{
+			var enemy = Blank<NwDataEnemyMaster>();
+			enemy._00 = e.Id;
+			enemy._01 = e.Name;
+			enemy._02 = 1;
+			enemy._03 = e.Element;
+			enemy._05 = SkillAttack;
+			enemy._06 = SkillPoison;
+			enemy._08 = 2;
+			enemy._09 = "unit_" + e.Id;
+			return enemy;
+		}).ToArray();
+		reply._06 = new[] { EnemySkill(SkillAttack, "Strike", 0, 1f), EnemySkill(SkillPoison, "Poison Fang", 1, 0.5f) };
+		reply._07 = new NwDataStageInfo { _00 = 1, _01 = 1 };
+		var routine = Blank<NwDataEnemyRoutineMaster>();
+		routine._00 = RoutineId;
+		routine._01 = routine._02 = SkillAttack;
+		routine._03 = SkillPoison;
+		routine._04 = -1;
+		reply._09 = new[] { routine };
+		return reply;
+	}
+
+	/// <summary>An enemy skill hitting the player for its attack times the rate; poison (status 1) for two turns when status is set.</summary>
+	static NwDataEnemySkillMaster EnemySkill(int id, string name, int status, float rate)
+	{
+		var skill = Blank<NwDataEnemySkillMaster>();
+		skill._00 = id;
+		skill._01 = name;
+		skill._12 = status > 0 ? 2 : 0;
+		skill._14 = skill._44 = skill._45 = 1;
+		skill._15 = status;
+		skill._17 = rate;
+		skill._19 = rate;
+		return skill;
+	}
+
+	/// <summary>The stage cleared: coin and experience, and the next stage opened when this one is the furthest.</summary>
+	object DungeonClear(Request r)
+	{
+		User user = Require(r);
+		int stage = user.PlayingStage;
+		user.PlayingStage = 0;
+		user.Coin += 100 * System.Math.Max(stage, 1);
+		user.Exp += 10 * System.Math.Max(stage, 1);
+		user.ClearedStages = System.Math.Max(user.ClearedStages, stage);
+		var reply = Blank<NwCmdDungeonClear.OutParam>();
+		reply._00 = user.DataVersion;
+		reply._03 = Now;
+		return reply;
+	}
+}
