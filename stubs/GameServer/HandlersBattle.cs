@@ -1,6 +1,6 @@
 // The game server stand-in's battle answers: /dungeon/start hands the client the plain data it plays a
-// stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear what the result
-// screen reads back, /dungeon/fail the stamina. The battle itself is played by the client.
+// stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear and /dungeon/fail end
+// the play, /dungeon/fail the stamina. The battle itself is played by the client.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,9 +10,6 @@ public partial class GameServer
 	{
 		/// <summary>The stage being played (its master id), 0 when none.</summary>
 		public int PlayingStage;
-		public int Coin;
-		public int Exp;
-		public int ClearedStages;
 	}
 
 	/// <summary>Enemy masters the stages use: id (a CharaMaster row for its art), name, element (fire, water, wood).</summary>
@@ -108,15 +105,11 @@ public partial class GameServer
 		return skill;
 	}
 
-	/// <summary>The stage cleared: coin and experience, and the next stage opened when this one is the furthest.</summary>
+	/// <summary>The stage cleared: the play ends (the result's drops, experience and openings are left plain).</summary>
 	object DungeonClear(Request r)
 	{
 		User user = Require(r);
-		int stage = user.PlayingStage;
 		user.PlayingStage = 0;
-		user.Coin += 100 * System.Math.Max(stage, 1);
-		user.Exp += 10 * System.Math.Max(stage, 1);
-		user.ClearedStages = System.Math.Max(user.ClearedStages, stage);
 		var reply = Blank<NwCmdDungeonClear.OutParam>();
 		reply._00 = user.DataVersion;
 		reply._03 = Now;
