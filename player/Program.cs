@@ -20,8 +20,8 @@ public static partial class PlayerScenes
 		{ ScenesName.Title, new[] {
 			new SceneObject("UI Root", typeof(UIRoot)),
 			new SceneObject("UI Root/TitleMain", typeof(TitleMain), typeof(SubMenu)).Link("m_SupportPrefs", "Support"),
-			new SceneObject("Support", typeof(Title_SubMenu_Support), typeof(SubMenu)).Link("m_InfomationPrefs", "Infomation").AsPrefab(),
-			new SceneObject("Infomation", typeof(Title_SubMenu_Infomation), typeof(SubMenu)).AsPrefab(),
+			new SceneObject("Support", typeof(Title_SubMenu_Support), typeof(SubMenu)).Link("m_InfomationPrefs", "Infomation").Prefab(),
+			new SceneObject("Infomation", typeof(Title_SubMenu_Infomation), typeof(SubMenu)).Prefab(),
 			new SceneObject("TitleTransitionManager", typeof(TitleTransitionManager)).Link("m_ActiveObj", "UI Root/TitleMain"),
 			new SceneObject("ListIconManager", typeof(ListIconManager)) } },
 		{ ScenesName.MainMenu, MainMenuScene() },

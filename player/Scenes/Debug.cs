@@ -1,6 +1,7 @@
 // The debug and sample scenes that hold more than their own root component: the managers they call,
 // and the parent or children that their code reaches through the hierarchy.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class PlayerScenes
@@ -29,13 +30,9 @@ public static partial class PlayerScenes
 	/// <summary>The main menu's debug screen: its six sliders.</summary>
 	static SceneObject[] InMainMenuDebugScreenScene()
 	{
-		var screen = new SceneObject("InMainMenuDebugScreen", typeof(InMainMenuDebugScreen));
-		var objects = new List<SceneObject> { screen };
-		for (int i = 1; i <= 6; i++)
-		{
-			objects.Add(new SceneObject("InMainMenuDebugScreen/Slider" + i, typeof(UILabelSlider)));
-			screen.Link("uiLabelSlider", "InMainMenuDebugScreen/Slider" + i);
-		}
+		var sliders = Enumerable.Range(1, 6).Select(i => "InMainMenuDebugScreen/Slider" + i).ToArray();
+		var objects = new List<SceneObject> { new SceneObject("InMainMenuDebugScreen", typeof(InMainMenuDebugScreen)).Link("uiLabelSlider", sliders) };
+		objects.AddRange(sliders.Select(path => new SceneObject(path, typeof(UILabelSlider))));
 		return objects.ToArray();
 	}
 }
