@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal readonly string m_path;
 		internal readonly Type[] m_components;
 		internal readonly List<KeyValuePair<string, string>> m_links = new List<KeyValuePair<string, string>>();
+		internal bool m_prefab;
+		internal readonly List<KeyValuePair<string, string[]>> m_assets = new List<KeyValuePair<string, string[]>>();
 
 		public SceneObject(string path, params Type[] components)
 		{
@@ -19,10 +21,24 @@ namespace UnityEngine
 			m_components = components;
 		}
 
-		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type.</summary>
+		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or list field gets one element per Link, in order. A null targetPath: the field is None.</summary>
 		public SceneObject Link(string field, string targetPath)
 		{
 			m_links.Add(new KeyValuePair<string, string>(field, targetPath));
+			return this;
+		}
+
+		/// <summary>The array field (of a component here) holds these assets (art: blank ones of its element type, with these names).</summary>
+		public SceneObject Assets(string field, params string[] names)
+		{
+			m_assets.Add(new KeyValuePair<string, string[]>(field, names));
+			return this;
+		}
+
+		/// <summary>This object is a prefab (an asset the scene's fields refer to), not a live object of the scene.</summary>
+		public SceneObject Prefab()
+		{
+			m_prefab = true;
 			return this;
 		}
 	}

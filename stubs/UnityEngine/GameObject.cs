@@ -58,9 +58,9 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_active)
+					if (!t.m_gameObject.m_active || t.m_gameObject.m_asset)
 						return false;
-				return !m_asset && !m_destroyed;
+				return !m_destroyed;
 			}
 		}
 

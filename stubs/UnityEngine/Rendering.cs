@@ -325,7 +325,7 @@ namespace UnityEngine
 	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
-		AnimationClip m_clip;
+		[SerializeField] AnimationClip m_clip;	// the default clip: scene data
 		AnimationState m_playing;
 		float m_startTime;
 
@@ -345,7 +345,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name]
 		{
-			get { return m_states.FirstOrDefault(s => s.name == name); }
+			get
+			{
+				if (m_clip != null && m_clip.name == name && !m_states.Any(s => s.name == name))
+					AddClip(m_clip, name);
+				return m_states.FirstOrDefault(s => s.name == name);
+			}
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
