@@ -55,7 +55,7 @@ public static partial class PlayerScenes
 		objects.Add(new SceneObject("ListIconManager", typeof(ListIconManager)));
 		foreach (Type top in topMenus)
 		{
-			var menu = new SceneObject(MainMenuPath + "/" + top.Name, top, typeof(SubMenu), typeof(Animation));
+			var menu = new SceneObject(MainMenuPath + "/" + top.Name, top, typeof(SubMenu), typeof(Animation)).Link("m_prev_Menu", null);
 			if (top == typeof(SubMenu_SHOP0_Menu))
 				foreach (var shop in shopMenus)
 					menu.Link(shop.Key, shop.Value.Name);
@@ -63,17 +63,27 @@ public static partial class PlayerScenes
 		}
 		foreach (var shop in shopMenus)
 		{
-			var menu = new SceneObject(shop.Value.Name, shop.Value, typeof(SubMenu), typeof(Animation)).Prefab();
+			var menu = new SceneObject(shop.Value.Name, shop.Value, typeof(SubMenu), typeof(Animation)).Link("m_prev_Menu", null).Prefab();
+			if (shop.Value == typeof(SubMenu_SHOP3_Purchase))
+				menu.Link("m_stageButtonPrefab", "PurchaseListItem");
 			if (shop.Value == typeof(SubMenu_SHOP6_GachaEffect))
 				menu.Link("m_DropAnimator", "GachaDrop_Rare").Link("m_DropAnimator", "GachaDrop_Friend")
 					.Link("m_DetailStartPrefs", "GachaDetailStart_Rare").Link("m_DetailStartPrefs", "GachaDetailStart_Friend")
 					.Link("m_DetailEffectPrefs", "GachaDetailEffect");
 			objects.Add(menu);
 		}
+		// the older local gacha flow: its shop menu, the rare and friend gacha tops, the tap screen, the effect, the unit and the results
+		foreach (Type gotcha in new[] { typeof(SubMenu_ShopMenu), typeof(SubMenu_RareGotcha), typeof(SubMenu_FriendGotcha), typeof(SubMenu_DoGotcha),
+			typeof(SubMenu_GotchaEffect), typeof(SubMenu_GotchaUnitInformation), typeof(SubMenu_GotchaResultRoot) })
+			objects.Add(new SceneObject(MainMenuPath + "/" + gotcha.Name, gotcha, typeof(SubMenu), typeof(Animation)).Link("m_prev_Menu", null));
+		objects.Add(new SceneObject(MainMenuPath + "/GotchaTransitionManager", typeof(GotchaTransitionManager))
+			.Value("cost_money", 5).Value("cost_friend", 200).Value("point_friend", 400));
 		// the gacha effect's animations (rare and friend gacha) and the drawn unit's effect
 		foreach (string effect in new[] { "GachaDrop_Rare", "GachaDrop_Friend", "GachaDetailStart_Rare", "GachaDetailStart_Friend" })
 			objects.Add(new SceneObject(effect, typeof(Animator)).Prefab());
 		objects.Add(new SceneObject("GachaDetailEffect", typeof(GachaDetailEffect), typeof(Animator)).Prefab());
+		// a row of the stone products (its collider gives its height)
+		objects.Add(new SceneObject("PurchaseListItem", typeof(PurchaseListItem), typeof(BoxCollider)).Prefab());
 		return objects.ToArray();
 	}
 }

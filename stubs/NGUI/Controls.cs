@@ -33,6 +33,8 @@ public class UIButtonColor : UIWidgetContainer
 	}
 }
 
+/// <summary>A button is there to be clicked: it comes with its collider, as NGUI's buttons in a scene do.</summary>
+[RequireComponent(typeof(BoxCollider))]
 public class UIButton : UIButtonColor
 {
 	public static UIButton current;

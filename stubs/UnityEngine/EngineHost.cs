@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal readonly Type[] m_components;
 		internal readonly List<KeyValuePair<string, string>> m_links = new List<KeyValuePair<string, string>>();
 		internal bool m_prefab;
+		internal readonly List<KeyValuePair<string, object>> m_values = new List<KeyValuePair<string, object>>();
 		internal readonly List<KeyValuePair<string, string[]>> m_assets = new List<KeyValuePair<string, string[]>>();
 
 		public SceneObject(string path, params Type[] components)
@@ -25,6 +26,13 @@ namespace UnityEngine
 		public SceneObject Link(string field, string targetPath)
 		{
 			m_links.Add(new KeyValuePair<string, string>(field, targetPath));
+			return this;
+		}
+
+		/// <summary>The field (of a component here) holds this plain value (a number, a flag, a text).</summary>
+		public SceneObject Value(string field, object value)
+		{
+			m_values.Add(new KeyValuePair<string, object>(field, value));
 			return this;
 		}
 
@@ -89,6 +97,12 @@ namespace UnityEngine
 				return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done)
 					&& Engine.Behaviours().All(mb => mb.m_started || !mb.m_onEnabled);
 			}
+		}
+
+		/// <summary>A tap on the screen: the left mouse button is down during the next frame.</summary>
+		public static void Tap()
+		{
+			Input.s_tap = true;
 		}
 
 		/// <summary>Presses the GUI button with this text on the next OnGUI.</summary>

@@ -247,9 +247,11 @@ namespace UnityEngine
 		Space = 32,
 	}
 
-	/// <summary>No device is here: nothing is touched, clicked or pressed.</summary>
+	/// <summary>No device is here: nothing is touched or pressed; the screen is clicked (left button, one frame) only by the host's scripted tap.</summary>
 	public static class Input
 	{
+		internal static bool s_tap;
+
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -260,8 +262,8 @@ namespace UnityEngine
 			throw new ArgumentException("Index out of bounds.");
 		}
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return s_tap && button == 0; }
+		public static bool GetMouseButtonDown(int button) { return s_tap && button == 0; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }

@@ -360,7 +360,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 		if (preMenu != null)
 		{
 			subMenuPost = preMenu.GetComponent<SubMenuBase>();
-			while (subMenuPost.IsPostProcessing())
+			while (subMenuPost != null && subMenuPost.IsPostProcessing())
 			{
 				Debug.Log("起動終了　処理待ち");
 				yield return null;
