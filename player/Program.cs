@@ -1,6 +1,6 @@
 // The start: what the Unity player does for the game. It registers each scene's root objects, builds
 // the first scene, runs frames of game time, and plays the scripted input given on the command line.
-//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type[#n].Method]... [--click "text"]... [--set Type.member=value]...
+//   dotnet run --project player -- [--scene Boot] [--seconds 10] [--wait 3] [--call Type[#n].Method]... [--click "text"]... [--set Type.member=value]... [--tap]...
 // Unless the setting GAME_SERVER names a server, it starts the game server stand-in on a free port of 127.0.0.1,
 // keeping its users in the game's data folder.
 using System;
@@ -62,10 +62,11 @@ static class Program
 		float seconds = 10f;
 		float wait = 3f;
 		var steps = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		for (int i = 0; i + 1 < args.Length || (i < args.Length && args[i] == "--tap"); i += 2)
 		{
 			switch (args[i])
 			{
+				case "--tap": steps.Add(new KeyValuePair<string, string>(args[i--], "")); break;
 				case "--scene": scene = args[i + 1]; break;
 				case "--seconds": seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
 				case "--wait": wait = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
@@ -150,6 +151,11 @@ static class Program
 		if (step.Key == "--click")
 		{
 			EngineHost.Click(step.Value);
+			return;
+		}
+		if (step.Key == "--tap")
+		{
+			EngineHost.Tap();
 			return;
 		}
 		if (step.Key == "--set")

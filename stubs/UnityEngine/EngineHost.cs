@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string[]>> m_links = new List<KeyValuePair<string, string[]>>();
 		internal bool m_prefab;
 		internal readonly List<KeyValuePair<string, int>> m_sizes = new List<KeyValuePair<string, int>>();
+		internal readonly List<KeyValuePair<string, object>> m_values = new List<KeyValuePair<string, object>>();
+		internal readonly List<KeyValuePair<string, string[]>> m_assets = new List<KeyValuePair<string, string[]>>();
 
 		public SceneObject(string path, params Type[] components)
 		{
@@ -21,10 +23,13 @@ namespace UnityEngine
 			m_components = components;
 		}
 
-		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or list field to each of the targets, in order.</summary>
+		/// <summary>
+		/// The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or
+		/// list field to each of the targets, in order. A null target: the field is None.
+		/// </summary>
 		public SceneObject Link(string field, params string[] targetPaths)
 		{
-			m_links.Add(new KeyValuePair<string, string[]>(field, targetPaths));
+			m_links.Add(new KeyValuePair<string, string[]>(field, targetPaths ?? new string[] { null }));
 			return this;
 		}
 
@@ -39,6 +44,20 @@ namespace UnityEngine
 		public SceneObject Prefab()
 		{
 			m_prefab = true;
+			return this;
+		}
+
+		/// <summary>The field (of a component here) holds this plain value (a number, a flag, a text).</summary>
+		public SceneObject Value(string field, object value)
+		{
+			m_values.Add(new KeyValuePair<string, object>(field, value));
+			return this;
+		}
+
+		/// <summary>The array field (of a component here) holds these assets (art: blank ones of its element type, with these names).</summary>
+		public SceneObject Assets(string field, params string[] names)
+		{
+			m_assets.Add(new KeyValuePair<string, string[]>(field, names));
 			return this;
 		}
 	}
@@ -95,6 +114,12 @@ namespace UnityEngine
 				return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done)
 					&& Engine.Behaviours().All(mb => mb.m_started || !mb.m_onEnabled);
 			}
+		}
+
+		/// <summary>A tap on the screen: the left mouse button is down during the next frame.</summary>
+		public static void Tap()
+		{
+			Input.s_tap = true;
 		}
 
 		/// <summary>Presses the GUI button with this text on the next OnGUI.</summary>
