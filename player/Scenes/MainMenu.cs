@@ -84,6 +84,18 @@ public static partial class PlayerScenes
 		objects.Add(new SceneObject("GachaDetailEffect", typeof(GachaDetailEffect), typeof(Animator)).Prefab());
 		// a row of the stone products (its collider gives its height)
 		objects.Add(new SceneObject("PurchaseListItem", typeof(PurchaseListItem), typeof(BoxCollider)).Prefab());
+		// the other tabs' menus and prefabs, each in its own file (an object of the same path adds its links to the one above)
+		AddQuestMenus(objects);
+		AddDeckMenus(objects);
+		AddFriendMenus(objects);
+		AddOptionMenus(objects);
+		AddMultiMenus(objects);
 		return objects.ToArray();
 	}
+
+	static partial void AddQuestMenus(List<SceneObject> objects);
+	static partial void AddDeckMenus(List<SceneObject> objects);
+	static partial void AddFriendMenus(List<SceneObject> objects);
+	static partial void AddOptionMenus(List<SceneObject> objects);
+	static partial void AddMultiMenus(List<SceneObject> objects);
 }

@@ -181,12 +181,16 @@ public partial class GameServer
 		AddMenuHandlers();
 		AddQuestHandlers();
 		AddBattleHandlers();
+		AddDeckHandlers();
+		AddFriendHandlers();
 		AddMultiplayHandlers();
 	}
 
 	partial void AddMenuHandlers();
 	partial void AddQuestHandlers();
 	partial void AddBattleHandlers();
+	partial void AddDeckHandlers();
+	partial void AddFriendHandlers();
 	partial void AddMultiplayHandlers();
 
 	/// <summary>A new user: id, password and token, encrypted as NwCmdEntry decrypts them.</summary>
