@@ -339,6 +339,13 @@ public class InGameNetWorkManager : SingletonMonoBehaviour<InGameNetWorkManager>
 	#region Unity
 	void Awake()
 	{
+		// メインメニューからマルチメニュー、ゲームへとシーンをまたいで残る（残っているものがあれば、シーンのものは退く）
+		if (Instance != this)
+		{
+			DestroyImmediate(gameObject);
+			return;
+		}
+		DontDestroyOnLoad(gameObject);
 		m_PhotonView = PhotonView.Get(this);
 		m_PhotonView.viewID = 1;
 	}
