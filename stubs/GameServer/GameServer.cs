@@ -176,7 +176,7 @@ public partial class GameServer : IDisposable
 				try
 				{
 					string apiName = context.Request.Url.AbsolutePath;
-					string signKey = FixedKeyPaths.Contains(path.TrimEnd('/')) || request.User == null ? FixedHashKey : request.User.Token;
+					string signKey = request.User == null || string.IsNullOrEmpty(request.User.Token) ? FixedHashKey : request.User.Token;
 					string sent = context.Request.Headers["hash"];
 					if (sent != RequestHash(request, apiName, signKey) && sent != RequestHash(request, apiName, FixedHashKey))
 						throw new Failure(10098, "request hash mismatch");

@@ -35,7 +35,7 @@ public class SubMenu_OPTION1_Code : SubMenuBase
 		
 		if (m_ResultWindow != null)
 		{
-			m_ResultWindow.windowDestroy();
+			m_ResultWindow.windowDestroyFast();
 		}
 	}
 	

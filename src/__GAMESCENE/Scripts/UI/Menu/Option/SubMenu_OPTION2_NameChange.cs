@@ -36,7 +36,7 @@ public class SubMenu_OPTION2_NameChange : SubMenuBase
 		
 		if (m_ResultWindow != null)
 		{
-			m_ResultWindow.windowDestroy();
+			m_ResultWindow.windowDestroyFast();
 		}
 	}
 	
