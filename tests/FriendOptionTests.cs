@@ -47,10 +47,11 @@ public class FriendOptionTests
 		GameServer.User early = Tabs.User("Early"), late = Tabs.User("Late");
 		early.LastLogin = "2015-01-01 00:00:00";
 		late.LastLogin = "2015-06-01 00:00:00";
-		GameServer.User user = Tabs.Enter(u => u.Follows.AddRange(new[] { early.Id, late.Id }));
+		GameServer.User user = Tabs.Enter(u => u.Follows.AddRange(new[] { late.Id, early.Id }));
 		Tabs.Friend().OnPushButton1_();
 		SubMenu_FRIEND1_ list = Menu.Opened<SubMenu_FRIEND1_>();
 		Assert.Equal(2, Tabs.Rows().Length);
+		Assert.Equal("Early", new FriendNetwork().GetFollowList[0]._01);
 
 		list.pushSortIcon09_Login();
 		Net.Until(() => new FriendNetwork().GetFollowList[0]._01 == "Late");
@@ -177,11 +178,13 @@ public class FriendOptionTests
 		Tabs.Close();
 
 		Tabs.Edit("WELCOME2015");
-		Net.Until(() => UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>().Any(w => w.m_TitleLabel.text == "Option_CodeInput_Result_Failed_Title"));
+		Net.Until(() => Tabs.Live<ShopResultPopupWindow>().Any(w => w.m_TitleLabel.text == "Option_CodeInput_Result_Failed_Title"));
+		ShopResultPopupWindow failed = Tabs.Live<ShopResultPopupWindow>().Single(w => w.m_TitleLabel.text == "Option_CodeInput_Result_Failed_Title");
 
-		// the result popups go with the menu
+		// the result popup goes with the menu
 		MainMenu.Instance.BackMenu();
-		Net.Until(() => UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>().All(w => w.m_TitleLabel.text != "Option_CodeInput_Result_Failed_Title"));
+		Menu.Opened<SubMenu_OPTION0_Menu>();
+		Assert.True(failed == null);
 	}
 
 	[Fact]
