@@ -1,0 +1,234 @@
+// The quests from the start: the quest home (dungeon top with the login bonus and its badges, presents),
+// the Quest scene's world map, the event list and the stage list, the stamina and unit-slot checks, the
+// helper pick, the deck confirm and the dungeon start that loads the Game; the menu tutorial's steps;
+// and the rules these rest on (event windows, stamina cost, present order and receive limit).
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class QuestTests
+{
+	[Fact]
+	public void QuestHomeShowsTheDaysLoginBonusOnceWithThePresentAndFriendBadges()
+	{
+		GameServer.User user = Menu.Enter();
+		LoginBonusTableWindow table = Menu.Find<LoginBonusTableWindow>();
+		Assert.NotNull(Menu.Find<LoginBonusWindow>());
+		Assert.Equal(0, table.CurIconIndex);
+		Assert.Equal("Login bonus day 1", user.Presents.Last().Name);
+		Assert.Equal("5", Quest.Label(Menu.Find<SubMenu_ADV1_Area>(), "m_PresentCnt").text);
+		Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_NewFollowerCnt);
+
+		// the window's stamp table, then away: once closed it is gone, and the quest home again shows none
+		Menu.Find<LoginBonusWindow>().pushBlackBoard();
+		Net.Until(() => Menu.Find<LoginBonusWindow>() == null);
+		Menu.OpenShop();
+		Menu.Find<FooterCntrol>().OnClickADV();
+		Menu.Opened<SubMenu_ADV1_Area>();
+		Scene.Frames(30);
+		Assert.Null(Menu.Find<LoginBonusWindow>());
+		Assert.Equal(5, user.Presents.Count);
+	}
+
+	[Fact]
+	public void TheMapShowsTheWorldsOfTheAreasAndAnAreaWalksTheCharacterThereAndListsItsStages()
+	{
+		Quest.Map();
+		MapListItem[] worlds = UnityEngine.Object.FindObjectsOfType<MapListItem>();
+		Assert.Equal(new[] { 2, 1 }, worlds.Select(w => w.CurWolrdID));
+		MapListItem world1 = worlds[1];
+		Assert.Equal(2, world1.GetComponentsInChildren<MapAreaObj>().Length);
+
+		MapAreaObj area1 = world1.getAreaData(1);
+		area1.pushSelectArea(area1.gameObject);
+		Net.Until(() => !world1.IsWalk);
+		Assert.Same(area1.transform, world1.GetComponentInChildren<WalkChara>().transform.parent);
+		Assert.Equal(QuestfooterControl.QuestMenuMode.NormalStage, QuestfooterControl.Instance.MenuMode);
+		StageButton[] stages = Quest.Stages();
+		Assert.Equal(10, stages.Length);
+		Assert.Equal(new[] { "1-10", "1-1" }, new[] { stages.First().M_stageName, stages.Last().M_stageName });
+
+		// back closes the stage list
+		MainMenu.Instance.BackMenu();
+		Assert.Equal(QuestfooterControl.QuestMenuMode.Non, QuestfooterControl.Instance.MenuMode);
+		Assert.False(SubMenu_ADV2_StageSelect.Instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheEventListShowsTheEventsOpenNowAndAnEventListsItsStages()
+	{
+		Quest.Map();
+		Menu.Find<SubMenu_ADV2_Stega>().pushEventBtn();
+		EventListItem[] events = UnityEngine.Object.FindObjectsOfType<EventListItem>();
+		// the open solo event, the weekday one (open today) and the guerrilla one (open for the user's group); not last week's
+		Assert.Equal(new[] { "Guerrilla golems", "Weekday dungeon", "Slime festival" }, events.Select(e => e.EventName));
+
+		events[2].pushItem();
+		Assert.Equal(QuestfooterControl.QuestMenuMode.EventStage, QuestfooterControl.Instance.MenuMode);
+		Assert.Equal(new[] { "Slime festival 2", "Slime festival 1" }, Quest.Stages().Select(s => s.M_stageName));
+		Assert.Equal(3, Quest.Stages()[0].M_stamina);
+	}
+
+	[Fact]
+	public void AStageFetchesTheHelpersThenTheHelperAndTheDeckConfirmStartTheDungeonAndLoadTheGame()
+	{
+		GameServer.User user = Quest.Map();
+		Quest.SelectArea(1, 0);
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Assert.Equal(new[] { "Aoi", "Ren", "Kai" }, CommonDataManager.Instance.m_FriendData.M_FriendDataS.Select(f => f.m_Name).OrderBy(n => n == "Kai").ThenBy(n => n == "Ren"));
+		Assert.Equal(1, CommonDataManager.Instance.m_StageData.m_SelectStage);
+
+		FriendColumn helper = Menu.Find<FriendColumn>();
+		helper.pushActionBg();
+		Menu.Opened<SubMenu_ADV4_Confirm>();
+		Assert.NotNull(CommonDataManager.Instance.m_FriendData.M_selectFriendData);
+
+		Menu.Find<SubMenu_ADV4_Confirm>().OnClickGoToGame();
+		Net.Until(() => EngineHost.SceneName == ScenesName.Game, 1200);
+		Assert.Equal(1, user.PlayingStage);
+	}
+
+	[Fact]
+	public void AStageWithTooLittleStaminaOffersTheRecoveryAndAFullUnitBoxTheSlots()
+	{
+		Quest.Map();
+		Quest.SelectArea(1, 0);
+		CommonDataManager.Instance.m_UserData.SetStamina(20, 4, DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
+		Quest.Stages().Last().pushItem();
+		Assert.NotNull(Menu.Find<StaminaRecoveryWindow>());
+
+		CommonDataManager.Instance.m_UserData.SetStamina(20, 20, "");
+		CommonDataManager.Instance.m_UserData.m_UnitCntMax = CommonDataManager.Instance.m_AllItemData.GetUsedCardCount();
+		Quest.Stages().Last().pushItem();
+		Assert.NotNull(Menu.Find<UnitFrameFullWindow>());
+		Scene.Frames(30);
+		Assert.False(SubMenu_ADV2_StageSelect.Instance.IsSelect);
+		Assert.Same(Menu.Find<SubMenu_ADV2_Stega>().gameObject, MainMenu.Instance.activeMenu);
+	}
+
+	[Fact]
+	public void PresentsAreListedNewestFirstAndReceivingOneOrAPackageAddsUnitsAndCurrencies()
+	{
+		GameServer.User user = Menu.Enter();
+		Menu.Find<SubMenu_ADV1_Area>().OnPushButton3();
+		Menu.Opened<SubMenu_ADV6_Present>();
+		Assert.Equal(new[] { "Login unit", "Friend points", "Welcome unit", "Welcome stones", "Login bonus day 1" }, Quest.Presents().Select(p => p.GetData._02));
+		int units = user.Units.Count;
+		int points = CommonDataManager.Instance.m_UserData.m_FriendPoint;
+
+		// one: the friend points
+		Quest.Presents()[1].pushRecive();
+		Net.Until(() => Quest.Presents().Length == 4);
+		Assert.Equal(points + 200, CommonDataManager.Instance.m_UserData.m_FriendPoint);
+		Assert.Equal(points + 200, user.FriendPoints);
+		Menu.Find<ShopResultPopupWindow>().pushActBtn();
+
+		// the units' package: both units at once, into the client's unit box
+		Menu.Find<SubMenu_ADV6_Present>().pushUnitPackageRecive();
+		Net.Until(() => Quest.Presents().Length == 2);
+		Assert.Equal(units + 2, user.Units.Count);
+		Assert.True(CommonDataManager.Instance.IsUsedCardData(user.Units.Last()._00));
+		Assert.Equal(2, DungeonNetWork.PresentCount);
+	}
+
+	[Fact]
+	public void APackageReceivesTenPresentsAtMostAndUnitsOnlyWhileTheBoxHasRoom()
+	{
+		GameServer.User user = Menu.Enter();
+		for (int i = 0; i < 12; i++)
+			GameServer.AddPresent(user, 3, 0, 10, "Points " + i, 31);
+		Menu.Find<SubMenu_ADV1_Area>().OnPushButton3();
+		Menu.Opened<SubMenu_ADV6_Present>();
+		int points = user.FriendPoints;
+		Menu.Find<SubMenu_ADV6_Present>().pushItemPackageRecive();
+		Net.Until(() => Quest.Presents().Length == 17 - 10);
+		Assert.Equal(points + 100, user.FriendPoints);
+		Menu.Find<ShopResultPopupWindow>().pushActBtn();
+
+		// a full unit box: the units stay
+		user.UnitMax = user.Units.Count;
+		Menu.Find<SubMenu_ADV6_Present>().pushUnitPackageRecive();
+		Scene.Frames(60);
+		Assert.Equal(7, Quest.Presents().Length);
+		Assert.Equal(user.UnitMax, user.Units.Count);
+	}
+
+	[Fact]
+	public void TheMenuTutorialGuidesFromTheMapThroughTheStageAndHelperToTheStart()
+	{
+		Net.Ready();
+		GameServer.User user = Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
+		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._6_STAGE_SELECT_1;
+		Quest.Start();
+		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
+		Scene.Frames(10);
+		Assert.Equal("QUEST_SELECT_1", MenuTutorialControl.Instance.M_RevMasterTag);
+
+		Quest.SelectArea(1, 0);
+		Assert.Equal("QUEST_SELECT_2", MenuTutorialControl.Instance.M_RevMasterTag);
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Assert.Equal("QUEST_SELECT_3", MenuTutorialControl.Instance.M_RevMasterTag);
+		Assert.Single(CommonDataManager.Instance.m_FriendData.M_FriendDataS);
+
+		Menu.Find<FriendColumn>().pushActionBg();
+		Menu.Opened<SubMenu_ADV4_Confirm>();
+		Assert.Equal("QUEST_SELECT_4", MenuTutorialControl.Instance.M_RevMasterTag);
+		Menu.Find<SubMenu_ADV4_Confirm>().OnClickGoToGame();
+		Net.Until(() => EngineHost.SceneName == ScenesName.Game, 1200);
+		Assert.Equal((int)NwCmdTutorialUpdate.PROGRES._7_BATTLE_BOOST_SKILL_1, user.TutorialProgress);
+		Assert.True(CommonTutorialManager.isGameTutorial);
+	}
+}
+
+/// <summary>The quest side from the start: the Quest scene's map reached through the quest home, its lists.</summary>
+static class Quest
+{
+	/// <summary>A user past the tutorial at the quest home, gone to the Quest scene's map (single play).</summary>
+	public static GameServer.User Map()
+	{
+		GameServer.User user = Menu.Enter();
+		Menu.Find<SubMenu_ADV1_Area>().pushSinglePlay();
+		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null
+			&& MainMenu.Instance.activeMenu.GetComponent<SubMenu_ADV2_Stega>() != null && !MainMenu.Instance.IsMenuMove, 1200);
+		return user;
+	}
+
+	/// <summary>The game from Boot through the title's start, for the ready user.</summary>
+	public static void Start()
+	{
+		EngineHost.Reset();
+		PlayerScenes.Register(ScenesName.Boot);
+		EngineHost.LoadScene(ScenesName.Boot);
+		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Menu.Find<TitleMain>() != null && Menu.Find<TitleMain>().m_StartBtnCol.enabled, 1200);
+		Menu.Find<TitleMain>().pushStartBtn();
+		Net.Until(() => Menu.Find<PolicyWindow>() != null, 1200);
+		Menu.Find<PolicyWindow>().OnPushBtn_OK();
+	}
+
+	/// <summary>The area at this place of a world (from the map's top, 0 the last world) tapped, and the walk there done.</summary>
+	public static void SelectArea(int world, int place)
+	{
+		MapListItem item = UnityEngine.Object.FindObjectsOfType<MapListItem>()[world];
+		item.getAreaData(place).pushSelectArea(null);
+		Net.Until(() => !item.IsWalk);
+	}
+
+	/// <summary>The rows of the stage list, from the top.</summary>
+	public static StageButton[] Stages()
+	{
+		return UnityEngine.Object.FindObjectsOfType<StageButton>().Where(s => s.transform.parent != null && s.transform.parent.GetComponent<UIGrid>() != null).ToArray();
+	}
+
+	public static PresentListItem[] Presents()
+	{
+		return UnityEngine.Object.FindObjectsOfType<PresentListItem>();
+	}
+
+	public static UILabel Label(Component owner, string field)
+	{
+		return (UILabel)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+	}
+}
