@@ -56,6 +56,30 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheQuestFooterShowsTheBadgesAndItsTabsAndBackLeadToTheMainMenu()
+	{
+		Quest.Map();
+		QuestfooterControl footer = QuestfooterControl.Instance;
+		GameObject[] marks = Quest.Field<GameObject[]>(footer, "m_Mark");
+		UILabel[] counts = Quest.Field<UILabel[]>(footer, "m_MarkNum");
+		Assert.True(marks[3].activeSelf);
+		Assert.Equal("1", counts[3].text);
+		Assert.Equal("2", counts[2].text);
+
+		footer.OnClickShop();
+		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null, 1200);
+		Menu.Opened<SubMenu_SHOP0_Menu>();
+
+		// to the map again, and back from it: the quest home
+		Menu.Find<FooterCntrol>().OnClickADV();
+		Menu.Opened<SubMenu_ADV1_Area>().pushSinglePlay();
+		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
+		MainMenu.Instance.BackMenu();
+		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null, 1200);
+		Menu.Opened<SubMenu_ADV1_Area>();
+	}
+
+	[Fact]
 	public void TheEventListShowsTheEventsOpenNowAndAnEventListsItsStages()
 	{
 		Quest.Map();
@@ -181,6 +205,66 @@ public class QuestTests
 		Assert.Equal((int)NwCmdTutorialUpdate.PROGRES._7_BATTLE_BOOST_SKILL_1, user.TutorialProgress);
 		Assert.True(CommonTutorialManager.isGameTutorial);
 	}
+
+	[Fact]
+	public void EventsAreOpenInTheirWindowOnTheirWeekdaysAndInTheUsersGuerrillaTime()
+	{
+		Quest.Map();
+		SubMenu_ADV2_EventSelect events = SubMenu_ADV2_EventSelect.Instance;
+		Assert.True(events.chkEventActive(Quest.Event(-1, 1)));
+		Assert.False(events.chkEventActive(Quest.Event(1, 2)));
+		Assert.False(events.chkEventActive(Quest.Event(-2, -1)));
+
+		// weekday events: open on the days flagged, today among them or not
+		int today = (int)DateTime.Now.DayOfWeek;
+		NwDataDungeonEventArea weekday = Quest.Event(-1, 1);
+		weekday._08 = 1;
+		weekday._15 = Enumerable.Range(0, 7).Select(d => d == today ? 1 : 0).ToArray();
+		Assert.True(events.chkEventActive(weekday));
+		weekday._15 = Enumerable.Range(0, 7).Select(d => d == today ? 0 : 1).ToArray();
+		Assert.False(events.chkEventActive(weekday));
+
+		// guerrilla events: open in the time of the user's group (group 1 all day, group 2 a second after midnight)
+		NwDataDungeonEventArea guerrilla = Quest.Event(-1, 1);
+		guerrilla._14 = 1;
+		Assert.True(events.chkEventActive(guerrilla));
+		CommonDataManager.Instance.m_UserData.m_GuerrillaID = 2;
+		Assert.False(events.chkEventActive(guerrilla));
+		// in its time, on a weekday not flagged
+		CommonDataManager.Instance.m_UserData.m_GuerrillaID = 1;
+		guerrilla._08 = 1;
+		guerrilla._15 = weekday._15;
+		Assert.False(events.chkEventActive(guerrilla));
+	}
+
+	[Fact]
+	public void AnAreasStaminaEventHalvesItsStagesCostAndTheStaminaCheckTakesTheHalvedCost()
+	{
+		Quest.Map();
+		Quest.SelectArea(1, 0);
+		Assert.All(Quest.Stages(), s => Assert.Equal(5, s.M_stamina));
+		MainMenu.Instance.BackMenu();
+
+		// area 1 holds the "stamina half" event this week: 5 becomes 3 (rounded up), and 3 is enough
+		Quest.SelectArea(1, 1);
+		Assert.All(Quest.Stages(), s => Assert.Equal(3, s.M_stamina));
+		CommonDataManager.Instance.m_UserData.SetStamina(20, 3, DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+	}
+
+	[Fact]
+	public void TheDeckConfirmShowsTheEventOfTheStagesArea()
+	{
+		Quest.Map();
+		Quest.SelectArea(0, 0);
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Menu.Find<FriendColumn>().pushActionBg();
+		Menu.Opened<SubMenu_ADV4_Confirm>();
+		AdvConfirmEventInfo info = Menu.Find<AdvConfirmEventInfo>();
+		Assert.Equal("Experience x2", Quest.Label(info, "m_EventType").text);
+	}
 }
 
 /// <summary>The quest side from the start: the Quest scene's map reached through the quest home, its lists.</summary>
@@ -222,6 +306,18 @@ static class Quest
 		return UnityEngine.Object.FindObjectsOfType<StageButton>().Where(s => s.transform.parent != null && s.transform.parent.GetComponent<UIGrid>() != null).ToArray();
 	}
 
+	/// <summary>A solo event area open from and to these days from now, every day.</summary>
+	public static NwDataDungeonEventArea Event(int from, int to)
+	{
+		return new NwDataDungeonEventArea
+		{
+			_00 = 900,
+			_12 = DateTime.Now.AddDays(from).ToString("yyyy-MM-dd HH:mm:ss"),
+			_13 = DateTime.Now.AddDays(to).ToString("yyyy-MM-dd HH:mm:ss"),
+			_15 = new[] { 1, 1, 1, 1, 1, 1, 1 },
+		};
+	}
+
 	public static PresentListItem[] Presents()
 	{
 		return UnityEngine.Object.FindObjectsOfType<PresentListItem>();
@@ -229,6 +325,11 @@ static class Quest
 
 	public static UILabel Label(Component owner, string field)
 	{
-		return (UILabel)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+		return Field<UILabel>(owner, field);
+	}
+
+	public static T Field<T>(Component owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 	}
 }

@@ -36,8 +36,11 @@ public partial class GameServer
 		public string Date;
 	}
 
-	/// <summary>The normal areas on the world map: world, place in the world (area 0, the tutorial's, and 1 in world 1; area 2 in world 2).</summary>
-	static readonly (int World, int Place)[] AreaPlaces = { (1, 1), (1, 2), (2, 1) };
+	/// <summary>
+	/// The normal areas on the world map: world, place in the world (area 0, the tutorial's, and 1 in world 1; area 2 in
+	/// world 2), and the event on the area this week (EventTypeMaster: 1 stamina half, 2 experience x2).
+	/// </summary>
+	static readonly (int World, int Place, int Event)[] AreaPlaces = { (1, 1, 0), (1, 2, 1), (2, 1, 2) };
 
 	/// <summary>The event areas: id, name, days from now it opened and closes, weekday-only (open today), guerrilla group, stamina of its stages.</summary>
 	static readonly (int Id, string Name, int From, int To, bool Weekday, int Guerrilla, int Stamina)[] EventAreas =
@@ -117,17 +120,18 @@ public partial class GameServer
 		On("/present/receive", PresentReceive);
 	}
 
-	/// <summary>Each normal area's world (_03), place in the world (_04) and difficulty (_05, 1), no event (_09 0) with its plain window (_10, _11).</summary>
+	/// <summary>Each normal area's world (_03), place in the world (_04), difficulty (_05, 1), and its event (_09) with the event's window (_10, _11).</summary>
 	static void PlaceAreas(NwDataDungeonNormalArea[] areas)
 	{
 		foreach (NwDataDungeonNormalArea area in areas)
 		{
-			(int world, int place) = area._00 < AreaPlaces.Length ? AreaPlaces[area._00] : (AreaPlaces.Last().World, area._00);
+			(int world, int place, int type) = area._00 < AreaPlaces.Length ? AreaPlaces[area._00] : (AreaPlaces.Last().World, area._00, 0);
 			area._03 = world;
 			area._04 = place;
 			area._05 = 1;
+			area._09 = type;
 			area._10 = Day(-1);
-			area._11 = Day(30);
+			area._11 = Day(7);
 		}
 	}
 

@@ -15,7 +15,6 @@ public class AdvConfirmEventInfo : MonoBehaviour {
 	}
 
 	void setEventTypeText(int type) {
-		type = 1;
 		EventTypeMaster.EventType master = DataLoader.GetMasterData<EventTypeMaster>().list[type];
 		m_EventType.text = master.name;
 		m_EventValue.text = string.Empty;
