@@ -2,7 +2,7 @@
 // areas with their stages (in /applstart), /dungeon/top with the day's login bonus (into the presents) and the counts the
 // quest home shows (new followers, presents), the helpers of /rental/list, and the presents the user
 // holds (/present/list, /present/receive adding their stones, friend points and units). Each user keeps
-// the plain state these hand back: presents, the day of the last login bonus, the stages cleared.
+// the plain state these hand back: presents, the day of the last login bonus.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,8 +20,6 @@ public partial class GameServer
 		/// <summary>New followers since the last look; the guerrilla group (1..3) the user's guerrilla events open for.</summary>
 		public int NewFollowers = 1;
 		public int GuerrillaGroup = 1;
-		/// <summary>Stage master ids cleared.</summary>
-		public List<int> ClearedStages = new List<int>();
 	}
 
 	/// <summary>A present: kind (0 present, 1 hoten), id, name, goods type (0 unit, 1 paid stones, 2 free stones, 3 friend points), master id (a unit's), count, date.</summary>
@@ -75,13 +73,10 @@ public partial class GameServer
 		On("/applstart", r =>
 		{
 			var reply = (NwCmdApplstart.OutParam)applstart(r);
-			User user = r.User;
 			PlaceAreas(reply._05);
-			foreach (NwDataDungeonNormalStage stage in reply._07)
-				stage._05 = user.ClearedStages.Contains(stage._00) ? 1 : 0;
 			reply._08 = reply._10 = 1;
 			reply._09 = EventAreaData();
-			reply._11 = EventStageData(user);
+			reply._11 = EventStageData();
 			// installed at the title, with the menus' art
 			var bundles = new List<NwDataAssetBundle>(reply._16 != null && reply._16._00 != null ? reply._16._00 : new NwDataAssetBundle[0]);
 			bundles.AddRange(QuestBundles.Where(name => !bundles.Any(b => b._00 == name)).Select(name => new NwDataAssetBundle(name, 1, "")));
@@ -99,17 +94,6 @@ public partial class GameServer
 			reply._04 = Presents(user).Count;
 			reply._35 = 1;
 			reply._37 = user.GuerrillaGroup;
-			return reply;
-		});
-		// a stage cleared stays cleared in the user's later applstart
-		Func<Request, object> dungeonClear = m_handlers["/dungeon/clear"];
-		On("/dungeon/clear", r =>
-		{
-			User user = Require(r);
-			int stage = user.PlayingStage;
-			object reply = dungeonClear(r);
-			if (stage > 0 && !user.ClearedStages.Contains(stage))
-				user.ClearedStages.Add(stage);
 			return reply;
 		});
 		On("/rental/list", r => new NwCmdRentalList.OutParam { _00 = Helpers.Select(Helper).ToArray() });
@@ -158,7 +142,7 @@ public partial class GameServer
 		}).ToArray();
 	}
 
-	static NwDataDungeonEventStage[] EventStageData(User user)
+	static NwDataDungeonEventStage[] EventStageData()
 	{
 		var stages = new List<NwDataDungeonEventStage>();
 		foreach (var e in EventAreas)
@@ -170,8 +154,7 @@ public partial class GameServer
 				stage._02 = n;
 				stage._03 = e.Name + " " + n;
 				stage._04 = e.Stamina;
-				stage._05 = user.ClearedStages.Contains(stage._00) ? 1 : 0;
-				stage._06 = stage._05 == 0 ? 1 : 0;
+				stage._06 = 1;
 				stage._07 = Waves;
 				stage._13 = 1;
 				stages.Add(stage);
