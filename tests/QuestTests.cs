@@ -40,14 +40,24 @@ public class QuestTests
 		MapListItem world1 = worlds[1];
 		Assert.Equal(2, world1.GetComponentsInChildren<MapAreaObj>().Length);
 
-		MapAreaObj area1 = world1.getAreaData(1);
-		area1.pushSelectArea(area1.gameObject);
+		// the map opens on the world of the last area played (area 0's, world 1); up to world 2, the character goes along, and down again
+		MapManager map = Menu.Find<MapManager>();
+		map.pushUpBtn();
+		Net.Until(() => !map.IsPushScrBtn);
+		Assert.True(worlds[0].CharaEnable);
+		Assert.False(world1.CharaEnable);
+		map.pushDownBtn();
+		Net.Until(() => !map.IsPushScrBtn);
+		WalkChara chara = world1.GetComponentInChildren<WalkChara>();
+		Assert.Same(world1.getAreaData(1).transform, chara.transform.parent);
+
+		// from the world's top area down to its first
+		MapAreaObj area0 = world1.getAreaData(0);
+		area0.pushSelectArea(area0.gameObject);
 		Net.Until(() => !world1.IsWalk);
-		Assert.Same(area1.transform, world1.GetComponentInChildren<WalkChara>().transform.parent);
+		Assert.Same(area0.transform, chara.transform.parent);
 		Assert.Equal(QuestfooterControl.QuestMenuMode.NormalStage, QuestfooterControl.Instance.MenuMode);
-		StageButton[] stages = Quest.Stages();
-		Assert.Equal(10, stages.Length);
-		Assert.Equal(new[] { "1-10", "1-1" }, new[] { stages.First().M_stageName, stages.Last().M_stageName });
+		Assert.Equal(new[] { "0-2", "0-1" }, Quest.Stages().Select(s => s.M_stageName));
 
 		// back closes the stage list
 		MainMenu.Instance.BackMenu();

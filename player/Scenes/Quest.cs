@@ -39,9 +39,12 @@ public static partial class PlayerScenes
 			new SceneObject(QuestMap, typeof(SubMenu_ADV2_Stega), typeof(SubMenu), typeof(Animation))
 				.Link("m_prev_Menu", null).Link("m_NextSubMenuPrefab", "SubMenu_ADV3_Friend").Link("m_MapManager", map),
 			new SceneObject(map, typeof(MapManager)).Link("m_MapListItemPrefs", "MapListItem")
-				.Link("m_ShortCutAnimPrefs", "ShortCutCloud").Link("m_BlindCloudPrefs", "BlindCloud").Link("m_Grid", map + "/Grid")
+				.Link("m_ShortCutAnimPrefs", "ShortCutCloud").Link("m_BlindCloudPrefs", "BlindCloud")
+				.Link("m_ScrollView", map + "/ScrollView").Link("m_Grid", map + "/ScrollView/Grid").Link("m_CenterOnChild", map + "/ScrollView/Grid")
 				.Value("m_OpenCloudID", new[] { 0, 2 }),
-			new SceneObject(map + "/Grid", typeof(UIGrid), typeof(UICenterOnChild)),
+			// the worlds one above the other, the one in the middle springing to the centre
+			new SceneObject(map + "/ScrollView", typeof(UIPanel), typeof(UIScrollView)),
+			new SceneObject(map + "/ScrollView/Grid", typeof(UIGrid), typeof(UICenterOnChild)),
 			new SceneObject(QuestMap + "/SubMenu_ADV2_EventSelect", typeof(SubMenu_ADV2_EventSelect)).Link("m_ListItemPrefs", "EventListItem"),
 			new SceneObject(stages, typeof(SubMenu_ADV2_StageSelect))
 				.Link("m_ListItemPrefs", "StageButton").Link("m_Parent", QuestMap).Link("m_MapManager", map)
