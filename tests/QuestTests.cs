@@ -10,7 +10,7 @@ using Xunit;
 public class QuestTests
 {
 	[Fact]
-	public void QuestHomeShowsTheDaysLoginBonusOnceWithThePresentAndFriendBadges()
+	public void QuestHomeShowsTheDaysLoginBonusOnceWithThePresentBadge()
 	{
 		GameServer.User user = Menu.Enter();
 		LoginBonusTableWindow table = Menu.Find<LoginBonusTableWindow>();
@@ -18,7 +18,6 @@ public class QuestTests
 		Assert.Equal(0, table.CurIconIndex);
 		Assert.Equal("Login bonus day 1", user.Presents.Last().Name);
 		Assert.Equal("5", Quest.Label(Menu.Find<SubMenu_ADV1_Area>(), "m_PresentCnt").text);
-		Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_NewFollowerCnt);
 
 		// the window's stamp table, then away: once closed it is gone, and the quest home again shows none
 		Menu.Find<LoginBonusWindow>().pushBlackBoard();
@@ -72,8 +71,7 @@ public class QuestTests
 		QuestfooterControl footer = QuestfooterControl.Instance;
 		GameObject[] marks = Quest.Field<GameObject[]>(footer, "m_Mark");
 		UILabel[] counts = Quest.Field<UILabel[]>(footer, "m_MarkNum");
-		Assert.True(marks[3].activeSelf);
-		Assert.Equal("1", counts[3].text);
+		Assert.True(marks[2].activeSelf);
 		Assert.Equal("2", counts[2].text);
 
 		footer.OnClickShop();
@@ -95,8 +93,8 @@ public class QuestTests
 		Quest.Map();
 		Menu.Find<SubMenu_ADV2_Stega>().pushEventBtn();
 		EventListItem[] events = UnityEngine.Object.FindObjectsOfType<EventListItem>();
-		// the open solo event, the weekday one (open today) and the guerrilla one (open for the user's group); not last week's
-		Assert.Equal(new[] { "Guerrilla golems", "Weekday dungeon", "Slime festival" }, events.Select(e => e.EventName));
+		// the open solo event, the weekday one (open today) and the guerrilla one (open for the user's group), then the multi event; not last week's
+		Assert.Equal(new[] { "Guerrilla golems", "Weekday dungeon", "Slime festival", "Multi event" }, events.Select(e => e.EventName));
 
 		events[2].pushItem();
 		Assert.Equal(QuestfooterControl.QuestMenuMode.EventStage, QuestfooterControl.Instance.MenuMode);

@@ -1,6 +1,6 @@
 // The game server stand-in's quest answers: the world map's places of the normal areas and the event
 // areas with their stages (in /applstart), /dungeon/top with the day's login bonus (into the presents) and the counts the
-// quest home shows (new followers, presents), the helpers of /rental/list, and the presents the user
+// quest home shows (presents), the helpers of /rental/list, and the presents the user
 // holds (/present/list, /present/receive adding their stones, friend points and units). Each user keeps
 // the plain state these hand back: presents, the day of the last login bonus.
 using System;
@@ -17,8 +17,7 @@ public partial class GameServer
 		/// <summary>The day (yyyy-MM-dd) the last login bonus was given, and the days of login so far.</summary>
 		public string LoginBonusDay = "";
 		public int LoginDays;
-		/// <summary>New followers since the last look; the guerrilla group (1..3) the user's guerrilla events open for.</summary>
-		public int NewFollowers = 1;
+		/// <summary>The guerrilla group (1..3) the user's guerrilla events open for.</summary>
 		public int GuerrillaGroup = 1;
 	}
 
@@ -90,7 +89,6 @@ public partial class GameServer
 			User user = Require(r);
 			reply._00 = user.DataVersion;
 			reply._01 = LoginBonus(user);
-			reply._02 = user.NewFollowers;
 			reply._04 = Presents(user).Count;
 			reply._35 = 1;
 			reply._37 = user.GuerrillaGroup;
