@@ -61,9 +61,23 @@ public static partial class PlayerScenes
 		objects.Add(EffectMenu(objects, typeof(SubMenu_DECK3_UnitMix2_Effect), 5).Link("m_NextSubMenuPrefab", evolution).Size("m_SuccesText", 3));
 
 		// the other menus of the tab
-		objects.Add(ListMenu(objects, typeof(SubMenu_DECK4_UnitList)));
-		objects.Add(ListMenu(objects, typeof(SubMenu_DECK5_UnitSale)));
-		objects.Add(ListMenu(objects, typeof(SubMenu_DECK6_UnitZukan)));
+		objects.Add(ListMenu(objects, typeof(SubMenu_DECK4_UnitList)).Link("m_NextSubMenuPrefab", null));
+		// sale: up to ten units picked, the warning with their total, and the second one for units worth keeping
+		string sale = typeof(SubMenu_DECK5_UnitSale).Name;
+		// (the upper window slides the list's panel out and the warning in)
+		objects.Add(ListMenu(objects, typeof(SubMenu_DECK5_UnitSale)).Size("m_Marks", 10).Link("m_NextSubMenuPrefab", null)
+			.Link("m_WarningWindow1", sale + "/Warning1").Link("m_WarningWindow2", sale + "/Warning2").Link("m_WindowControl", sale + "/Window"));
+		objects.Add(new SceneObject(sale + "/Window", typeof(ListControl)).Link("m_MenuButton", null)
+			.Link("m_ViewSetWindowSelfOrigine", sale + "/Panel").Link("m_ViewSetWindowNextOrigine", sale + "/Warning1"));
+		objects.Add(new SceneObject(sale + "/Panel", typeof(Animation)));
+		objects.Add(new SceneObject(sale + "/Warning1", typeof(SubMenu_DECK5_UnitSaleWarning), typeof(Animation)).Link("m_UnitIcon", "UnitIcon")
+			.Link("m_SubMenu", sale).Link("m_Warning2", sale + "/Warning2").Link("m_WindowControl", sale + "/Window"));
+		objects.Add(new SceneObject(sale + "/Warning2", typeof(SubMenu_DECK5_UnitSaleWarning2), typeof(Animation)).Link("m_UnitIcon", "UnitIcon")
+			.Link("m_SubMenu", sale).Link("m_WindowControl", sale + "/Window"));
+		// the catalogue: every unit of the masters, the seen ones and the count
+		string zukan = typeof(SubMenu_DECK6_UnitZukan).Name;
+		objects.Add(ListMenu(objects, typeof(SubMenu_DECK6_UnitZukan)).Link("m_NextSubMenuPrefab", null));
+		objects.Add(new SceneObject(zukan + "/Total", typeof(ZukanTotalUnit)));
 		objects.Add(DeckMenu(typeof(SubMenu_DECK7_Momo)).Link("m_stageButtonPrefab", "MomoDeckPanel").Link("m_ItemPrefab", "MomoIcon"));
 		AddDeckPanel(objects, "MomoDeckPanel", typeof(DeckMomoDeck), typeof(DeckMomoTotalData));
 		objects.Add(new SceneObject("MomoIcon", MomoIcon).Prefab());

@@ -19,6 +19,8 @@ public partial class GameServer
 		public List<Momonga> Momongas = new List<Momonga>();
 		/// <summary>The momonga of each deck (0: none).</summary>
 		public int[] DeckMomongas = new int[5];
+		/// <summary>The power-up and evolution tutorials (1: under way), as login hands them.</summary>
+		public int[] MixTutorials = new int[2];
 	}
 
 	public class Momonga
@@ -33,6 +35,14 @@ public partial class GameServer
 
 	partial void AddDeckHandlers()
 	{
+		// where the power-up and evolution tutorials stand, at login
+		Func<Request, object> login = m_handlers["/login"];
+		On("/login", r =>
+		{
+			var reply = (NwCmdLogin.OutParam)login(r);
+			reply._07 = r.User.MixTutorials;
+			return reply;
+		});
 		// the deck tab's state in the start-up reply: coins, the catalogue, the momongas
 		Func<Request, object> applstart = m_handlers["/applstart"];
 		On("/applstart", r =>
