@@ -104,7 +104,13 @@ public static partial class PlayerScenes
 			panel.Link(button, sort + "/" + button);
 		}
 		objects.Add(panel);
-		return DeckMenu(menu).Link("m_stageButtonPrefab", "UnitIcon").Link("m_SortMenuSortPanel", sort);
+		// the upper window the list slides back in when it is left
+		string window = menu.Name + "/ListWindow";
+		objects.Add(new SceneObject(window, typeof(ListControl)).Link("m_MenuButton", null)
+			.Link("m_ViewSetWindowSelfOrigine", window + "/Self").Link("m_ViewSetWindowNextOrigine", window + "/Next"));
+		objects.Add(new SceneObject(window + "/Self", typeof(Animation)));
+		objects.Add(new SceneObject(window + "/Next", typeof(Animation)));
+		return DeckMenu(menu).Link("m_stageButtonPrefab", "UnitIcon").Link("m_SortMenuSortPanel", sort).Link("m_ListControl", window);
 	}
 
 	/// <summary>A mix or evolution effect: the places of its material icons around the base.</summary>
