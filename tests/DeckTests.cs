@@ -202,6 +202,19 @@ public class DeckTests
 		Assert.True(icons.Single(i => i.gameObject.name == "40").collider.enabled);
 		Assert.False(icons.Single(i => i.gameObject.name == "0").collider.enabled);
 	}
+
+	[Fact]
+	public void AMaterialsExpIsItsBaseTimesItsLevelAndHalfAgainForTheBasesElementAndThePriceIsPerBaseLevel()
+	{
+		var fire = new CommonDataManager.cls_OneCardData(3, 2, 0, 0, 0, 0, 1, 0, 0, 0, "");
+		var water = new CommonDataManager.cls_OneCardData(17, 1, 0, 0, 0, 0, 1, 0, 0, 0, "");
+		Assert.Equal(300f, fire.GetMaterialEXP(fire));
+		Assert.Equal(100f, water.GetMaterialEXP(fire));
+		Assert.Equal(20, fire.GetMixCost());
+		// the exp a base gets goes up its exp table to its highest level
+		Assert.Equal(3, fire.ExpToLv(250));
+		Assert.Equal(10, fire.ExpToLv(5000));
+	}
 }
 
 /// <summary>The deck tab, for a user past the tutorial with units of its own.</summary>
