@@ -29,6 +29,8 @@ public static partial class PlayerScenes
 		var mainMenu = new SceneObject(MainMenuPath, typeof(MainMenu), typeof(Animation))
 			.Link("m_FastMenu", MainMenuPath + "/" + topMenus[0].Name)
 			.Link("m_activeMenu", null)
+			// no popup is open when the menu starts (else the first back closes one instead of leaving the menu)
+			.Link("nowPopupMan", null)
 			.Link("m_Header", MainMenuPath + "/Header")
 			.Link("m_Footer", MainMenuPath + "/Footer");
 		foreach (Type top in topMenus)

@@ -26,8 +26,6 @@ public static partial class PlayerScenes
 			.Link("m_button_Momo1_prefab", typeof(SubMenu_DECK7_Momo).Name)
 			.Link("m_button_Momo2_prefab", typeof(SubMenu_DECK7_Momo2).Name);
 		objects.Add(deckTop);
-		// no popup is open when the menu starts (else the first back closes it instead of leaving the menu)
-		objects.Add(new SceneObject(MainMenuPath).Link("nowPopupMan", null));
 		objects.Add(new SceneObject("ListIconInfoAlpha", typeof(ListIconInfoAlpha)));
 
 		// a unit's icon in the lists

@@ -14,8 +14,6 @@ public static partial class PlayerScenes
 
 	static partial void AddFriendMenus(List<SceneObject> objects)
 	{
-		// no popup is open when the menu starts (else the first back closes a popup manager instead of leaving the menu)
-		objects.Add(new SceneObject(MainMenuPath).Link("nowPopupMan", null));
 		objects.Add(new SceneObject(MainMenuPath + "/" + typeof(SubMenu_FRIEND0_Menu).Name)
 			.Link("m_button_1_prefab", typeof(SubMenu_FRIEND1_).Name)
 			.Link("m_button_2_prefab", typeof(SubMenu_FRIEND2_).Name)

@@ -15,10 +15,10 @@ public partial class GameServer
 		public int Money = 10000;
 		/// <summary>The units seen so far (CharaMaster ids), for the catalogue.</summary>
 		public List<int> Seen = new List<int>();
-		/// <summary>The momongas: id, opened, and the levels of HP, ATK, SP and skill.</summary>
-		public List<Momonga> Momongas = new List<Momonga>();
-		/// <summary>The momonga of each deck (0: none).</summary>
-		public int[] DeckMomongas = new int[5];
+		/// <summary>The momongas (multi units): id, opened, and the levels of HP, ATK, SP and skill; every user has the first one.</summary>
+		public List<Momonga> Momongas = new List<Momonga> { new Momonga { Id = FirstMomonga, Open = true } };
+		/// <summary>The momonga each deck takes into a multiplay room (0: none).</summary>
+		public int[] DeckMomongas = { FirstMomonga, FirstMomonga, FirstMomonga, FirstMomonga, FirstMomonga };
 		/// <summary>The power-up and evolution tutorials (1: under way), as login hands them.</summary>
 		public int[] MixTutorials = new int[2];
 	}
@@ -27,8 +27,11 @@ public partial class GameServer
 	{
 		public int Id;
 		public bool Open;
-		public int[] Levels = new int[4];
+		public int[] Levels = { 1, 1, 1, 1 };
 	}
+
+	/// <summary>The momonga (a MomongaMaster row) every user has.</summary>
+	public const int FirstMomonga = 1;
 
 	/// <summary>The result code for a unit that is not the user's (or does not evolve).</summary>
 	const int UnknownUnit = 10098;
@@ -164,6 +167,6 @@ public partial class GameServer
 	/// <summary>A momonga as applstart hands it: id, its levels and exps (HP, ATK, SP, skill), opened.</summary>
 	static NwDataMultiUnitInfo MomongaInfo(Momonga m)
 	{
-		return new NwDataMultiUnitInfo { _00 = m.Id, _01 = m.Levels[0], _03 = m.Levels[1], _05 = m.Levels[2], _07 = m.Levels[3], _09 = m.Open ? 1 : 0 };
+		return new NwDataMultiUnitInfo { _00 = m.Id, _02 = m.Levels[0], _04 = m.Levels[1], _06 = m.Levels[2], _08 = m.Levels[3], _09 = m.Open ? 1 : 0 };
 	}
 }

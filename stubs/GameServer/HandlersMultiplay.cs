@@ -23,12 +23,7 @@ public partial class GameServer
 		public string[] MultiPlayers = new string[0];
 		/// <summary>Rooms registered so far (their ids count up).</summary>
 		public int MultiRooms;
-		/// <summary>The multi unit (momonga) of each of the five decks; the user has the first one.</summary>
-		public int[] MomongaDecks = { Momonga, Momonga, Momonga, Momonga, Momonga };
 	}
-
-	/// <summary>The multi unit (a MomongaMaster row) every user has.</summary>
-	public const int Momonga = 1;
 
 	/// <summary>The multi event (an area) and its stages: master id, stage number, name, stamina.</summary>
 	public const int MultiEventArea = 1;
@@ -42,22 +37,6 @@ public partial class GameServer
 
 	partial void AddMultiplayHandlers()
 	{
-		// the user's multi unit and the one each deck takes into a room
-		Func<Request, object> applstart = m_handlers["/applstart"];
-		On("/applstart", r =>
-		{
-			var reply = (NwCmdApplstart.OutParam)applstart(r);
-			int[] decks = r.User.MomongaDecks;
-			var unit = Blank<NwDataMultiUnitInfo>();
-			unit._00 = Momonga;
-			unit._02 = unit._04 = unit._06 = unit._08 = unit._09 = 1;
-			reply._25 = new NwCmdApplstart.Data25
-			{
-				_00 = new[] { unit },
-				_01 = new NwCmdApplstart.Data25.Data01 { _00 = decks[0], _01 = decks[1], _02 = decks[2], _03 = decks[3], _04 = decks[4] },
-			};
-			return reply;
-		});
 		Func<Request, object> dungeonTop = m_handlers["/dungeon/top"];
 		On("/dungeon/top", r =>
 		{
