@@ -13,6 +13,18 @@ public static partial class PlayerScenes
 		return Enumerable.Range(0, count).Select(i => path + i).ToArray();
 	}
 
+	/// <summary>The inspector's curve of a card that cannot be taken: a short shake, right, left and back.</summary>
+	static AnimationCurve Shake()
+	{
+		return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.05f, 1f), new Keyframe(0.15f, -1f), new Keyframe(0.2f, 0f));
+	}
+
+	/// <summary>The inspector's curves of the stock's shake when drawn from, or when it cannot be.</summary>
+	static AnimationCurveCustom StockShake()
+	{
+		return new AnimationCurveCustom { curve = Shake(), curve2 = Shake() };
+	}
+
 	static SceneObject[] GameScene()
 	{
 		// the project's script execution order: the battle's sequence starts before the card table reads what it sets up
@@ -34,14 +46,23 @@ public static partial class PlayerScenes
 				.Link("EnemyFrontPosition_num4", Numbered(Cards + "/Enemy4_", 4))
 				.Link("EnemyFrontPosition_num5", Numbered(Cards + "/Enemy5_", 5))
 				.Link("m_MultiBattle", "Prefabs/BattleSequence").Link("m_MultiHpBar_", "Prefabs/MultiPlayer_HpObject")
-				.Link("gameResultFrame", "UI Root/GameResultFrame").Link("CardPrefab", "Prefabs/Card"),
+				.Link("gameResultFrame", "UI Root/GameResultFrame").Link("CardPrefab", "Prefabs/Card")
+				.Set("curve_FieldCard_CannotGet", Shake()).Set("curve_CenterUIScaleDown", AnimationCurve.Linear(0f, 1f, 0.3f, 0f))
+				.Set("stageDatas", ScriptableObject.CreateInstance<StageData>()).Link("stageDatas.baseEnemy", "Prefabs/Enemy"),
+			// the main camera: a world unit is a pixel of the 640x1136 window, as the touch checks reckon
+			new SceneObject("Main Camera", typeof(Camera)).Set("tag", "MainCamera").Set("orthographicSize", 568f),
 			// effects, damage and sounds of the battle
 			new SceneObject("EffectController", typeof(EffectController), typeof(BattleLogic), typeof(SoundEffectManager)).Link("m_InGameManager", "InGameManager")
 				.Link("damageSprite", "Prefabs/DamageSprite").Link("realizeSprite", "Prefabs/RealizeSprite").Link("m_TotalDamageSprite", "Prefabs/TotalDamageSprite")
-				.Link("m_Result", "UI Root/GameResultFrame"),
+				.Link("m_Result", "UI Root/GameResultFrame")
+				.Size("effectList.comboEffectStart", 2).Size("effectList.comboEffectLoop", 6).Size("effectList.comboEffectLightning", 2)
+				.Size("effectList.att_magic_trajectory", (int)CharaMaster.Element.MAX).Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
+				.Size("effectList.stanbySkillReadyEffect", (int)CharaMaster.Element.MAX),
 			// the prefabs the battle instantiates
 			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
 				.Size("sprite_arabic", 13).Size("sprite_roman", 13).Size("sprite_kanji", 13).Size("sprite_stone", CardObject.NUM_STONECARDSPRITE),
+			new SceneObject("Prefabs/Enemy", typeof(EnemySprite)).Link("render", "Prefabs/Enemy/Sprite").Prefab(),
+			new SceneObject("Prefabs/Enemy/Sprite", typeof(SpriteRenderer)).Prefab(),
 			new SceneObject("Prefabs/DamageSprite", typeof(DamageSprite)).Prefab(),
 			new SceneObject("Prefabs/RealizeSprite", typeof(RealizeSprite)).Prefab(),
 			new SceneObject("Prefabs/TotalDamageSprite", typeof(TotalDamageSprite)).Prefab(),
@@ -55,7 +76,7 @@ public static partial class PlayerScenes
 			new SceneObject("InGameNetWorkManager", typeof(InGameNetWorkManager))
 				.Link("m_Connect", "Prefabs/InGameNetWorkConnect").Link("m_ConnectBattle", "Prefabs/InGameNetWorkConnect_Battle")
 				.Link("m_MultiPlayer_HP", "Prefabs/MultiPlayer_HpObject"),
-			new SceneObject("InGameLayoutStock", typeof(InGameLayoutStock), typeof(SpriteRenderer)),
+			new SceneObject("InGameLayoutStock", typeof(InGameLayoutStock), typeof(SpriteRenderer)).Set("curve_OnDraw", StockShake()).Set("curve_CanNotDraw", StockShake()),
 			new SceneObject("EffectLoader", typeof(CybeVex.EffectLoader)),
 			new SceneObject("UI Root", typeof(UIRoot)),
 			new SceneObject("UI Root/InGameTimerUI", typeof(InGameTimerUI)),

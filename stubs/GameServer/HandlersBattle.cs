@@ -1,6 +1,7 @@
 // The game server stand-in's battle answers: /dungeon/start hands the client the plain data it plays a
 // stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear and /dungeon/fail end
 // the play, /dungeon/fail the stamina. The battle itself is played by the client.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -40,12 +41,9 @@ public partial class GameServer
 		});
 	}
 
-	/// <summary>The stage asked (stage_id, its master id): one to three enemies a wave, stronger as the stages go on.</summary>
-	object DungeonStart(Request r)
+	/// <summary>A stage's waves (by its master id): one to three enemies a wave, stronger as the stages go on.</summary>
+	static NwDataWave[] StageWaves(int stage)
 	{
-		User user = Require(r);
-		int stage = r.Int("stage_id");
-		user.PlayingStage = stage;
 		var waves = new List<NwDataWave>();
 		for (int w = 0; w < Waves; w++)
 			for (int n = 0; n <= w % 3; n++)
@@ -53,8 +51,8 @@ public partial class GameServer
 				var wave = Blank<NwDataWave>();
 				wave._00 = Enemies[(w + n) % Enemies.Length].Id;
 				wave._01 = stage;
-				wave._02 = 200 + 100 * stage + 150 * w;
-				wave._03 = 30 + 10 * stage;
+				wave._02 = 100 + 50 * stage + 100 * w;
+				wave._03 = 5 + 10 * stage;
 				wave._04 = 10;
 				wave._05 = 5 * stage;
 				wave._07 = 10 * (w + 1);
@@ -64,9 +62,18 @@ public partial class GameServer
 				wave._11 = RoutineId;
 				waves.Add(wave);
 			}
+		return waves.ToArray();
+	}
+
+	/// <summary>The stage asked (stage_id, its master id): its waves, the enemies' masters, skills and routine.</summary>
+	object DungeonStart(Request r)
+	{
+		User user = Require(r);
+		int stage = r.Int("stage_id");
+		user.PlayingStage = stage;
 		var reply = Blank<NwCmdDungeonStart.OutParam>();
 		reply._00 = user.DataVersion;
-		reply._04 = waves.ToArray();
+		reply._04 = StageWaves(stage);
 		reply._05 = Enemies.Select(e =>
 		{
 			var enemy = Blank<NwDataEnemyMaster>();
@@ -77,10 +84,10 @@ public partial class GameServer
 			enemy._05 = SkillAttack;
 			enemy._06 = SkillPoison;
 			enemy._08 = 2;
-			enemy._09 = "unit_" + e.Id;
+			enemy._09 = string.Format("chara_{0:000}", e.Id);
 			return enemy;
 		}).ToArray();
-		reply._06 = new[] { EnemySkill(SkillAttack, "Strike", 0, 1f), EnemySkill(SkillPoison, "Poison Fang", 1, 0.5f) };
+		reply._06 = new[] { EnemySkill(SkillAttack, "Strike", PlayerStatusAilement.STATUS.NONE, 1f), EnemySkill(SkillPoison, "Poison Fang", PlayerStatusAilement.STATUS.POISON_FIELD, 0.5f) };
 		reply._07 = new NwDataStageInfo { _00 = 1, _01 = 1 };
 		var routine = Blank<NwDataEnemyRoutineMaster>();
 		routine._00 = RoutineId;
@@ -91,28 +98,39 @@ public partial class GameServer
 		return reply;
 	}
 
-	/// <summary>An enemy skill hitting the player for its attack times the rate; poison (status 1) for two turns when status is set.</summary>
-	static NwDataEnemySkillMaster EnemySkill(int id, string name, int status, float rate)
+	/// <summary>An enemy skill (a row of the client's EnemySkillMaster): one hit on the player for the enemy's attack times the rate;
+	/// with a status, that ailment on the player for two turns, its value a tenth of the enemy's attack.</summary>
+	static NwDataEnemySkillMaster EnemySkill(int id, string name, PlayerStatusAilement.STATUS status, float rate)
 	{
 		var skill = Blank<NwDataEnemySkillMaster>();
 		skill._00 = id;
 		skill._01 = name;
-		skill._12 = status > 0 ? 2 : 0;
-		skill._14 = skill._44 = skill._45 = 1;
-		skill._15 = status;
-		skill._17 = rate;
+		skill._02 = (int)EnemySkillMaster.Type.Attack;
+		skill._05 = (int)EnemySkillMaster.AttackCalcType.Normal;
+		skill._06 = (int)EnemySkillMaster.AttackSource.Atk_Self;
 		skill._19 = rate;
+		skill._14 = skill._44 = skill._45 = 1;
+		skill._54 = 1f;
+		if (status != PlayerStatusAilement.STATUS.NONE)
+		{
+			skill._12 = 2;
+			skill._15 = (int)status;
+			skill._16 = (int)EnemySkillMaster.UseParameter.Attack;
+			skill._17 = 0.1f;
+		}
 		return skill;
 	}
 
-	/// <summary>The stage cleared: the play ends (the result's drops, experience and openings are left plain).</summary>
+	/// <summary>The stage cleared: the play ends; the coins its enemies carried are the drop (experience and openings are left plain).</summary>
 	object DungeonClear(Request r)
 	{
 		User user = Require(r);
-		user.PlayingStage = 0;
 		var reply = Blank<NwCmdDungeonClear.OutParam>();
 		reply._00 = user.DataVersion;
+		reply._01 = reply._02 = 100;
 		reply._03 = Now;
+		reply._06 = StageWaves(user.PlayingStage).Sum(w => w._07);
+		user.PlayingStage = 0;
 		return reply;
 	}
 }

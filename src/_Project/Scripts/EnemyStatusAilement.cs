@@ -29,7 +29,7 @@ public class EnemyStatusAilement {
 		get {
 			int start = STATUS.POISON.GetHashCode();
 			int end = STATUS.STUN.GetHashCode();
-			int range = end - start;
+			int range = end - start + 1;
 
 			foreach (int index in Enumerable.Range(start, range)) {
 				if (Datas[(STATUS)index].enabled) {

@@ -7,7 +7,7 @@ public class UITouchManager : SingletonMonoBehaviour<UITouchManager>
 
 	static bool isOverride = false;
 	
-	static Vector3		_mousePosition = Vector3.zero;		static public Vector3 mousePosition	{ get { return Input.mousePosition;	} }
+	static Vector3		_mousePosition = Vector3.zero;		static public Vector3 mousePosition	{ get { return isOverride ? _mousePosition : Input.mousePosition;	} }
 	
 	static bool			_MouseButtonDown = false;
 	static bool			_MouseButtonUp = false;
@@ -108,7 +108,10 @@ public class UITouchManager : SingletonMonoBehaviour<UITouchManager>
             return;
         }
 
-        UpdateInputTouch();
+        if (Input.touchCount > 0)
+            UpdateInputTouch();
+        else
+            UpdateInputMouse();
     }
 
     public void ResetAllCallback()
