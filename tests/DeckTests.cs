@@ -69,11 +69,11 @@ public class DeckTests
 		// by sale value: 41 (500), 29 (300), 17 (200), then the rest
 		list.Buttonsort_13_SaleValue();
 		Assert.Equal(new[] { "1", "4", "3" }, Deck.Shown(list).Take(3));
-		// the fire units (3) are filtered out
+		// the fire units (41 and 3) are filtered out
 		SortMenuSortPanel panel = list.GetComponentInChildren<SortMenuSortPanel>();
 		panel.m_Checkbox_R.value = false;
 		panel.ButtonFilter_1_Fire();
-		Assert.Equal(new[] { "1", "4", "3", "5", "6" }, Deck.Shown(list));
+		Assert.Equal(new[] { "4", "3", "5", "6" }, Deck.Shown(list));
 
 		// a long press shows the unit's detail; its favourite mark is sent when it closes
 		ListIcon2 icon = Deck.Icon(list, "4");

@@ -79,7 +79,7 @@ public static partial class PlayerScenes
 			typeof(SubMenu_GotchaEffect), typeof(SubMenu_GotchaUnitInformation), typeof(SubMenu_GotchaResultRoot) })
 			objects.Add(new SceneObject(MainMenuPath + "/" + gotcha.Name, gotcha, typeof(SubMenu), typeof(Animation)).Link("m_prev_Menu", null));
 		objects.Add(new SceneObject(MainMenuPath + "/GotchaTransitionManager", typeof(GotchaTransitionManager))
-			.Value("cost_money", 5).Value("cost_friend", 200).Value("point_friend", 400));
+			.Set("cost_money", 5).Set("cost_friend", 200).Set("point_friend", 400));
 		// the gacha effect's animations (rare and friend gacha) and the drawn unit's effect
 		foreach (string effect in new[] { "GachaDrop_Rare", "GachaDrop_Friend", "GachaDetailStart_Rare", "GachaDetailStart_Friend" })
 			objects.Add(new SceneObject(effect, typeof(Animator)).Prefab());

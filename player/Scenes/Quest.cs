@@ -41,7 +41,7 @@ public static partial class PlayerScenes
 			new SceneObject(map, typeof(MapManager)).Link("m_MapListItemPrefs", "MapListItem")
 				.Link("m_ShortCutAnimPrefs", "ShortCutCloud").Link("m_BlindCloudPrefs", "BlindCloud")
 				.Link("m_ScrollView", map + "/ScrollView").Link("m_Grid", map + "/ScrollView/Grid").Link("m_CenterOnChild", map + "/ScrollView/Grid")
-				.Value("m_OpenCloudID", new[] { 0, 2 }),
+				.Set("m_OpenCloudID", new[] { 0, 2 }),
 			// the worlds one above the other, the one in the middle springing to the centre
 			new SceneObject(map + "/ScrollView", typeof(UIPanel), typeof(UIScrollView)),
 			new SceneObject(map + "/ScrollView/Grid", typeof(UIGrid), typeof(UICenterOnChild)),
@@ -71,7 +71,7 @@ public static partial class PlayerScenes
 
 			// the map's prefabs: a world, an area on it, the walking character, the clouds
 			new SceneObject("MapListItem", typeof(MapListItem)).Prefab()
-				.Link("m_AreaObjPrefs", "MapAreaObj").Link("m_CharaPrefs", "WalkChara").Value("m_WalkWaitTime", 0.3f),
+				.Link("m_AreaObjPrefs", "MapAreaObj").Link("m_CharaPrefs", "WalkChara").Set("m_WalkWaitTime", 0.3f),
 			new SceneObject("MapAreaObj", typeof(MapAreaObj)).Prefab(),
 			new SceneObject("WalkChara", typeof(WalkChara)).Prefab()
 				.Link("m_Chara", Numbered("WalkChara/Chara", 3)).Link("m_WalkAnim", Numbered("WalkChara/Chara", 3)),

@@ -25,7 +25,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or
-		/// list field to each of the targets, in order. A null target: the field is None.
+		/// list field to each of the targets, in order. A null target: the field is None. "data.field" links a field of what a field
+		/// here holds: an asset given by Set, or a serialized class.
 		/// </summary>
 		public SceneObject Link(string field, params string[] targetPaths)
 		{
@@ -33,10 +34,17 @@ namespace UnityEngine
 			return this;
 		}
 
-		/// <summary>An array field (of a component here) holds this many elements in the scene data, each a blank placeholder.</summary>
+		/// <summary>An array field (of a component here; "data.field" as for Link) holds this many elements in the scene data, each a blank placeholder.</summary>
 		public SceneObject Size(string field, int count)
 		{
 			m_sizes.Add(new KeyValuePair<string, int>(field, count));
+			return this;
+		}
+
+		/// <summary>A value of the scene data (a number, a curve…): the field or property of a component here, or of the object itself (tag, layer), set to it.</summary>
+		public SceneObject Set(string member, object value)
+		{
+			m_values.Add(new KeyValuePair<string, object>(member, value));
 			return this;
 		}
 
@@ -44,13 +52,6 @@ namespace UnityEngine
 		public SceneObject Prefab()
 		{
 			m_prefab = true;
-			return this;
-		}
-
-		/// <summary>The field (of a component here) holds this plain value (a number, a flag, a text).</summary>
-		public SceneObject Value(string field, object value)
-		{
-			m_values.Add(new KeyValuePair<string, object>(field, value));
 			return this;
 		}
 
