@@ -10,8 +10,8 @@ public static partial class PlayerScenes
 	/// <summary>A list icon of a unit: its button, collider (the list's line size), long tap and drag.</summary>
 	static Type[] UnitIcon => new[] { typeof(ListIcon2), typeof(IconLongTap), typeof(UIEventTrigger), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView), typeof(UIWidget) };
 
-	/// <summary>A momonga's icon.</summary>
-	static Type[] MomoIcon => new[] { typeof(ListIconMomo), typeof(IconLongTap), typeof(UIEventTrigger), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView), typeof(UIWidget) };
+	/// <summary>A momonga's icon (its long tap opens the momonga's detail).</summary>
+	static Type[] MomoIcon => new[] { typeof(ListIconMomo), typeof(IconMomoLongTap), typeof(UIEventTrigger), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView), typeof(UIWidget) };
 
 	static partial void AddDeckMenus(List<SceneObject> objects)
 	{
@@ -79,7 +79,33 @@ public static partial class PlayerScenes
 		objects.Add(DeckMenu(typeof(SubMenu_DECK7_Momo)).Link("m_stageButtonPrefab", "MomoDeckPanel").Link("m_ItemPrefab", "MomoIcon"));
 		AddDeckPanel(objects, "MomoDeckPanel", typeof(DeckMomoDeck), typeof(DeckMomoTotalData));
 		objects.Add(new SceneObject("MomoIcon", MomoIcon).Prefab());
-		objects.Add(DeckMenu(typeof(SubMenu_DECK7_Momo2)));
+		// the momongas' items: a row for each momonga (its icon, its cover until opened, an item button for each power),
+		// over the items' description; the momonga's detail holds a row of its own
+		string momo2 = typeof(SubMenu_DECK7_Momo2).Name;
+		objects.Add(DeckMenu(typeof(SubMenu_DECK7_Momo2)).Link("m_ItemPrefab", "MomoRow").Link("m_ItemGrid", momo2 + "/Grid").Link("m_Description", momo2 + "/Description"));
+		objects.Add(new SceneObject(momo2 + "/Grid", typeof(UIGrid)));
+		objects.Add(new SceneObject(momo2 + "/Description", typeof(DeckMomoItemDescription)));
+		objects.Add(AddMomoRow(objects, "MomoRow").Prefab());
+		objects.Add(AddMomoRow(objects, MainMenuPath + "/StetasMomonga/Items"));
+		objects.Add(new SceneObject(MainMenuPath + "/StetasMomonga").Link("m_DeckMomoList", MainMenuPath + "/StetasMomonga/Items"));
+	}
+
+	/// <summary>A momonga's row of items: its icon, the cover with its own icon, an item button (long tap, level-up clip) for each power.</summary>
+	static SceneObject AddMomoRow(List<SceneObject> objects, string name)
+	{
+		var row = new SceneObject(name, typeof(DeckMomoList)).Link("m_DeckMomoItemDescription", null)
+			.Link("m_MomoIcon", name + "/Icon").Link("m_Caber", name + "/Caber").Link("m_CaberText", name + "/Caber/Text").Link("m_CaberMomoIcon", name + "/Caber/Icon");
+		objects.Add(new SceneObject(name + "/Icon", MomoIcon));
+		objects.Add(new SceneObject(name + "/Caber"));
+		objects.Add(new SceneObject(name + "/Caber/Text"));
+		objects.Add(new SceneObject(name + "/Caber/Icon", MomoIcon));
+		foreach (string power in new[] { "HP", "ATK", "SP", "SKILL" })
+		{
+			objects.Add(new SceneObject(name + "/Item" + power, typeof(DeckMomoItem), typeof(UILongTap), typeof(UIEventTrigger), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView), typeof(Animation))
+				.Assets("m_clip", "MomongaItemLvUp"));
+			row.Link("m_MomoItem_" + power, name + "/Item" + power);
+		}
+		return row;
 	}
 
 	/// <summary>A menu prefab of the tab: the menu, its SubMenu and its in/out animation.</summary>

@@ -28,10 +28,15 @@ public partial class GameServer
 		public int Id;
 		public bool Open;
 		public int[] Levels = { 1, 1, 1, 1 };
+		/// <summary>The items of HP, ATK, SP and skill received so far (a level is reached at its total in MomongaExpMaster; they are not used up).</summary>
+		public int[] Items = new int[4];
 	}
 
 	/// <summary>The momonga (a MomongaMaster row) every user has.</summary>
 	public const int FirstMomonga = 1;
+
+	/// <summary>The goods type of a present of momonga items (its master id a MomongaItemMaster id).</summary>
+	public const int MomongaItemPresent = 9;
 
 	/// <summary>The result code for a unit that is not the user's (or does not evolve).</summary>
 	const int UnknownUnit = 10098;
@@ -81,18 +86,22 @@ public partial class GameServer
 			return new NwCmdUnitDetail.OutParam { _00 = unit._01, _01 = unit._00, _02 = unit._03, _03 = unit._08, _04 = unit._09, _05 = unit._10, _06 = unit._11 };
 		});
 
-		// momongas: each deck's choice, opening one, and raising one of its levels with an item
+		// momongas: their items from presents, each deck's choice, opening one, and raising one of its levels with an item
+		Func<Request, object> receive = m_handlers["/present/receive"];
+		On("/present/receive", r => PresentReceiveItems(receive, r));
 		On("/multiplayunit/deckset", r =>
 		{
 			User user = Require(r);
 			for (int i = 0; i < 5; i++)
-				user.DeckMomongas[i] = r.Int("deck" + i);
+				user.DeckMomongas[i] = r.Int("deck" + (i + 1));
 			return new NwCmdMultiplayunitDeckset.OutParam { _00 = user.DataVersion };
 		});
 		On("/multiplayunit/unitopen", r =>
 		{
-			User user = Require(r);
-			MomongaOf(user, r.Int("unit_id")).Open = true;
+			// opened at level 1 in each, as the client sets it
+			Momonga momonga = MomongaOf(Require(r), r.Int("unit_id"));
+			momonga.Open = true;
+			momonga.Levels = new[] { 1, 1, 1, 1 };
 			return "";
 		});
 		On("/multiplayunit/levelup", r =>
@@ -156,17 +165,52 @@ public partial class GameServer
 		return new NwCmdUnitEvo.OutParam { _00 = user.DataVersion, _01 = user.Money, _02 = unit };
 	}
 
+	/// <summary>The user's momonga of this id; one not met before is not opened, at level 0.</summary>
 	static Momonga MomongaOf(User user, int id)
 	{
 		Momonga momonga = user.Momongas.FirstOrDefault(m => m.Id == id);
 		if (momonga == null)
-			user.Momongas.Add(momonga = new Momonga { Id = id });
+			user.Momongas.Add(momonga = new Momonga { Id = id, Levels = new int[4] });
 		return momonga;
 	}
 
-	/// <summary>A momonga as applstart hands it: id, its levels and exps (HP, ATK, SP, skill), opened.</summary>
+	/// <summary>
+	/// Momonga items (a MomongaItemMaster id) given to the user: counted for their momonga and power, up to 99 past the
+	/// total of its level (MomongaExpMaster), as the client counts them (CommonDataManager.AddMomongaItem).
+	/// </summary>
+	public static void AddMomongaItem(User user, int itemId, int count)
+	{
+		MomongaItemMaster.Param item = DataLoader.GetMasterData<MomongaItemMaster>().sheets[0].list.FirstOrDefault(i => i.Id == itemId);
+		int power = item == null ? 0 : (int)item.ItemPower;
+		if (power < 1 || power > 4)
+			return;
+		Momonga momonga = MomongaOf(user, item.MomongaID);
+		MomongaMaster.Param master = DataLoader.GetMasterData<MomongaMaster>().sheets[0].list.First(m => m.MomongaId == item.MomongaID);
+		MomongaExpMaster.Param exp = DataLoader.GetMasterData<MomongaExpMaster>().sheets.First(t => t.name == master.Exp_Type).list.First(l => l.Lv == momonga.Levels[power - 1]);
+		int max = new[] { exp.HP_EXP, exp.ATK_EXP, exp.SP_EXP, exp.A_SKILL_EXP }[power - 1] + 99;
+		momonga.Items[power - 1] = Math.Min(momonga.Items[power - 1] + count, max);
+	}
+
+	/// <summary>Presents received: their momonga items (goods type 9) counted, and handed back as (9, item id, count).</summary>
+	object PresentReceiveItems(Func<Request, object> receive, Request r)
+	{
+		User user = Require(r);
+		Dictionary<string, Present> items = (user.Presents ?? new List<Present>()).Where(p => p.Type == MomongaItemPresent).ToDictionary(p => p.Id);
+		var reply = (NwCmdPresentReceive.OutParam)receive(r);
+		var got = new List<NwCmdPresentReceive.Data03>();
+		foreach (NwCmdPresentReceive.Data01 result in reply._01.Where(d => d._02 == 1 && items.ContainsKey(d._01)))
+		{
+			Present present = items[result._01];
+			AddMomongaItem(user, present.Master, present.Count);
+			got.Add(new NwCmdPresentReceive.Data03 { _00 = MomongaItemPresent, _01 = present.Master, _02 = present.Count });
+		}
+		reply._03 = reply._03.Concat(got).ToArray();
+		return reply;
+	}
+
+	/// <summary>A momonga as applstart hands it: id, its item counts and levels (HP, ATK, SP, skill), opened.</summary>
 	static NwDataMultiUnitInfo MomongaInfo(Momonga m)
 	{
-		return new NwDataMultiUnitInfo { _00 = m.Id, _02 = m.Levels[0], _04 = m.Levels[1], _06 = m.Levels[2], _08 = m.Levels[3], _09 = m.Open ? 1 : 0 };
+		return new NwDataMultiUnitInfo { _00 = m.Id, _01 = m.Items[0], _02 = m.Levels[0], _03 = m.Items[1], _04 = m.Levels[1], _05 = m.Items[2], _06 = m.Levels[2], _07 = m.Items[3], _08 = m.Levels[3], _09 = m.Open ? 1 : 0 };
 	}
 }

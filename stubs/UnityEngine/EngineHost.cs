@@ -54,7 +54,7 @@ namespace UnityEngine
 			return this;
 		}
 
-		/// <summary>The array field (of a component here) holds these assets (art: blank ones of its element type, with these names).</summary>
+		/// <summary>The array field (of a component here) holds these assets (art: blank ones of its element type, with these names); an asset field, the one named.</summary>
 		public SceneObject Assets(string field, params string[] names)
 		{
 			m_assets.Add(new KeyValuePair<string, string[]>(field, names));
