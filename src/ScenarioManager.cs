@@ -606,6 +606,7 @@ public class ScenarioManager : MonoBehaviour {
 		}
 
 		m_IsBattleBgm = false;
+		m_IsBlack = false;
 		m_State = STATE.NONE;
 		
 		m_ScenarioStart = false;

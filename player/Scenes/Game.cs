@@ -21,7 +21,9 @@ public static partial class PlayerScenes
 		var objects = new List<SceneObject>
 		{
 			// the battle's managers, on one object as InGameManager requires them
-			new SceneObject("InGameManager", typeof(InGameManager), typeof(ScenarioManager), typeof(DeckData), typeof(PlayerStatusAilement), typeof(EnemySkillManager))
+			new SceneObject("InGameManager", typeof(InGameManager), typeof(ScenarioManager), typeof(PlayerStatusAilement), typeof(EnemySkillManager))
+				// the story scenes: their rows (an asset), the balloon and the black screen
+				.Set("m_ScenerioDatas", Resources.Load<ScenarioData>("ScenarioData")).Link("m_Balloon_", "Prefabs/ScenarioBalloon").Link("m_Black_", "Prefabs/ScenarioBlack")
 				.Link("CardPosition_six", Numbered(Cards + "/Line", 6))
 				.Link("SkillIcon", Numbered(Cards + "/SkillIcon", 6))
 				.Link("pos_skillIcon_Under", Numbered(Cards + "/SkillIconUnder", 6))
@@ -38,12 +40,15 @@ public static partial class PlayerScenes
 			// effects, damage and sounds of the battle
 			new SceneObject("EffectController", typeof(EffectController), typeof(BattleLogic), typeof(SoundEffectManager)).Link("m_InGameManager", "InGameManager")
 				.Link("damageSprite", "Prefabs/DamageSprite").Link("realizeSprite", "Prefabs/RealizeSprite").Link("m_TotalDamageSprite", "Prefabs/TotalDamageSprite")
-				.Link("m_Result", "UI Root/GameResultFrame"),
+				.Link("m_Result", "UI Root/GameResultFrame")
+				.Size("effectList.comboEffectStart", 2).Size("effectList.comboEffectLoop", 6).Size("effectList.comboEffectLightning", 2)
+				.Size("effectList.att_magic_trajectory", (int)CharaMaster.Element.MAX).Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
+				.Size("effectList.stanbySkillReadyEffect", (int)CharaMaster.Element.MAX),
 			// the prefabs the battle instantiates
 			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
 				.Size("sprite_arabic", 13).Size("sprite_roman", 13).Size("sprite_kanji", 13).Size("sprite_stone", CardObject.NUM_STONECARDSPRITE),
 			new SceneObject("Prefabs/DamageSprite", typeof(DamageSprite)).Prefab(),
-			new SceneObject("Prefabs/RealizeSprite", typeof(RealizeSprite)).Prefab(),
+			new SceneObject("Prefabs/RealizeSprite", typeof(RealizeSprite)).Link("damageSprite", "Prefabs/DamageSprite").Prefab(),
 			new SceneObject("Prefabs/TotalDamageSprite", typeof(TotalDamageSprite)).Prefab(),
 			new SceneObject("Prefabs/BattleSequence", typeof(BattleSequence)).Prefab(),
 			new SceneObject("Prefabs/MultiPlayer_HpObject", typeof(MultiPlayer_HpObject)).Prefab(),
@@ -58,13 +63,17 @@ public static partial class PlayerScenes
 			new SceneObject("InGameLayoutStock", typeof(InGameLayoutStock), typeof(SpriteRenderer)),
 			new SceneObject("EffectLoader", typeof(CybeVex.EffectLoader)),
 			new SceneObject("UI Root", typeof(UIRoot)),
-			new SceneObject("UI Root/InGameTimerUI", typeof(InGameTimerUI)),
-			new SceneObject("UI Root/PlayerHpNum", typeof(PlayerHpNum)),
+			new SceneObject("UI Root/InGameTimerUI", typeof(InGameTimerUI)).Link("obj_body", "UI Root/InGameTimerUI/Body").Link("obj_parts", "UI Root/InGameTimerUI/Body/Part")
+				.Set("curve_TimerWindowMove", AnimationCurve.Linear(0f, 0f, 1f, 1f)),
+			new SceneObject("UI Root/PlayerHpNum", typeof(PlayerHpNum)).Size("curHpSprites", 4).Size("maxHpSprites", 4).Size("numSprites", 10),
 			new SceneObject("UI Root/WindowManager", typeof(WindowManager)),
-			new SceneObject("UI Root/GameResultFrame", typeof(GameResultFrame)),
+			new SceneObject("UI Root/GameResultFrame", typeof(GameResultFrame), typeof(Animator))
+				.Link("m_DropUnitWindowAnim", Result + "DropUnitWindow").Link("m_LvUpWindowAnim", Result + "LvUpWindow").Link("m_DropEfAnim", Result + "DropEffect")
+				.Link("m_DropMomongaEfAnim", Result + "DropMomongaEffect").Link("m_DropItemWindowAnim", Result + "DropItemWindow").Link("animator_RankUP", Result + "RankUp"),
 			// the debug window (auto-play, skill checks), shown as InGameSettings says
 			new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
 		};
+		objects.AddRange(AroundTheBattle());
 		foreach (string path in Numbered(Cards + "/Line", 6).Concat(Numbered(Cards + "/SkillIconUnder", 6)).Concat(Numbered(Cards + "/SkillIconUpper", 6))
 			.Concat(Numbered(Cards + "/Draw", 1)).Concat(Numbered(Cards + "/EnemyIcon", 5))
 			.Concat(Enumerable.Range(1, 5).SelectMany(n => Numbered(Cards + "/Enemy" + n + "_", n))))
@@ -72,5 +81,28 @@ public static partial class PlayerScenes
 		foreach (string path in Numbered(Cards + "/SkillIcon", 6))
 			objects.Add(new SceneObject(path, typeof(SkillIconObject), typeof(SpriteRenderer)));
 		return objects.ToArray();
+	}
+
+	const string Result = "UI Root/GameResultFrame/";
+
+	/// <summary>
+	/// Around the fight: the party's HP (an object of its own, kept past the scene), the story scenes' prefabs,
+	/// the result screen's windows (each animator on a child), the timer dial's part (cloned round its body).
+	/// </summary>
+	static SceneObject[] AroundTheBattle()
+	{
+		return new[]
+		{
+			new SceneObject("DeckData", typeof(DeckData)),
+			new SceneObject("Prefabs/ScenarioBalloon", typeof(ScenarioBalloonObject), typeof(UI2DSprite), typeof(TweenPosition)).Prefab(),
+			new SceneObject("Prefabs/ScenarioBlack", typeof(ScenarioBlackObject), typeof(UI2DSprite)).Prefab(),
+			new SceneObject(Result + "DropUnitWindow", typeof(Animator)),
+			new SceneObject(Result + "LvUpWindow", typeof(Animator)),
+			new SceneObject(Result + "DropEffect", typeof(Animator)),
+			new SceneObject(Result + "DropMomongaEffect", typeof(Animator)),
+			new SceneObject(Result + "DropItemWindow", typeof(Animator)),
+			new SceneObject(Result + "RankUp", typeof(Animator)),
+			new SceneObject("UI Root/InGameTimerUI/Body/Part/Sprite", typeof(UI2DSprite)),
+		};
 	}
 }

@@ -263,7 +263,7 @@ public partial class GameServer
 		return reply;
 	}
 
-	/// <summary>The normal quest world: area 0 holds the two tutorial stages, areas 1 and 2 ten stages each (stage 2-1 is master 13).</summary>
+	/// <summary>The normal quest world: area 0 holds the two tutorial stages, areas 1 and 2 ten stages each (stage 2-1 is master 13); each stage's battle timer 20 seconds.</summary>
 	static readonly int[] AreaStages = { 2, 10, 10 };
 
 	static NwDataDungeonNormalArea[] NormalAreas()
@@ -292,6 +292,7 @@ public partial class GameServer
 				stage._04 = 5;
 				stage._07 = 3;
 				stage._13 = 1;
+				stage._14 = 20;
 				stages.Add(stage);
 			}
 		return stages.ToArray();

@@ -46,6 +46,8 @@ public partial class GameServer
 		User user = Require(r);
 		int stage = r.Int("stage_id");
 		user.PlayingStage = stage;
+		// the tutorial's battle (tutorial_flg): weak enemies, as its script is played through
+		bool tutorial = r.Int("tutorial_flg") != 0;
 		var waves = new List<NwDataWave>();
 		for (int w = 0; w < Waves; w++)
 			for (int n = 0; n <= w % 3; n++)
@@ -53,7 +55,7 @@ public partial class GameServer
 				var wave = Blank<NwDataWave>();
 				wave._00 = Enemies[(w + n) % Enemies.Length].Id;
 				wave._01 = stage;
-				wave._02 = 200 + 100 * stage + 150 * w;
+				wave._02 = tutorial ? 30 : 200 + 100 * stage + 150 * w;
 				wave._03 = 30 + 10 * stage;
 				wave._04 = 10;
 				wave._05 = 5 * stage;

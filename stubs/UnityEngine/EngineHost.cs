@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string[]>> m_links = new List<KeyValuePair<string, string[]>>();
 		internal bool m_prefab;
 		internal readonly List<KeyValuePair<string, int>> m_sizes = new List<KeyValuePair<string, int>>();
+		internal readonly List<KeyValuePair<string, object>> m_values = new List<KeyValuePair<string, object>>();
 
 		public SceneObject(string path, params Type[] components)
 		{
@@ -21,17 +22,24 @@ namespace UnityEngine
 			m_components = components;
 		}
 
-		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or list field to each of the targets, in order.</summary>
+		/// <summary>The field (of a component here) refers to the object at targetPath, or to its component of the field's type; an array or list field to each of the targets, in order. "data.field" links a field of what a field here holds: an asset given by Set, or a serialized class.</summary>
 		public SceneObject Link(string field, params string[] targetPaths)
 		{
 			m_links.Add(new KeyValuePair<string, string[]>(field, targetPaths));
 			return this;
 		}
 
-		/// <summary>An array field (of a component here) holds this many elements in the scene data, each a blank placeholder.</summary>
+		/// <summary>An array field (of a component here; "data.field" as for Link) holds this many elements in the scene data, each a blank placeholder.</summary>
 		public SceneObject Size(string field, int count)
 		{
 			m_sizes.Add(new KeyValuePair<string, int>(field, count));
+			return this;
+		}
+
+		/// <summary>A value of the scene data (a number, a curve…): the field or property of a component here, or of the object itself (tag, layer), set to it.</summary>
+		public SceneObject Set(string member, object value)
+		{
+			m_values.Add(new KeyValuePair<string, object>(member, value));
 			return this;
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI: nothing is drawn; a button answers true
-// when the player's scripted input (--click) names its text on this frame's OnGUI.
+// when the player's scripted input (--click) names its text on this frame's OnGUI; the click is also a tap of
+// the mouse (Input), as a click on the screen is.
 using System;
 
 namespace UnityEngine
@@ -14,6 +15,7 @@ namespace UnityEngine
 		internal static void Click(string text)
 		{
 			s_click = text;
+			Input.s_tapFrame = Time.frameCount;
 		}
 
 		internal static bool Pressed(string text)

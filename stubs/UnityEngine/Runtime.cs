@@ -247,9 +247,16 @@ namespace UnityEngine
 		Space = 32,
 	}
 
-	/// <summary>No device is here: nothing is touched, clicked or pressed.</summary>
+	/// <summary>No device is here: nothing is touched or pressed; the player's scripted click (--click) is a tap of the mouse's first button (down and held on its frame, up on the next).</summary>
 	public static class Input
 	{
+		internal static int s_tapFrame = -10;
+
+		static bool Tapped(int button, int frame)
+		{
+			return button == 0 && Time.frameCount == s_tapFrame + frame;
+		}
+
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -260,9 +267,9 @@ namespace UnityEngine
 			throw new ArgumentException("Index out of bounds.");
 		}
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return Tapped(button, 0); }
+		public static bool GetMouseButtonDown(int button) { return Tapped(button, 0); }
+		public static bool GetMouseButtonUp(int button) { return Tapped(button, 1); }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }

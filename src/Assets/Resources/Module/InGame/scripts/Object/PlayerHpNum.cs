@@ -140,15 +140,15 @@ public class PlayerHpNum : SingletonMonoBehaviour<PlayerHpNum>
 
 		slushTrans.position = bigPos - new Vector3(spacing , 0 , 0);
 
-		curHpSprites[spriteNum_MaxHP - 1].transform.position  = bigPos - new Vector3(spacing*2 , 0 , 0);
+		curHpSprites[spriteNum_CurHP - 1].transform.position  = bigPos - new Vector3(spacing*2 , 0 , 0);
 		figure = curHp.ToString().Length;
-		for(int i = spriteNum_MaxHP -1 ; i>= 0; i--){
-			int exp = spriteNum_MaxHP - 1 - i;
-			if(spriteNum_MaxHP - i <= figure) {
+		for(int i = spriteNum_CurHP -1 ; i>= 0; i--){
+			int exp = spriteNum_CurHP - 1 - i;
+			if(spriteNum_CurHP - i <= figure) {
 				int num = curHp / (int)Mathf.Pow(10 , ((float)exp))%10;
 				curHpSprites[i].enabled = true;
 				curHpSprites[i].sprite = numSprites[num];
-				curHpSprites[i].transform.position = curHpSprites[spriteNum_MaxHP - 1].transform.position - new Vector3(spacing*exp, 0 , 0);
+				curHpSprites[i].transform.position = curHpSprites[spriteNum_CurHP - 1].transform.position - new Vector3(spacing*exp, 0 , 0);
 			} else {
 				curHpSprites[i].enabled = false;
 			}
