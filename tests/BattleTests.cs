@@ -38,6 +38,9 @@ static class Battle
 		Scene.Frames(60);
 		Call(typeof(TitleTutorialPartnerConfirm), "OnPushBtn_OK");
 		Net.Until(() => EngineHost.SceneName == ScenesName.Game && InGameManager.Instance != null, 900);
+		// the tutorial's opening story: skipped
+		Net.Until(() => InGameManager.Instance.NowPhase == InGameManager.E_PHASE.OPENING_SCENARIO, 900);
+		Call(typeof(ScenarioManager), "TouchSkip");
 	}
 }
 

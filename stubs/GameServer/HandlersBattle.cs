@@ -41,8 +41,8 @@ public partial class GameServer
 		});
 	}
 
-	/// <summary>A stage's waves (by its master id): one to three enemies a wave, stronger as the stages go on.</summary>
-	static NwDataWave[] StageWaves(int stage)
+	/// <summary>A stage's waves (by its master id): one to three enemies a wave, stronger as the stages go on; the tutorial's battle weak, as its script is played through.</summary>
+	static NwDataWave[] StageWaves(int stage, bool tutorial = false)
 	{
 		var waves = new List<NwDataWave>();
 		for (int w = 0; w < Waves; w++)
@@ -51,7 +51,7 @@ public partial class GameServer
 				var wave = Blank<NwDataWave>();
 				wave._00 = Enemies[(w + n) % Enemies.Length].Id;
 				wave._01 = stage;
-				wave._02 = 100 + 50 * stage + 100 * w;
+				wave._02 = tutorial ? 30 : 100 + 50 * stage + 100 * w;
 				wave._03 = 5 + 10 * stage;
 				wave._04 = 10;
 				wave._05 = 5 * stage;
@@ -73,7 +73,7 @@ public partial class GameServer
 		user.PlayingStage = stage;
 		var reply = Blank<NwCmdDungeonStart.OutParam>();
 		reply._00 = user.DataVersion;
-		reply._04 = StageWaves(stage);
+		reply._04 = StageWaves(stage, r.Int("tutorial_flg") != 0);
 		reply._05 = Enemies.Select(e =>
 		{
 			var enemy = Blank<NwDataEnemyMaster>();

@@ -120,7 +120,7 @@ namespace UnityEngine
 		/// <summary>A tap on the screen: the left mouse button is down during the next frame.</summary>
 		public static void Tap()
 		{
-			Input.s_tap = true;
+			Input.s_tapFrame = Time.frameCount;
 		}
 
 		/// <summary>Presses the GUI button with this text on the next OnGUI.</summary>
