@@ -1,0 +1,72 @@
+// The rest of the debug screens' jobs: the battle's KPI as the ad SDK stand-in records it through one clear of
+// stage 1-1 (auto-play, the result tapped through), the battle debug window's skill sliders, and the map tool.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mobage.Ad;
+using UnityEngine;
+using Xunit;
+
+public class Debug2Tests
+{
+	/// <summary>The analytics events recorded since the given count, as (event id, payload) pairs.</summary>
+	static List<KeyValuePair<string, Dictionary<string, string>>> Analytics(int from)
+	{
+		var list = new List<KeyValuePair<string, Dictionary<string, string>>>();
+		foreach (AdEvent e in AdEventReporter.SentEvents.Skip(from).OfType<AnalyticsEvent>())
+		{
+			string text = e.ToString();
+			string id = text.Split(' ')[1];
+			string payload = text.Substring(text.IndexOf("payload={") + 9).TrimEnd('}');
+			list.Add(new KeyValuePair<string, Dictionary<string, string>>(id, payload.Split(", ").ToDictionary(p => p.Substring(0, p.IndexOf(':')), p => p.Substring(p.IndexOf(':') + 1))));
+		}
+		return list;
+	}
+
+	[Fact]
+	public void OneClearSendsTheStageStartEachTurnAndWaveEndAndTheStageEndWithTheBattlesFields()
+	{
+		int sent = AdEventReporter.SentEvents.Count;
+		Stage.Enter(1, 1, 3);
+		Stage.Until(InGameManager.E_PHASE.GAME_END, 30 * 900);
+		// the clear's tips window, the result's pages: taps until the result sends the stage's end
+		GameResultFrame result = InGameManager.Instance.gameResultFrame;
+		TipsWindow tips = EffectController.Instance.m_TipsWindow;
+		for (int i = 0; i < 3000 && !Analytics(sent).Any(e => e.Key == "STAGE_END"); i++)
+		{
+			if (i % 20 == 19)
+			{
+				if (tips.gameObject.activeInHierarchy && tips.retButtonState() == TipsWindow.BUTTONSTATE.BUTTON_NONE)
+					Stage.Tap(tips, "onTapBack");
+				else
+					EngineHost.Tap();
+			}
+			EngineHost.Frame();
+		}
+
+		var battle = Analytics(sent).SkipWhile(e => e.Key != "STAGE_START").ToList();
+		Assert.Equal(new[] { "STAGE_START", "TURN_END", "WAVE_END", "STAGE_END" }, battle.Select(e => e.Key).Distinct());
+		Dictionary<string, string> start = battle[0].Value;
+		Assert.Equal(NetworkManager.Instance.Auth.UserId, start["invite_code"]);
+		Assert.StartsWith(NetworkManager.Instance.Auth.UserId + "_", start["battle_id"]);
+		Assert.Equal(new[] { "1", "3", "3", "2000001", "41", "84", "127", "0", "84" },
+			new[] { "area_id", "stage_id", "total_waves", "help_uid", "card_id1", "card_id2", "card_id3", "card_id4", "card_id6" }.Select(k => start[k]));
+		Assert.All(battle, e => Assert.Equal(start["battle_id"], e.Value["battle_id"]));
+
+		// each wave: cleared (WaveClearStatus), its turns each sent as they ended, the damage given
+		var waves = battle.Where(e => e.Key == "WAVE_END").Select(e => e.Value).ToList();
+		Assert.Equal(new[] { "1", "2", "3" }, waves.Select(w => w["wave_num"]));
+		Assert.All(waves, w => Assert.Equal(((int)Kpi.WaveClearStatus.cleared).ToString(), w["end_type"]));
+		Assert.All(waves, w => Assert.True(int.Parse(w["total_damage_give"]) > 0));
+		var turns = battle.Where(e => e.Key == "TURN_END").Select(e => e.Value).ToList();
+		Assert.Equal(waves.Sum(w => int.Parse(w["attack_turns"])), turns.Count);
+		Assert.Equal(waves.Select(w => w["attack_turns"]), waves.Select(w => turns.Last(t => t["wave_num"] == w["wave_num"])["attack_turn"]));
+
+		// the stage's end, sent by the result: a clear at the last wave, the coins of the clear, the hp left,
+		// the followed helper (FriendRequestStatus), and the stage now the highest cleared in the common fields
+		Dictionary<string, string> end = battle.Last().Value;
+		Assert.Equal("STAGE_END", battle.Last().Key);
+		Assert.Equal(new[] { "1", "3", result.ClearData.m_DropMoney.ToString(), DeckData.Instance.curHp.ToString(), ((int)Kpi.FriendRequestStatus.freeRequest).ToString(), "3" },
+			new[] { "end_type", "last_wave_num", "coin_gained", "total_hp_left", "friend_request", "max_stage_id" }.Select(k => end[k]));
+	}
+}
