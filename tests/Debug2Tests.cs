@@ -69,4 +69,49 @@ public class Debug2Tests
 		Assert.Equal(new[] { "1", "3", result.ClearData.m_DropMoney.ToString(), DeckData.Instance.curHp.ToString(), ((int)Kpi.FriendRequestStatus.freeRequest).ToString(), "3" },
 			new[] { "end_type", "last_wave_num", "coin_gained", "total_hp_left", "friend_request", "max_stage_id" }.Select(k => end[k]));
 	}
+
+	[Fact]
+	public void BattleDebugWindowsSlidersPickTheEnemiesNextSkillsInTurnAndTheUnitsActiveSkill()
+	{
+		Stage.Enter(1, 1, 3, false);
+		EnemySkillCheck_Window window = EnemySkillCheck_Window.Instance;
+		var enemySlider = Stage.Field<EnemySkillCheck_SliderObject>(window, "slider_enemySkillID");
+		var activeSlider = Stage.Field<ActiveSkillCheck_SliderObject>(window, "slider_activeSkillID");
+		// each slider spans the master's skills from 1, and starts at the first
+		Assert.Equal(new[] { 1, 2, 1 }, new[] { enemySlider.minSkillID, enemySlider.maxSkillID, enemySlider.GetSkillID() });
+		Assert.Equal(new[] { 1, 2, 1 }, new[] { activeSlider.minSkillID, activeSlider.maxSkillID, activeSlider.GetSkillID() });
+		var on = new GameObject("toggle").AddComponent<UIToggle>();
+		on.value = true;
+
+		// the enemy skill check: each enemy skill is the slider's, which then moves to the next (the strike, then the poison, then round)
+		window.ToggleEnemySkillCheckMode(on);
+		EnemyData enemy = StageManager.Instance.CurEnemyDatas[0];
+		int atk = enemy.GetATK(enemy.e_data.GetTiming());
+		Assert.Equal(atk, EnemySkillManager.Instance.SkillEnemy_First(enemy, null).damage_player);
+		Assert.False(PlayerStatusAilement.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_FIELD));
+		Assert.Equal(atk / 2, EnemySkillManager.Instance.SkillEnemy_First(enemy, null).damage_player);
+		Assert.True(PlayerStatusAilement.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_FIELD));
+		Assert.Equal(1, enemySlider.GetSkillID());
+
+		// the active skill check: every unit on the table takes the slider's skill, its right button the next one; off, their own again
+		window.ToggleActiveSkill(on);
+		activeSlider.OnPressRight(null);
+		Scene.Frames(2);
+		Assert.All(SkillManager.Instance.GetCurCardDatas(false), c => Assert.Equal("Tidal Wave", c.SkillParam.name));
+		on.value = false;
+		window.ToggleActiveSkill(on);
+		Assert.All(SkillManager.Instance.GetCurCardDatas(false), c => Assert.Equal(c.CharaParam.id_activeSkill, c.SkillParam.id));
+	}
+
+	[Fact]
+	public void MapToolsFirstLoadPlacesTheFirstWorldsAreasWithTheirRoutes()
+	{
+		// the areas made by the load's first step get their Start (their route list) before the load goes on to their routes
+		Net.Scene("MapCreate");
+		Scene.Frames(2);
+		MapAreaObj[] areas = UnityEngine.Object.FindObjectsOfType<MapAreaObj>().OrderBy(a => a.name).ToArray();
+		Assert.Equal(new[] { "Area1", "Area2", "Area3" }, areas.Select(a => a.name));
+		Assert.Equal(new[] { 2, 1, 0 }, areas.Select(a => a.RootObjs.Count));
+		Assert.Equal(new Vector3(-60, -200, 0), areas[0].RootObjs[1].transform.localPosition);
+	}
 }

@@ -9,6 +9,10 @@ public static partial class PlayerScenes
 	/// <summary>The debug and sample scenes with more roots than their own component, by scene name.</summary>
 	public static Dictionary<string, SceneObject[]> DebugScenes()
 	{
+		// the project's script execution order: the battle debug window's sliders take their range from the masters
+		// (their Start) before the window's Start resets them to their first skill
+		EngineHost.SetExecutionOrder(typeof(EnemySkillCheck_SliderObject), -50);
+		EngineHost.SetExecutionOrder(typeof(ActiveSkillCheck_SliderObject), -50);
 		return new Dictionary<string, SceneObject[]>
 		{
 			{ "LoginSample", Roots(typeof(LoginSample), typeof(NetworkSetting)) },
