@@ -88,10 +88,11 @@ public static partial class PlayerScenes
 			new SceneObject("UI Root/GameResultFrame", typeof(GameResultFrame), typeof(Animator))
 				.Link("m_DropUnitWindowAnim", Result + "DropUnitWindow").Link("m_LvUpWindowAnim", Result + "LvUpWindow").Link("m_DropEfAnim", Result + "DropEffect")
 				.Link("m_DropMomongaEfAnim", Result + "DropMomongaEffect").Link("m_DropItemWindowAnim", Result + "DropItemWindow").Link("animator_RankUP", Result + "RankUp"),
-			// the debug window (auto-play, skill checks), shown as InGameSettings says
-			new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
+			// the debug window (auto-play, skill checks), shown as InGameSettings says (under the UI, whence a multi battle lifts its panel)
+			new SceneObject("UI Root/DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
 		};
 		objects.AddRange(AroundTheBattle());
+		objects.AddRange(MultiBattle());
 		foreach (string path in Numbered(Cards + "/Line", 6).Concat(Numbered(Cards + "/SkillIconUnder", 6)).Concat(Numbered(Cards + "/SkillIconUpper", 6))
 			.Concat(Numbered(Cards + "/Draw", 1)).Concat(Numbered(Cards + "/EnemyIcon", 5))
 			.Concat(Enumerable.Range(1, 5).SelectMany(n => Numbered(Cards + "/Enemy" + n + "_", n))))

@@ -25,7 +25,7 @@ public partial class GameServer
 		public int MultiRooms;
 	}
 
-	/// <summary>The multi event (an area) and its stages: master id, stage number, name, stamina.</summary>
+	/// <summary>The multi event (an area) and its stages: master id, stage number, name, stamina; each with its waves and a 20 s battle timer, as the normal stages.</summary>
 	public const int MultiEventArea = 1;
 	public static readonly (int Id, int No, string Name, int Stamina)[] MultiStages = { (1, 1, "Multi stage 1", 5), (2, 2, "Multi stage 2", 8), (3, 3, "Multi stage 3", 10) };
 
@@ -154,6 +154,8 @@ public partial class GameServer
 		info._02 = stage.No;
 		info._03 = stage.Name;
 		info._04 = stage.Stamina;
+		info._07 = Waves;
+		info._15 = 20;
 		return info;
 	}
 }

@@ -2,7 +2,7 @@
 // ship under src/Resources/ (copied beside the build): a ScriptableObject from "<path>.asset" (JSON of
 // its fields; "m_Script" names the class, a field that refers to another asset holds its Resources
 // path), a TextAsset from "<path>.txt|.json|.bytes|.csv". Art and sound are blank placeholders named
-// after their path; a prefab is a placeholder GameObject.
+// after their path; a prefab is a placeholder GameObject, unless the loaded scene holds it (its prefab "Resources/<path>").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,8 @@ namespace UnityEngine
 				string text = s_textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);
 				return text == null ? null : new TextAsset(File.ReadAllBytes(text)) { name = Path.GetFileName(path) };
 			}
+			if (type == typeof(GameObject) && Engine.s_resourcePrefabs.TryGetValue(path, out GameObject prefab) && !prefab.m_destroyed)
+				return prefab;
 			if (type == typeof(GameObject))
 				return new GameObject(Path.GetFileName(path)) { m_placeholder = true, m_asset = true };
 			if (typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
