@@ -31,7 +31,7 @@ public static partial class PlayerScenes
 			new SceneObject(MultiMenuPath + "/SubMenu_MultiPlay_Make/GuestBtn/Toggle", typeof(UIToggle)),
 			new SceneObject("SubMenu_MultiPlay_In", typeof(SubMenu_MultiPlay_In), typeof(SubMenu), typeof(Animation)).Prefab()
 				.Link("m_prev_Menu", null).Link("m_button_1_prefab", null).Link("m_button_2_prefab", MultiMenuPath + "/SubMenu_MultiPlay_Make").Link("m_button_3_prefab", null)
-				.Link("m_stageButtonPrefab", "RoomInfoColumn"),
+				.Link("m_stageButtonPrefab", "RoomInfoColumn").Link("m_NextSubMenuPrefab", MultiMenuPath + "/SubMenu_MultiPlay_Make"),
 			new SceneObject("RoomInfoColumn", typeof(RoomInfoColumn)).Prefab(),
 			// the deck change: a deck of five units and the momonga a page
 			new SceneObject("SubMenu_MultiPlay_DeckChange", typeof(SubMenu_MultiPlay_DeckChange), typeof(SubMenu), typeof(Animation)).Prefab()

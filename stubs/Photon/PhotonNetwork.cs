@@ -1,6 +1,9 @@
 // Stand-in for Photon PUN's PhotonNetwork. There is no Photon cloud here: this is one client alone,
 // as PUN's offline mode is. Connecting succeeds and joins the lobby, this client is the master, a room
-// it creates or joins holds it alone, and no other room is listed. The callbacks PUN sends by name
+// it creates or joins holds it alone. The rooms this process created stay in the lobby's list (visible ones,
+// with their properties, as if their host were still there) until a fresh start of the player, so this
+// client can come back as a guest and join one; a closed one refuses (GameClosed). PhotonTestHook makes the
+// cloud unreachable (connecting fails: OnFailedToConnectToPhoton). The callbacks PUN sends by name
 // (OnConnectedToPhoton, OnJoinedLobby, OnCreatedRoom, OnJoinedRoom, OnLeftRoom...) go at once to every
 // live MonoBehaviour, as SendMessage does.
 using System;
@@ -19,6 +22,13 @@ public static class PhotonNetwork
 	static int s_lastViewId;
 	static readonly PhotonPlayer s_player = new PhotonPlayer(1);
 	static readonly List<PhotonView> s_instantiated = new List<PhotonView>();
+	static readonly List<Room> s_rooms = new List<Room>();
+
+	static PhotonNetwork()
+	{
+		// the in-process rooms last as long as the player's process
+		EngineHost.Restarted += () => s_rooms.Clear();
+	}
 
 	#region State
 
@@ -92,6 +102,12 @@ public static class PhotonNetwork
 			Debug.LogWarning("PhotonNetwork: ConnectUsingSettings while already connected.");
 			return false;
 		}
+		if (PhotonTestHook.s_unreachable != null)
+		{
+			Debug.Log("PhotonNetwork: failed to connect (" + PhotonTestHook.s_unreachable + ")");
+			SendMonoMessage("OnFailedToConnectToPhoton", PhotonTestHook.s_unreachable.Value);
+			return true;
+		}
 		s_connected = true;
 		Debug.Log("PhotonNetwork: connected alone (no Photon cloud), game version " + gameVersion);
 		SendMonoMessage("OnConnectedToPhoton", null);
@@ -115,10 +131,10 @@ public static class PhotonNetwork
 
 	#region Rooms
 
-	/// <summary>No other client is here, so no room is listed.</summary>
+	/// <summary>The visible rooms this process created, but the one this client is in.</summary>
 	public static RoomInfo[] GetRoomList()
 	{
-		return new RoomInfo[0];
+		return s_rooms.Where(r => r.visible && r != s_room).ToArray();
 	}
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
@@ -126,17 +142,25 @@ public static class PhotonNetwork
 		if (!CanEnterRoom("CreateRoom"))
 			return false;
 		s_room = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions ?? new RoomOptions());
+		s_rooms.RemoveAll(r => r.name == s_room.name);
+		s_rooms.Add(s_room);
 		SendMonoMessage("OnCreatedRoom", null);
 		SendMonoMessage("OnJoinedRoom", null);
 		return true;
 	}
 
-	/// <summary>As in offline mode: the room is entered, and holds this client alone.</summary>
+	/// <summary>A room this process created is entered with its properties (a closed one refuses); another, as in offline mode, is made. It holds this client alone.</summary>
 	public static bool JoinRoom(string roomName)
 	{
 		if (!CanEnterRoom("JoinRoom"))
 			return false;
-		s_room = new Room(roomName, new RoomOptions());
+		Room listed = s_rooms.FirstOrDefault(r => r.name == roomName);
+		if (listed != null && !listed.open)
+		{
+			SendMonoMessage("OnPhotonJoinRoomFailed", new object[] { (short)ErrorCode.GameClosed, "Game closed" });
+			return false;
+		}
+		s_room = listed ?? new Room(roomName, new RoomOptions());
 		SendMonoMessage("OnJoinedRoom", null);
 		return true;
 	}
@@ -257,4 +281,15 @@ public static class PhotonNetwork
 	}
 
 	#endregion
+}
+
+/// <summary>Test hook (no PUN member): the Photon cloud unreachable, connecting failing with this cause, or reachable again (null).</summary>
+public static class PhotonTestHook
+{
+	internal static DisconnectCause? s_unreachable;
+
+	public static void Unreachable(DisconnectCause? cause)
+	{
+		s_unreachable = cause;
+	}
 }

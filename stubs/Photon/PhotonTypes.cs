@@ -181,6 +181,7 @@ public struct PhotonMessageInfo
 public enum DisconnectCause
 {
 	None = 0,
+	ExceptionOnConnect = 1023,
 }
 
 /// <summary>PUN's operation error codes (the first of OnPhotonJoinRoomFailed's codeAndMsg).</summary>

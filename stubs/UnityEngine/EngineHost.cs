@@ -145,7 +145,11 @@ namespace UnityEngine
 			Engine.s_invokes.Clear();
 			Engine.s_nextScene = null;
 			Application.s_quit = false;
+			Restarted?.Invoke();
 		}
+
+		/// <summary>A fresh start of the player: what other stand-ins keep for the process's life (Photon's in-process rooms) goes.</summary>
+		public static event Action Restarted;
 
 		/// <summary>The player quits: OnApplicationQuit on every live MonoBehaviour.</summary>
 		public static void Quit()

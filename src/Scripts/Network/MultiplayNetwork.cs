@@ -4,6 +4,7 @@ public class MultiplayNetwork{
 
 	public int DungeonType {get;set;}	
 	public string RoomId {get;set;}
+	public string RoomToken {get;set;}
 
 	public void StartNwCmdMultiplayRegister(int areaId , int stageId , NetworkManager.CompletedDelegate callback = null)
 	{
@@ -11,6 +12,7 @@ public class MultiplayNetwork{
 		SingletonMonoBehaviour<NetworkManager>.Instance.Request (cmd, (NetworkManager.Result result) =>{
 			if (result.Error == NetworkError.NoError) {
 				RoomId = cmd.outParam._01;
+				RoomToken = cmd.outParam._02;
 			} else {
 				//error
 			}

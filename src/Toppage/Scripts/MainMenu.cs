@@ -440,6 +440,7 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
 				{
 					InGameNetWorkManager.Instance.SetOfflineMode(false);
 					InGameNetWorkManager.Instance.RoomName = connect.RoomId;
+					InGameNetWorkManager.Instance.RoomToken = connect.RoomToken;
 					LHDebug.Log("!!!!!!!!!!!!! connect.RoomId " + connect.RoomId + " InGameNetWorkManager.Instance.RoomName " + InGameNetWorkManager.Instance.RoomName);
 				}
 				else
