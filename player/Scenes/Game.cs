@@ -58,7 +58,7 @@ public static partial class PlayerScenes
 				.Link("damageSprite", "Prefabs/DamageSprite").Link("realizeSprite", "Prefabs/RealizeSprite").Link("m_TotalDamageSprite", "Prefabs/TotalDamageSprite")
 				.Link("m_Result", "UI Root/GameResultFrame")
 				.Size("effectList.comboEffectStart", 2).Size("effectList.comboEffectLoop", 6).Size("effectList.comboEffectLightning", 2)
-				.Size("effectList.att_magic_trajectory", (int)CharaMaster.Element.MAX).Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
+				.Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
 				.Size("effectList.stanbySkillReadyEffect", (int)CharaMaster.Element.MAX),
 			// the prefabs the battle instantiates
 			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
@@ -92,6 +92,12 @@ public static partial class PlayerScenes
 			new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
 		};
 		objects.AddRange(AroundTheBattle());
+		// each unit icon's type mark, a sprite of its own (hidden for an empty slot)
+		foreach (string path in Numbered(Cards + "/SkillIcon", 6))
+		{
+			objects.Add(new SceneObject(path + "/Type", typeof(SpriteRenderer)));
+			objects.Add(new SceneObject(path).Link("TypeRenderer", path + "/Type"));
+		}
 		foreach (string path in Numbered(Cards + "/Line", 6).Concat(Numbered(Cards + "/SkillIconUnder", 6)).Concat(Numbered(Cards + "/SkillIconUpper", 6))
 			.Concat(Numbered(Cards + "/Draw", 1)).Concat(Numbered(Cards + "/EnemyIcon", 5))
 			.Concat(Enumerable.Range(1, 5).SelectMany(n => Numbered(Cards + "/Enemy" + n + "_", n))))
@@ -121,6 +127,26 @@ public static partial class PlayerScenes
 			new SceneObject(Result + "DropItemWindow", typeof(Animator)),
 			new SceneObject(Result + "RankUp", typeof(Animator)),
 			new SceneObject("UI Root/InGameTimerUI/Body/Part/Sprite", typeof(UI2DSprite)),
+			// the effects the battle moves or reads after calling them: a unit's attack flying to its target (one for each
+			// element), the unit's cut-in with its attack number, a critical hit's (its animator waited for)
+			new SceneObject("EffectController").Set("effectList", new EffectController.EffectList
+			{
+				att_magic_trajectory = Enumerable.Range(0, (int)CharaMaster.Element.MAX).Select(i => Effect("AttackLocus" + i)).ToArray(),
+				attackUnitEffects = Effect("AttackUnit"),
+				criticalMaster = Effect("CriticalMaster"),
+			}),
+			// the aura round each unit of a big attack, gone when its clip ends
+			new SceneObject("InGameManager").Link("m_Icon_Unit_Combo_Aura", "Prefabs/UnitComboAura"),
+			new SceneObject("Prefabs/UnitComboAura", typeof(Animation), typeof(AnimationDestructor)).Prefab(),
 		};
+	}
+
+	/// <summary>An effect asset of one prefab (art not here: a placeholder object that takes the components asked of it).</summary>
+	static CybeVex.CompositeEffect Effect(string name)
+	{
+		var effect = ScriptableObject.CreateInstance<CybeVex.CompositeEffect>();
+		effect.name = name;
+		effect.effects = new List<CybeVex.CompositeEffect.BaseEffect> { new CybeVex.CompositeEffect.BaseEffect { baseObject = Resources.Load<GameObject>("Effects/" + name) } };
+		return effect;
 	}
 }

@@ -274,10 +274,11 @@ namespace UnityEngine
 			m_states[Math.Max(layer, 0)] = stateNameHash;
 		}
 
+		/// <summary>The state last played on the layer, or its default state (hash 0) that it enters by itself: blank, so played through.</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			bool entered = m_states.TryGetValue(layerIndex, out int hash);
-			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = entered ? 1f : 0f };
+			m_states.TryGetValue(layerIndex, out int hash);
+			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = 1f };
 		}
 
 		public string GetLayerName(int layerIndex)
