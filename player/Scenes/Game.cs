@@ -122,6 +122,7 @@ public static partial class PlayerScenes
 			new SceneObject("Prefabs/ScenarioBlack", typeof(ScenarioBlackObject), typeof(UI2DSprite)).Prefab(),
 			new SceneObject(Result + "DropUnitWindow", typeof(Animator)),
 			new SceneObject(Result + "LvUpWindow", typeof(Animator)),
+			new SceneObject(Result + "LvUpWindow/Text", typeof(TextMesh)),
 			new SceneObject(Result + "DropEffect", typeof(Animator)),
 			new SceneObject(Result + "DropMomongaEffect", typeof(Animator)),
 			new SceneObject(Result + "DropItemWindow", typeof(Animator)),
@@ -135,10 +136,23 @@ public static partial class PlayerScenes
 				attackUnitEffects = Effect("AttackUnit"),
 				criticalMaster = Effect("CriticalMaster"),
 			}),
+			// what a defeated enemy drops (a unit's box, a momonga item, a coin box and its coins), flying to the HUD's counters
+			new SceneObject("EffectController").Link("prefab_itemDropObject", "Prefabs/ItemDrop").Link("prefab_itemDropMomonga", "Prefabs/ItemDropMomonga")
+				.Link("prefab_coinbox", "Prefabs/CoinBox"),
+			Drop("Prefabs/ItemDrop"), new SceneObject("Prefabs/ItemDrop/Sprite", typeof(SpriteRenderer)).Prefab(),
+			Drop("Prefabs/ItemDropMomonga"), new SceneObject("Prefabs/ItemDropMomonga/Sprite", typeof(SpriteRenderer)).Prefab(),
+			Drop("Prefabs/CoinBox", typeof(Animator)),
 			// the aura round each unit of a big attack, gone when its clip ends
 			new SceneObject("InGameManager").Link("m_Icon_Unit_Combo_Aura", "Prefabs/UnitComboAura"),
 			new SceneObject("Prefabs/UnitComboAura", typeof(Animation), typeof(AnimationDestructor)).Prefab(),
 		};
+	}
+
+	/// <summary>A dropped item's prefab, with the inspector's curves of its flight.</summary>
+	static SceneObject Drop(string path, params System.Type[] more)
+	{
+		return new SceneObject(path, new[] { typeof(ItemDropObject) }.Concat(more).ToArray()).Prefab()
+			.Set("curveX_move", AnimationCurve.Linear(0f, 0f, 0.5f, 1f)).Set("curveY_move", AnimationCurve.EaseInOut(0f, 0f, 0.5f, 1f));
 	}
 
 	/// <summary>An effect asset of one prefab (art not here: a placeholder object that takes the components asked of it).</summary>

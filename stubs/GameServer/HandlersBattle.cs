@@ -1,6 +1,7 @@
 // The game server stand-in's battle answers: /dungeon/start hands the client the plain data it plays a
 // stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear and /dungeon/fail end
-// the play, /dungeon/fail the stamina. The battle itself is played by the client.
+// the play, /dungeon/fail the stamina; /dungeon/clear adds what the stage dropped and its experience to the
+// user's (applstart hands back the level). The battle itself is played by the client.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,15 @@ public partial class GameServer
 	{
 		/// <summary>The stage being played (its master id), 0 when none.</summary>
 		public int PlayingStage;
+		/// <summary>The player's experience so far (its level is PlayerExpMaster's row it reaches).</summary>
+		public int Exp;
 	}
+
+	/// <summary>What a wave's enemy carries (the client's drop types: 2 a unit of its kind, 3 a momonga item), and the experience each enemy gives.</summary>
+	const int DropUnit = 2;
+	const int DropMomongaItem = 3;
+	const int DroppedItem = 1;
+	const int ExpPerEnemy = 10;
 
 	/// <summary>Enemy masters the stages use: id (a CharaMaster row for its art), name, element (fire, water, wood).</summary>
 	static readonly (int Id, string Name, int Element)[] Enemies = { (1, "Slime", 1), (2, "Goblin", 2), (3, "Golem", 3) };
@@ -30,6 +39,15 @@ public partial class GameServer
 	{
 		On("/dungeon/start", DungeonStart);
 		On("/dungeon/clear", DungeonClear);
+		// the player's level and experience at start-up
+		Func<Request, object> applstart = m_handlers["/applstart"];
+		On("/applstart", r =>
+		{
+			var reply = (NwCmdApplstart.OutParam)applstart(r);
+			reply._00._01 = LevelOf(r.User.Exp);
+			reply._00._02 = r.User.Exp;
+			return reply;
+		});
 		On("/dungeon/fail", r =>
 		{
 			Require(r).PlayingStage = 0;
@@ -60,6 +78,9 @@ public partial class GameServer
 				wave._09 = 5;
 				wave._10 = 2;
 				wave._11 = RoutineId;
+				// the second wave's enemy carries a momonga item, the last wave's first one a unit
+				if (!tutorial && n == 0)
+					wave._06 = w == 1 ? DropMomongaItem : w == Waves - 1 ? DropUnit : 0;
 				waves.Add(wave);
 			}
 		return waves.ToArray();
@@ -121,16 +142,49 @@ public partial class GameServer
 		return skill;
 	}
 
-	/// <summary>The stage cleared: the play ends; the coins its enemies carried are the drop (experience and openings are left plain).</summary>
+	/// <summary>
+	/// The stage cleared: the play ends; what its enemies carried is the drop (their coins, the units of their kind, the
+	/// momonga items), added to the user's, with the experience of each enemy (openings are left plain).
+	/// </summary>
 	object DungeonClear(Request r)
 	{
 		User user = Require(r);
+		NwDataWave[] waves = StageWaves(user.PlayingStage);
 		var reply = Blank<NwCmdDungeonClear.OutParam>();
 		reply._00 = user.DataVersion;
 		reply._01 = reply._02 = 100;
 		reply._03 = Now;
-		reply._06 = StageWaves(user.PlayingStage).Sum(w => w._07);
+		reply._04 = ExpPerEnemy * waves.Length;
+		user.Exp += reply._04;
+		reply._05 = user.Exp;
+		reply._06 = waves.Sum(w => w._07);
+		user.Money += reply._06;
+		reply._07 = user.Money;
+		var units = new List<NwDataPlayerUnit>();
+		foreach (NwDataWave wave in waves.Where(w => w._06 == DropUnit))
+		{
+			var unit = Blank<NwDataPlayerUnit>();
+			unit._00 = (user.Units.Select(u => int.TryParse(u._00, out int id) ? id : 0).DefaultIfEmpty(0).Max() + 1).ToString();
+			unit._01 = wave._00;
+			unit._02 = 1;
+			unit._06 = Now;
+			user.Units.Add(unit);
+			units.Add(unit);
+		}
+		reply._11 = units.ToArray();
+		int items = waves.Count(w => w._06 == DropMomongaItem);
+		if (items > 0)
+		{
+			AddMomongaItem(user, DroppedItem, items);
+			reply._16 = new[] { new NwCmdDungeonClear.OutParam.Data16 { _00 = DroppedItem, _01 = items } };
+		}
 		user.PlayingStage = 0;
 		return reply;
+	}
+
+	/// <summary>The player level this much experience reaches (PlayerExpMaster's totals).</summary>
+	static int LevelOf(int exp)
+	{
+		return DataLoader.GetMasterData<PlayerExpMaster>().sheets[0].list.Where(l => l.totalEXP <= exp).Select(l => l.playerLV).DefaultIfEmpty(1).Max();
 	}
 }

@@ -289,8 +289,15 @@ namespace UnityEngine
 		public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
 		public void SetTrigger(int id) { m_params[id] = true; }
 		public void ResetTrigger(string name) { m_params.Remove(StringToHash(name)); }
-		public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_params[id] = value; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+
+		/// <summary>A bool that changes drives the controller's transition (its states are not here): the base layer enters the state it leads to, blank.</summary>
+		public void SetBool(int id, bool value)
+		{
+			if (GetBool(id) != value)
+				m_states[0] = unchecked(id * 31 + (value ? 1 : 0));
+			m_params[id] = value;
+		}
 		public bool GetBool(string name) { return m_params.TryGetValue(StringToHash(name), out object v) && (bool)v; }
 		public bool GetBool(int id) { return m_params.TryGetValue(id, out object v) && (bool)v; }
 		public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }

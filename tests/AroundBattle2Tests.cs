@@ -1,0 +1,126 @@
+// Around a normal battle (Game scene): no exception while it is fought, the result screen after a clear (drops,
+// exp, level up, following the helper), continue after a defeat, giving up from the game menu, the battle resumed
+// after the app was killed; driven as the player drives them (the handlers wired to buttons, taps).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+static class Around2
+{
+	/// <summary>The game's log while the test runs (exceptions the engine caught are logged there).</summary>
+	public static StringWriter Log;
+	static TextWriter s_console;
+
+	/// <summary>
+	/// A returning user (the three partners in deck 0; set up on the server before login) enters a normal stage as the
+	/// quest confirm does, with another user as a helper not yet followed; the game's auto-play fights when asked.
+	/// </summary>
+	public static GameServer.User Enter(int area, int number, int masterId, Action<GameServer.User> setup = null, bool autoPlay = true)
+	{
+		Log = new StringWriter();
+		s_console = s_console ?? Console.Out;
+		Console.SetOut(TextWriter.Synchronized(Log));
+		if (!Net.Server.Users.Any())
+		{
+			Net.Scene(ScenesName.Boot);
+			Net.Until(() => NetworkManager.Instance != null && NetworkManager.Instance.IsReady);
+		}
+		Net.Scene(ScenesName.Boot);
+		Net.Until(() => Application.loadedLevelName == ScenesName.Title && TitleMain.Instance != null && NetworkManager.Instance.IsReady);
+		Scene.Frames(90);
+		GameServer.User me = Stage.Me;
+		GameServer.User helperUser = Net.Server.Users.First(u => u != me);
+		me.TutorialProgress = 99;
+		me.PolicyAccepted = true;
+		me.Units.Clear();
+		foreach (int unit in new[] { 41, 84, 127 })
+			me.Units.Add(new NwDataPlayerUnit { _00 = (me.Units.Count + 1).ToString(), _01 = unit, _02 = 1, _06 = "2000-01-01 00:00:00" });
+		me.Decks.Clear();
+		me.Decks.Add(new NwDataPlayerDeck { _00 = 0, _01 = "1", _02 = "2", _03 = "3", _04 = "0", _05 = "0" });
+		if (setup != null)
+			setup(me);
+		TitleMain.Instance.pushStartBtn();
+		Net.Until(() => Application.loadedLevelName == ScenesName.MainMenu, 1500);
+		Scene.Frames(30);
+
+		// what the quest menus set (SubMenu_ADV2_StageSelect, SubMenu_ADV3_Friend), then SubMenu_ADV4_Confirm.CnnectWait
+		var stage = CommonDataManager.Instance.m_StageData;
+		stage.m_AreaType = CommonDataManager.AreaType.Normal;
+		stage.m_SelectArea = area;
+		stage.m_SelectStage = number;
+		stage.m_SelectStageMasterId = masterId;
+		var friends = CommonDataManager.Instance.m_FriendData;
+		var helper = new CommonDataManager.cls_oneFriendData(helperUser.Id, "Helper", 10, "1", 84, 5, "2000-01-01 00:00:00", 0);
+		friends.M_FriendDataS.Clear();
+		friends.M_FriendDataS.Add(helper);
+		friends.M_selectFriendNo = 0;
+		friends.M_selectFriendData = helper;
+		bool loaded = false;
+		new DungeonNetWork().StartNwCmdDungeonStart((int)stage.m_AreaType, area, masterId, helper.m_UserId, CommonDataManager.Instance.M_SelectDeck, 0, r =>
+		{
+			Assert.Equal(NetworkError.NoError, r.Error);
+			stage.m_DATA = DungeonNetWork.GetDungeonStart_DATA;
+			AssetBundleManager.Instance.LoadAssetBundle(e => loaded = true);
+		});
+		Net.Until(() => loaded);
+		CommonTutorialManager.isGameTutorial = false;
+		UnityEngine.Object.FindObjectOfType<MainMenu>().PlayStage();
+		Net.Until(() => Application.loadedLevelName == ScenesName.Game && InGameManager.Instance != null, 300);
+		Net.Until(() => InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 900);
+		EnemySkillCheck_Window.Instance.toggle_AutoPlay.value = autoPlay;
+		Log.GetStringBuilder().Clear();
+		return me;
+	}
+
+	/// <summary>The exceptions logged since the battle began.</summary>
+	public static string[] Exceptions()
+	{
+		return Log.ToString().Split('\n').Where(l => l.StartsWith("Exception:")).ToArray();
+	}
+
+	/// <summary>The log back on the console.</summary>
+	public static void Done()
+	{
+		Console.SetOut(s_console); File.WriteAllText("/tmp/around2.log", Log.ToString()); // TEMP
+	}
+}
+
+public class AroundBattle2Tests
+{
+	[Fact]
+	public void AClearShowsTheDropsExpAndLevelUpFollowsTheHelperAndGoesBackToTheMenu()
+	{
+		// 50 exp, the enemies' kinds seen already (a new kind's status view opens on the drop clip's event, not here)
+		GameServer.User me = Around2.Enter(1, 1, 3, u => { u.Exp = 50; u.Seen.AddRange(new[] { 1, 2, 3 }); });
+		try
+		{
+			Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_LV);
+			string helperId = CommonDataManager.Instance.m_FriendData.M_selectFriendData.m_UserId;
+			Stage.Until(InGameManager.E_PHASE.GAME_END, 30 * 900);
+			GameResultFrame result = InGameManager.Instance.gameResultFrame;
+			// the clear's tips window closed, then the result: the level-up window (tapped), the dropped unit and item, the follow window
+			Around.PlayUntil(() => result.m_FriendWindow.textMesh.text == "フォローしますか？", 30 * 120);
+			Assert.Equal(60, result.ClearData.m_GetExp);
+			Assert.Equal(2, CommonDataManager.Instance.m_UserData.m_LV);
+			Assert.StartsWith("レベルが1から2になりました", result.m_LvUpWindowAnim.GetComponentInChildren<TextMesh>().text);
+			Assert.Equal(new[] { ItemDropObject.Type.MONSTER }, result.m_DispDropUnits.Select(d => d.type));
+			Assert.Equal(new[] { ItemDropObject.Type.MOMONGA }, result.m_DispDropItems.Select(d => d.type));
+			Assert.Equal(3, result.m_DispDropUnits[0].Id);
+			Assert.Equal(1, me.Momongas.Single(m => m.Id == GameServer.FirstMomonga).Items.Sum());
+			Assert.Contains(me.Units, u => u._01 == 3);
+
+			Stage.Tap(result.m_FriendWindow, "OnTapYes");
+			Around.PlayUntil(() => EngineHost.SceneName == ScenesName.Quest, 30 * 60);
+			Assert.Contains(helperId, me.Follows);
+			Assert.Equal(110, me.Exp);
+			Assert.Empty(Around2.Exceptions());
+		}
+		finally
+		{
+			Around2.Done();
+		}
+	}
+}
