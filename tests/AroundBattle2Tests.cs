@@ -81,6 +81,22 @@ static class Around2
 		return Log.ToString().Split('\n').Where(l => l.StartsWith("Exception:")).ToArray();
 	}
 
+	/// <summary>The team defeated on stage 2-10: the continue window waits for an answer.</summary>
+	public static ContinueMenu Defeated(Action<GameServer.User> setup = null)
+	{
+		Enter(2, 10, 22, setup);
+		Stage.Until(InGameManager.E_PHASE.CONTINUE, 30 * 600);
+		var menu = Stage.Field<ContinueMenu>(InGameManager.Instance, "m_Continue");
+		Net.Until(() => Stage.Field<int>(menu, "m_State") == 2, 300);
+		return menu;
+	}
+
+	/// <summary>The live component of this type (the n-th), as a button wired to it reaches it.</summary>
+	public static T Live<T>(int n = 0) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>()[n];
+	}
+
 	/// <summary>The log back on the console.</summary>
 	public static void Done()
 	{
@@ -120,6 +136,62 @@ public class AroundBattle2Tests
 		}
 		finally
 		{
+			Around2.Done();
+		}
+	}
+
+	[Fact]
+	public void ADefeatContinuesForFiveStonesWithTheTeamHealed()
+	{
+		GameServer.User me = null;
+		try
+		{
+			ContinueMenu menu = Around2.Defeated();
+			me = Stage.Me;
+			Assert.Equal(0, DeckData.Instance.curHp);
+			Stage.Tap(menu, "ContinueYES");
+			Net.Until(() => Stage.Field<int>(menu, "m_State") == -1, 300);
+			Assert.True(menu.IsToContinue());
+			Assert.Equal(DeckData.Instance.totalHp, DeckData.Instance.curHp);
+			Assert.Equal(25, me.FreeStones);
+			Assert.Equal(25, CommonDataManager.Instance.m_UserData.m_WebMonney);
+			Net.Until(() => InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 600);
+			Assert.Empty(Around2.Exceptions());
+		}
+		finally
+		{
+			Around2.Done();
+		}
+	}
+
+	[Fact]
+	public void WithoutFiveStonesTheContinueOffersThePurchaseWhichBillingLeavesUnpaid()
+	{
+		try
+		{
+			foreach (var product in GameServer.StoneProducts)
+				GoogleIABTestHook.SetSkuDetails(product.Product, product.Stones + " stones", "", "¥" + product.Price);
+			ContinueMenu menu = Around2.Defeated(u => u.FreeStones = 4);
+			Stage.Tap(menu, "ContinueYES");
+			// "not enough stones: buy some?" yes: the shop's list (/shop/list), a product bought, which billing answers unpaid
+			Net.Until(() => Stage.Field<int>(menu, "m_State") == 5, 60);
+			UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>().Single(w => !(w is ContinueWindow)).pushYesBtn();
+			Net.Until(() => UnityEngine.Object.FindObjectOfType<PurchaseListItem>() != null, 300);
+			Around2.Live<PurchaseListItem>().pushBuyBtn();
+			Scene.Frames(90);
+			Assert.Equal(4, Stage.Me.FreeStones);
+			Assert.Equal(0, DeckData.Instance.curHp);
+			// the purchase window closed: the continue window again, then no: the game over
+			Around2.Live<PurchaseWindow>().pushCloseBtn();
+			Net.Until(() => Stage.Field<int>(menu, "m_State") == 2, 60);
+			Stage.Tap(menu, "ContinueNO");
+			Stage.Until(InGameManager.E_PHASE.GAME_END, 300);
+			Assert.False(menu.IsToContinue());
+			Assert.Empty(Around2.Exceptions());
+		}
+		finally
+		{
+			GoogleIABTestHook.Reset();
 			Around2.Done();
 		}
 	}

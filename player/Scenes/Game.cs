@@ -142,6 +142,11 @@ public static partial class PlayerScenes
 			Drop("Prefabs/ItemDrop"), new SceneObject("Prefabs/ItemDrop/Sprite", typeof(SpriteRenderer)).Prefab(),
 			Drop("Prefabs/ItemDropMomonga"), new SceneObject("Prefabs/ItemDropMomonga/Sprite", typeof(SpriteRenderer)).Prefab(),
 			Drop("Prefabs/CoinBox", typeof(Animator)),
+			// the continue after a defeat, and the stone shop it opens when the stones are too few (the products' rows)
+			new SceneObject("InGameManager").Link("m_Continue", "UI Root/ContinueMenu"),
+			new SceneObject("UI Root/ContinueMenu", typeof(ContinueMenu)).Link("m_PurchaseWindowPrefs", "Prefabs/PurchaseWindow"),
+			new SceneObject("Prefabs/PurchaseWindow", typeof(PurchaseWindow), typeof(UIPanel)).Link("m_ListItemPrefs", "Prefabs/PurchaseListItem").Prefab(),
+			new SceneObject("Prefabs/PurchaseListItem", typeof(PurchaseListItem), typeof(BoxCollider)).Prefab(),
 			// the aura round each unit of a big attack, gone when its clip ends
 			new SceneObject("InGameManager").Link("m_Icon_Unit_Combo_Aura", "Prefabs/UnitComboAura"),
 			new SceneObject("Prefabs/UnitComboAura", typeof(Animation), typeof(AnimationDestructor)).Prefab(),

@@ -1,6 +1,6 @@
 // The game server stand-in's battle answers: /dungeon/start hands the client the plain data it plays a
 // stage with (its waves, the enemies' stats, skills and routines), /dungeon/clear and /dungeon/fail end
-// the play, /dungeon/fail the stamina; /dungeon/clear adds what the stage dropped and its experience to the
+// the play, /dungeon/fail the stamina; /shop/continuebattle spends a continue's stones; /dungeon/clear adds what the stage dropped and its experience to the
 // user's (applstart hands back the level). The battle itself is played by the client.
 using System;
 using System.Collections.Generic;
@@ -22,6 +22,9 @@ public partial class GameServer
 	const int DroppedItem = 1;
 	const int ExpPerEnemy = 10;
 
+	/// <summary>The stones a continue costs (the client checks that there are enough).</summary>
+	const int ContinuePrice = 5;
+
 	/// <summary>Enemy masters the stages use: id (a CharaMaster row for its art), name, element (fire, water, wood).</summary>
 	static readonly (int Id, string Name, int Element)[] Enemies = { (1, "Slime", 1), (2, "Goblin", 2), (3, "Golem", 3) };
 
@@ -39,6 +42,13 @@ public partial class GameServer
 	{
 		On("/dungeon/start", DungeonStart);
 		On("/dungeon/clear", DungeonClear);
+		// a continue after a defeat, for stones: the client reads the stones left (paid, then free)
+		On("/shop/continuebattle", r =>
+		{
+			User user = Require(r);
+			Pay(user, ContinuePrice);
+			return new NwCmdShopContinuebattle.OutParam { _00 = user.PaidStones, _01 = user.FreeStones };
+		});
 		// the player's level and experience at start-up
 		Func<Request, object> applstart = m_handlers["/applstart"];
 		On("/applstart", r =>
