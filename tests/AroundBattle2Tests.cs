@@ -195,4 +195,41 @@ public class AroundBattle2Tests
 			Around2.Done();
 		}
 	}
+
+	[Fact]
+	public void TheGameMenuSetsTheSoundVolumesAndGivingUpEndsThePlayBackToTheMenu()
+	{
+		try
+		{
+			Around2.Enter(1, 1, 3, null, false);
+			GameServer.User me = Stage.Me;
+			GameMenu menu = InGameManager.Instance.CardMan.m_GameMenu;
+			menu.DispStart();
+			Assert.True(menu.isMenu());
+
+			// options: the BGM slider moved, kept in the settings and given to the sound players; closed back to the menu
+			Stage.Tap(menu, "Option");
+			InGameSoundVolumeWindow sound = InGameSoundVolumeWindow.Instance;
+			Assert.True(sound.isOpened);
+			sound.m_BGMSlider.value = 0.25f;
+			sound.valueChangeBGM();
+			Assert.Equal(0.25f, CommonDataManager.Instance.m_SystemData.BgmVolume);
+			var players = (Dictionary<CybeVex.SoundPlayerType, CybeVex.SoundPlayerData>)typeof(CybeVex.SoundManager)
+				.GetProperty("PlayerDatas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(CybeVex.SoundManager.Instance);
+			Assert.Equal(0.25f, players[CybeVex.SoundPlayerType.Bgm].volume);
+			sound.Close();
+
+			// give up, yes: /dungeon/fail ends the play, back to the main menu
+			Stage.Tap(menu, "Giveup");
+			Stage.Tap(WindowManager.Instance, "OnTapYes");
+			Net.Until(() => EngineHost.SceneName == ScenesName.MainMenu, 600);
+			Assert.Equal(0, me.PlayingStage);
+			Assert.True(DungeonKPI.isGiveup);
+			Assert.Empty(Around2.Exceptions());
+		}
+		finally
+		{
+			Around2.Done();
+		}
+	}
 }

@@ -147,6 +147,10 @@ public static partial class PlayerScenes
 			new SceneObject("UI Root/ContinueMenu", typeof(ContinueMenu)).Link("m_PurchaseWindowPrefs", "Prefabs/PurchaseWindow"),
 			new SceneObject("Prefabs/PurchaseWindow", typeof(PurchaseWindow), typeof(UIPanel)).Link("m_ListItemPrefs", "Prefabs/PurchaseListItem").Prefab(),
 			new SceneObject("Prefabs/PurchaseListItem", typeof(PurchaseListItem), typeof(BoxCollider)).Prefab(),
+			// the game menu (give up, the sound settings window)
+			new SceneObject("InGameManager").Link("m_GameMenu", "UI Root/GameMenu"),
+			new SceneObject("UI Root/GameMenu", typeof(GameMenu)),
+			new SceneObject("UI Root/InGameSoundVolumeWindow", typeof(InGameSoundVolumeWindow), typeof(Animation)).Link("m_GameMenu", "UI Root/GameMenu"),
 			// the aura round each unit of a big attack, gone when its clip ends
 			new SceneObject("InGameManager").Link("m_Icon_Unit_Combo_Aura", "Prefabs/UnitComboAura"),
 			new SceneObject("Prefabs/UnitComboAura", typeof(Animation), typeof(AnimationDestructor)).Prefab(),
