@@ -100,7 +100,7 @@ static class Around2
 	/// <summary>The log back on the console.</summary>
 	public static void Done()
 	{
-		Console.SetOut(s_console); File.WriteAllText("/tmp/around2.log", Log.ToString()); // TEMP
+		Console.SetOut(s_console);
 	}
 }
 

@@ -12,6 +12,8 @@ public partial class GameServer
 	{
 		/// <summary>The stage being played (its master id), 0 when none.</summary>
 		public int PlayingStage;
+		/// <summary>The stage being played is the tutorial's battle (its weak waves, no drops).</summary>
+		public bool PlayingTutorial;
 		/// <summary>The player's experience so far (its level is PlayerExpMaster's row it reaches).</summary>
 		public int Exp;
 	}
@@ -102,9 +104,10 @@ public partial class GameServer
 		User user = Require(r);
 		int stage = r.Int("stage_id");
 		user.PlayingStage = stage;
+		user.PlayingTutorial = r.Int("tutorial_flg") != 0;
 		var reply = Blank<NwCmdDungeonStart.OutParam>();
 		reply._00 = user.DataVersion;
-		reply._04 = StageWaves(stage, r.Int("tutorial_flg") != 0);
+		reply._04 = StageWaves(stage, user.PlayingTutorial);
 		reply._05 = Enemies.Select(e =>
 		{
 			var enemy = Blank<NwDataEnemyMaster>();
@@ -159,7 +162,7 @@ public partial class GameServer
 	object DungeonClear(Request r)
 	{
 		User user = Require(r);
-		NwDataWave[] waves = StageWaves(user.PlayingStage);
+		NwDataWave[] waves = StageWaves(user.PlayingStage, user.PlayingTutorial);
 		var reply = Blank<NwCmdDungeonClear.OutParam>();
 		reply._00 = user.DataVersion;
 		reply._01 = reply._02 = 100;
