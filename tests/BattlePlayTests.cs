@@ -14,31 +14,41 @@ static class Stage
 		get { return Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId); }
 	}
 
-	/// <summary>A returning user (tutorial done, the three partners in deck 0) logs in and starts a normal stage (area, number, master id) with a helper.</summary>
-	public static void Enter(int area, int number, int masterId, bool autoPlay = true)
+	/// <summary>
+	/// A returning user (tutorial done, the three partners in deck 0; what else <paramref name="setup"/> sets on the server before
+	/// login) logs in and starts a normal stage (area, number, master id) as the quest confirm does, with a followed helper
+	/// (2000001) or another user of the server not yet followed; the game's auto-play fights when asked.
+	/// </summary>
+	public static GameServer.User Enter(int area, int number, int masterId, bool autoPlay = true, Action<GameServer.User> setup = null, bool followedHelper = true)
 	{
 		Net.Scene(ScenesName.Boot);
 		Net.Until(() => Application.loadedLevelName == ScenesName.Title && TitleMain.Instance != null && NetworkManager.Instance.IsReady);
 		Scene.Frames(90);
-		Me.TutorialProgress = 99;
-		Me.PolicyAccepted = true;
-		Me.Units.Clear();
+		GameServer.User me = Me;
+		me.TutorialProgress = 99;
+		me.PolicyAccepted = true;
+		me.Units.Clear();
 		foreach (int unit in new[] { 41, 84, 127 })
-			Me.Units.Add(new NwDataPlayerUnit { _00 = (Me.Units.Count + 1).ToString(), _01 = unit, _02 = 1, _06 = "2000-01-01 00:00:00" });
-		Me.Decks.Clear();
-		Me.Decks.Add(new NwDataPlayerDeck { _00 = 0, _01 = "1", _02 = "2", _03 = "3", _04 = "0", _05 = "0" });
+			me.Units.Add(new NwDataPlayerUnit { _00 = (me.Units.Count + 1).ToString(), _01 = unit, _02 = 1, _06 = "2000-01-01 00:00:00" });
+		me.Decks.Clear();
+		me.Decks.Add(new NwDataPlayerDeck { _00 = 0, _01 = "1", _02 = "2", _03 = "3", _04 = "0", _05 = "0" });
+		if (setup != null)
+			setup(me);
 		TitleMain.Instance.pushStartBtn();
 		Net.Until(() => Application.loadedLevelName == ScenesName.MainMenu, 1500);
 		Scene.Frames(30);
 
-		// what the quest menus set (SubMenu_ADV2_StageSelect, SubMenu_ADV3_Friend), then SubMenu_ADV4_Confirm.CnnectWait
+		// what the quest menus fetch and set (SubMenu_ADV2_StageSelect: the helpers' list, which a suspended play keeps; SubMenu_ADV3_Friend), then SubMenu_ADV4_Confirm.CnnectWait
+		bool listed = false;
+		new RentalNetWork().StartNwCmd_RentalList(r => listed = true);
+		Net.Until(() => listed);
 		var stage = CommonDataManager.Instance.m_StageData;
 		stage.m_AreaType = CommonDataManager.AreaType.Normal;
 		stage.m_SelectArea = area;
 		stage.m_SelectStage = number;
 		stage.m_SelectStageMasterId = masterId;
 		var friends = CommonDataManager.Instance.m_FriendData;
-		var helper = new CommonDataManager.cls_oneFriendData("2000001", "Helper", 10, "1", 84, 5, "2000-01-01 00:00:00", 1);
+		var helper = new CommonDataManager.cls_oneFriendData(followedHelper ? "2000001" : Net.Server.Users.First(u => u != me).Id, "Helper", 10, "1", 84, 5, "2000-01-01 00:00:00", followedHelper ? 1 : 0);
 		friends.M_FriendDataS.Clear();
 		friends.M_FriendDataS.Add(helper);
 		friends.M_selectFriendNo = 0;
@@ -56,6 +66,7 @@ static class Stage
 		Net.Until(() => Application.loadedLevelName == ScenesName.Game && InGameManager.Instance != null, 300);
 		Net.Until(() => InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 900);
 		EnemySkillCheck_Window.Instance.toggle_AutoPlay.value = autoPlay;
+		return me;
 	}
 
 	/// <summary>Frames until the battle reaches this phase (or leaves the scene).</summary>

@@ -301,7 +301,7 @@ public class FriendOptionTests
 		Net.Until(() => UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>().Any(w => w.m_TitleLabel.text == "Option_TOInput_Result_F_Title"));
 		foreach (ShopResultPopupWindow w in UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>())
 			w.pushActBtn();
-		Scene.Frames(30);
+		Net.Until(() => UnityEngine.Object.FindObjectsOfType<ShopResultPopupWindow>().Length == 0);
 
 		Tabs.Edit("0123456789abcdef");
 		ShopResultPopupWindow done = Tabs.Popup();

@@ -58,7 +58,7 @@ public static partial class PlayerScenes
 				.Link("damageSprite", "Prefabs/DamageSprite").Link("realizeSprite", "Prefabs/RealizeSprite").Link("m_TotalDamageSprite", "Prefabs/TotalDamageSprite")
 				.Link("m_Result", "UI Root/GameResultFrame")
 				.Size("effectList.comboEffectStart", 2).Size("effectList.comboEffectLoop", 6).Size("effectList.comboEffectLightning", 2)
-				.Size("effectList.att_magic_trajectory", (int)CharaMaster.Element.MAX).Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
+				.Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
 				.Size("effectList.stanbySkillReadyEffect", (int)CharaMaster.Element.MAX),
 			// the prefabs the battle instantiates
 			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
@@ -93,6 +93,12 @@ public static partial class PlayerScenes
 		};
 		objects.AddRange(AroundTheBattle());
 		objects.AddRange(MultiBattle());
+		// each unit icon's type mark, a sprite of its own (hidden for an empty slot)
+		foreach (string path in Numbered(Cards + "/SkillIcon", 6))
+		{
+			objects.Add(new SceneObject(path + "/Type", typeof(SpriteRenderer)));
+			objects.Add(new SceneObject(path).Link("TypeRenderer", path + "/Type"));
+		}
 		foreach (string path in Numbered(Cards + "/Line", 6).Concat(Numbered(Cards + "/SkillIconUnder", 6)).Concat(Numbered(Cards + "/SkillIconUpper", 6))
 			.Concat(Numbered(Cards + "/Draw", 1)).Concat(Numbered(Cards + "/EnemyIcon", 5))
 			.Concat(Enumerable.Range(1, 5).SelectMany(n => Numbered(Cards + "/Enemy" + n + "_", n))))
@@ -117,11 +123,61 @@ public static partial class PlayerScenes
 			new SceneObject("Prefabs/ScenarioBlack", typeof(ScenarioBlackObject), typeof(UI2DSprite)).Prefab(),
 			new SceneObject(Result + "DropUnitWindow", typeof(Animator)),
 			new SceneObject(Result + "LvUpWindow", typeof(Animator)),
-			new SceneObject(Result + "DropEffect", typeof(Animator)),
+			new SceneObject(Result + "LvUpWindow/Text", typeof(TextMesh)),
+			// a unit of a kind not seen before: the drop clip's event opens its status view
+			new SceneObject(Result + "DropEffect", typeof(Animator), typeof(StatusViewInAnimation)).Link("m_GameResultFrame", "UI Root/GameResultFrame"),
+			new SceneObject("UI Root/StetasView", typeof(StetasView)),
+			new SceneObject("ListIconManager", typeof(ListIconManager)),
+			// the dropped units' and items' icons laid on the result's windows (a unit of a new kind marked)
+			new SceneObject("UI Root/GameResultFrame").Link("prefab_iconDrop_enemy", "Prefabs/DropEnemy").Link("prefab_iconDrop", "Prefabs/DropMomonga"),
+			new SceneObject("Prefabs/DropEnemy", typeof(DropEnemyObject), typeof(SpriteRenderer)).Prefab(), new SceneObject("Prefabs/DropEnemy/New").Prefab(),
+			new SceneObject("Prefabs/DropMomonga", typeof(DropMomongaObject), typeof(SpriteRenderer)).Prefab(),
 			new SceneObject(Result + "DropMomongaEffect", typeof(Animator)),
 			new SceneObject(Result + "DropItemWindow", typeof(Animator)),
 			new SceneObject(Result + "RankUp", typeof(Animator)),
 			new SceneObject("UI Root/InGameTimerUI/Body/Part/Sprite", typeof(UI2DSprite)),
+			// the effects the battle moves or reads after calling them: a unit's attack flying to its target (one for each
+			// element), the unit's cut-in with its attack number, a critical hit's (its animator waited for)
+			new SceneObject("EffectController").Set("effectList", new EffectController.EffectList
+			{
+				att_magic_trajectory = Enumerable.Range(0, (int)CharaMaster.Element.MAX).Select(i => Effect("AttackLocus" + i)).ToArray(),
+				attackUnitEffects = Effect("AttackUnit"),
+				criticalMaster = Effect("CriticalMaster"),
+			}),
+			// what a defeated enemy drops (a unit's box, a momonga item, a coin box and its coins), flying to the HUD's counters
+			new SceneObject("EffectController").Link("prefab_itemDropObject", "Prefabs/ItemDrop").Link("prefab_itemDropMomonga", "Prefabs/ItemDropMomonga")
+				.Link("prefab_coinbox", "Prefabs/CoinBox"),
+			Drop("Prefabs/ItemDrop"), new SceneObject("Prefabs/ItemDrop/Sprite", typeof(SpriteRenderer)).Prefab(),
+			Drop("Prefabs/ItemDropMomonga"), new SceneObject("Prefabs/ItemDropMomonga/Sprite", typeof(SpriteRenderer)).Prefab(),
+			Drop("Prefabs/CoinBox", typeof(Animator)),
+			// the continue after a defeat, and the stone shop it opens when the stones are too few (the products' rows)
+			new SceneObject("InGameManager").Link("m_Continue", "UI Root/ContinueMenu"),
+			new SceneObject("UI Root/ContinueMenu", typeof(ContinueMenu)).Link("m_PurchaseWindowPrefs", "Prefabs/PurchaseWindow"),
+			new SceneObject("Prefabs/PurchaseWindow", typeof(PurchaseWindow), typeof(UIPanel)).Link("m_ListItemPrefs", "Prefabs/PurchaseListItem").Prefab(),
+			new SceneObject("Prefabs/PurchaseListItem", typeof(PurchaseListItem), typeof(BoxCollider)).Prefab(),
+			// the game menu (give up, the sound settings window)
+			new SceneObject("InGameManager").Link("m_GameMenu", "UI Root/GameMenu"),
+			new SceneObject("UI Root/GameMenu", typeof(GameMenu)),
+			new SceneObject("UI Root/InGameSoundVolumeWindow", typeof(InGameSoundVolumeWindow), typeof(Animation)).Link("m_GameMenu", "UI Root/GameMenu"),
+			// the aura round each unit of a big attack, gone when its clip ends
+			new SceneObject("InGameManager").Link("m_Icon_Unit_Combo_Aura", "Prefabs/UnitComboAura"),
+			new SceneObject("Prefabs/UnitComboAura", typeof(Animation), typeof(AnimationDestructor)).Prefab(),
 		};
+	}
+
+	/// <summary>A dropped item's prefab, with the inspector's curves of its flight.</summary>
+	static SceneObject Drop(string path, params System.Type[] more)
+	{
+		return new SceneObject(path, new[] { typeof(ItemDropObject) }.Concat(more).ToArray()).Prefab()
+			.Set("curveX_move", AnimationCurve.Linear(0f, 0f, 0.5f, 1f)).Set("curveY_move", AnimationCurve.EaseInOut(0f, 0f, 0.5f, 1f));
+	}
+
+	/// <summary>An effect asset of one prefab (art not here: a placeholder object that takes the components asked of it).</summary>
+	static CybeVex.CompositeEffect Effect(string name)
+	{
+		var effect = ScriptableObject.CreateInstance<CybeVex.CompositeEffect>();
+		effect.name = name;
+		effect.effects = new List<CybeVex.CompositeEffect.BaseEffect> { new CybeVex.CompositeEffect.BaseEffect { baseObject = Resources.Load<GameObject>("Effects/" + name) } };
+		return effect;
 	}
 }

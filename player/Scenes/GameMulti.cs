@@ -21,13 +21,4 @@ public static partial class PlayerScenes
 			new SceneObject("EffectController").Set("effectList.boostBall", new[] { Effect("boostBall0"), Effect("boostBall1"), Effect("boostBall2") }),
 		};
 	}
-
-	/// <summary>An effect asset of one effect object (a prefab, blank here).</summary>
-	static CompositeEffect Effect(string name)
-	{
-		var effect = ScriptableObject.CreateInstance<CompositeEffect>();
-		effect.name = name;
-		effect.effects = new List<CompositeEffect.BaseEffect> { new CompositeEffect.BaseEffect { baseObject = Resources.Load<GameObject>("Effects/" + name) } };
-		return effect;
-	}
 }

@@ -228,16 +228,23 @@ public partial class GameServer
 	/// <summary>A deck slot with no unit.</summary>
 	const string EmptySlot = "0";
 
+	/// <summary>A new unit of this master for the user (level 1, its id the next free one).</summary>
+	static NwDataPlayerUnit AddUnit(User user, int master)
+	{
+		var unit = Blank<NwDataPlayerUnit>();
+		unit._00 = (user.Units.Select(u => int.TryParse(u._00, out int id) ? id : 0).DefaultIfEmpty(0).Max() + 1).ToString();
+		unit._01 = master;
+		unit._02 = 1;
+		unit._06 = Now;
+		user.Units.Add(unit);
+		return unit;
+	}
+
 	/// <summary>The partner picked in the tutorial becomes the user's first unit and the leader of every deck.</summary>
 	object TutorialSelect(Request r)
 	{
 		User user = Require(r);
-		var unit = Blank<NwDataPlayerUnit>();
-		unit._00 = (user.Units.Count + 1).ToString();
-		unit._01 = Partners[r.Int("unit") % Partners.Length];
-		unit._02 = 1;
-		unit._06 = Now;
-		user.Units.Add(unit);
+		NwDataPlayerUnit unit = AddUnit(user, Partners[r.Int("unit") % Partners.Length]);
 		user.Decks.Clear();
 		for (int i = 0; i < 5; i++)
 		{

@@ -43,8 +43,8 @@ public partial class GameServer
 		(3, "stone.65", 65, 1200),
 	};
 
-	/// <summary>The asset bundles the menus draw from (all empty here: art is not here).</summary>
-	static readonly string[] MenuBundles = new[] { "CommonMultiItemIcon", "GameUnitIcon", "GameMomongaIcon" }
+	/// <summary>The asset bundles the menus and the battle (its skills' sounds and effects) draw from (all empty here: art is not here).</summary>
+	static readonly string[] MenuBundles = new[] { "CommonMultiItemIcon", "GameUnitIcon", "GameMomongaIcon", "GameSkillSE", "GameSkillEffect" }
 		.Concat(Enumerable.Range(0, 13).Select(n => string.Format("CommonUnitIllust/CommonUnitIllust_{0:000}", n * 10))).ToArray();
 
 	partial void AddMenuHandlers()
@@ -156,12 +156,7 @@ public partial class GameServer
 		var drawn = new List<NwDataGacha>();
 		for (int i = 0; i < count; i++)
 		{
-			var unit = Blank<NwDataPlayerUnit>();
-			unit._00 = (user.Units.Select(u => int.TryParse(u._00, out int id) ? id : 0).DefaultIfEmpty(0).Max() + 1).ToString();
-			unit._01 = GachaUnits[user.Draws++ % GachaUnits.Length];
-			unit._02 = 1;
-			unit._06 = Now;
-			user.Units.Add(unit);
+			NwDataPlayerUnit unit = AddUnit(user, GachaUnits[user.Draws++ % GachaUnits.Length]);
 			drawn.Add(new NwDataGacha { _00 = unit._01, _01 = unit._00, _07 = 1 });
 		}
 		return drawn.ToArray();

@@ -250,15 +250,7 @@ public partial class GameServer
 			{
 				case 0:
 					for (int n = 0; n < present.Count; n++)
-					{
-						var unit = Blank<NwDataPlayerUnit>();
-						unit._00 = (user.Units.Select(u => int.TryParse(u._00, out int uid) ? uid : 0).DefaultIfEmpty(0).Max() + 1).ToString();
-						unit._01 = present.Master;
-						unit._02 = 1;
-						unit._06 = Now;
-						user.Units.Add(unit);
-						units.Add(unit);
-					}
+						units.Add(AddUnit(user, present.Master));
 					break;
 				case 1:
 					totals[1] = user.PaidStones += present.Count;

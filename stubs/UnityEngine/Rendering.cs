@@ -244,11 +244,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Keeps its parameters and the state last played; states have blank clips, so each has played through once entered.</summary>
+	/// <summary>Keeps its parameters and the state last played; states have blank clips: one played runs a second of game time (the length of a state without a motion), one entered by itself or by a transition has played through.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
 		readonly Dictionary<int, int> m_states = new Dictionary<int, int>();
+		readonly Dictionary<int, float> m_started = new Dictionary<int, float>();
 
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -272,12 +273,14 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			m_states[Math.Max(layer, 0)] = stateNameHash;
+			m_started[Math.Max(layer, 0)] = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
 		}
 
+		/// <summary>The state last played on the layer, its time running on, or its default state (hash 0) that it enters by itself, played through.</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			bool entered = m_states.TryGetValue(layerIndex, out int hash);
-			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = entered ? 1f : 0f };
+			m_states.TryGetValue(layerIndex, out int hash);
+			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = m_started.TryGetValue(layerIndex, out float started) ? Time.time - started : 1f };
 		}
 
 		public string GetLayerName(int layerIndex)
@@ -288,8 +291,18 @@ namespace UnityEngine
 		public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
 		public void SetTrigger(int id) { m_params[id] = true; }
 		public void ResetTrigger(string name) { m_params.Remove(StringToHash(name)); }
-		public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_params[id] = value; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+
+		/// <summary>A bool that changes drives the controller's transition (its states are not here): the base layer enters the state it leads to, blank.</summary>
+		public void SetBool(int id, bool value)
+		{
+			if (GetBool(id) != value)
+			{
+				m_states[0] = unchecked(id * 31 + (value ? 1 : 0));
+				m_started.Remove(0);
+			}
+			m_params[id] = value;
+		}
 		public bool GetBool(string name) { return m_params.TryGetValue(StringToHash(name), out object v) && (bool)v; }
 		public bool GetBool(int id) { return m_params.TryGetValue(id, out object v) && (bool)v; }
 		public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }

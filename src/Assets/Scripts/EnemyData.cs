@@ -362,7 +362,7 @@ public class EnemyData {
    /// レジューム
    /// </summary>
    public void Resume_SetHP(int hp) {
-      _curHp = hp;
+      _curHp = afterHp = hp;
       if(curHp == 0) {
          isAlive = false;
       }

@@ -1,5 +1,5 @@
 // Stand-in for LitJson's JsonMapper: objects to JSON text and back, handed on to Newtonsoft.Json.
-// An object is written with its public fields and its public properties that have a setter (of any
+// An object is written with its public fields (marked [NonSerialized] or not, as LitJson does) and its public properties that have a setter (of any
 // access, so `{ get; private set; }` data comes back); computed get-only properties, delegates and
 // engine objects are left out. Floats, lists, arrays, dictionaries and nested classes round-trip.
 using System;
@@ -44,7 +44,7 @@ namespace LitJson
 				var members = new List<MemberInfo>();
 				foreach (FieldInfo f in objectType.GetFields(BindingFlags.Instance | BindingFlags.Public))
 				{
-					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsValue(f.FieldType) && !members.Any(m => m.Name == f.Name))
+					if (!f.IsInitOnly && IsValue(f.FieldType) && !members.Any(m => m.Name == f.Name))
 						members.Add(f);
 				}
 				IEnumerable<PropertyInfo> properties = objectType.GetProperties(BindingFlags.Instance | BindingFlags.Public)
@@ -62,6 +62,7 @@ namespace LitJson
 			{
 				JsonProperty property = base.CreateProperty(member, memberSerialization);
 				property.Readable = true;
+				property.Ignored = false;
 				property.Writable = member is FieldInfo || ((PropertyInfo)member).GetSetMethod(true) != null;
 				return property;
 			}

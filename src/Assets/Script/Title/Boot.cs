@@ -23,6 +23,7 @@ public class Boot : MonoBehaviour
 	[SerializeField] private PurchaseManager m_PurchaseManager;
 	[SerializeField] private WebViewManager m_WebViewManager;
 	[SerializeField] private MobageAdListener m_MobageAdListener;
+	[SerializeField] private CoroutineManager m_CoroutineManager;
 
 	void Awake()
 	{

@@ -832,6 +832,7 @@ public class TitleMain : SubMenuBase
 			_nwRental.ResumeNwCmd_RentalList( _nwCmdRental );
 			SingletonMonoBehaviour<CommonDataManager>.Instance.SetRental_NetWorkUpdate();
 		}
+		SingletonMonoBehaviour<NetworkManager>.Instance.UpdateSuspendedNwCmd();
 		NwCmdDungeonStart _nwCmdDungeonStart = SingletonMonoBehaviour<NetworkManager>.Instance.GetCmd<NwCmdDungeonStart>();
 		if( _nwCmdDungeonStart != null )
 		{
@@ -839,7 +840,6 @@ public class TitleMain : SubMenuBase
 			DungeonNetWork.SetDungeonStart_DATA = new DungeonNetWork.DungeonDATA(_nwCmdDungeonStart.outParam);
 		}
 		
-		SingletonMonoBehaviour<NetworkManager>.Instance.UpdateSuspendedNwCmd();
 	}
 
 	/// <summary>
