@@ -226,25 +226,15 @@ static class Deck
 	/// <summary>A user past the tutorial, with these units and the first two in deck 0, reaches the main menu's quest top.</summary>
 	public static GameServer.User Enter(Action<GameServer.User> setUp = null)
 	{
-		Net.Ready();
-		GameServer.User user = Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
-		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._END;
-		for (int i = 0; i < Units.Length; i++)
-			user.Units.Add(new NwDataPlayerUnit { _00 = (i + 1).ToString(), _01 = Units[i], _02 = 1, _06 = "2020-01-01 00:00:0" + i, _07 = 1 });
-		for (int n = 0; n < 5; n++)
-			user.Decks.Add(new NwDataPlayerDeck { _00 = n, _01 = "1", _02 = n == 0 ? "2" : "0", _03 = "0", _04 = "0", _05 = "0" });
-		if (setUp != null)
-			setUp(user);
-		MainMenu.NextMenu = MainMenu.MenuMode.Quest;
-		EngineHost.Reset();
-		PlayerScenes.Register(ScenesName.Boot);
-		EngineHost.LoadScene(ScenesName.Boot);
-		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Menu.Find<TitleMain>() != null && Menu.Find<TitleMain>().m_StartBtnCol.enabled, 1200);
-		Menu.Find<TitleMain>().pushStartBtn();
-		Net.Until(() => UnityEngine.Object.FindObjectOfType<PolicyWindow>() != null, 1200);
-		Menu.Find<PolicyWindow>().OnPushBtn_OK();
-		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
-		return user;
+		return Menu.Enter(user =>
+		{
+			for (int i = 0; i < Units.Length; i++)
+				user.Units.Add(new NwDataPlayerUnit { _00 = (i + 1).ToString(), _01 = Units[i], _02 = 1, _06 = "2020-01-01 00:00:0" + i, _07 = 1 });
+			for (int n = 0; n < 5; n++)
+				user.Decks.Add(new NwDataPlayerDeck { _00 = n, _01 = "1", _02 = n == 0 ? "2" : "0", _03 = "0", _04 = "0", _05 = "0" });
+			if (setUp != null)
+				setUp(user);
+		});
 	}
 
 	/// <summary>The icon of the list that shows this unit.</summary>

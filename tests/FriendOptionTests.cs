@@ -355,21 +355,7 @@ static class Tabs
 	/// <summary>The main menu for a user past the tutorial (as Menu.Enter), its server state set up before it starts.</summary>
 	public static GameServer.User Enter(Action<GameServer.User> setUp = null)
 	{
-		Net.Ready();
-		GameServer.User user = Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
-		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._END;
-		if (setUp != null)
-			setUp(user);
-		MainMenu.NextMenu = MainMenu.MenuMode.Quest;
-		EngineHost.Reset();
-		PlayerScenes.Register(ScenesName.Boot);
-		EngineHost.LoadScene(ScenesName.Boot);
-		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Menu.Find<TitleMain>() != null && Menu.Find<TitleMain>().m_StartBtnCol.enabled, 1200);
-		Menu.Find<TitleMain>().pushStartBtn();
-		Net.Until(() => Menu.Find<PolicyWindow>() != null, 1200);
-		Menu.Find<PolicyWindow>().OnPushBtn_OK();
-		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
-		return user;
+		return Menu.Enter(setUp);
 	}
 
 	/// <summary>The friend top through its footer tab, once its menus have loaded.</summary>

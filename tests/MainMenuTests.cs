@@ -228,21 +228,29 @@ public class MainMenuTests
 static class Menu
 {
 	/// <summary>A user who has finished the tutorial starts the game and, through the title, reaches the main menu's quest top.</summary>
-	public static GameServer.User Enter()
+	public static GameServer.User Enter(Action<GameServer.User> setUp = null, GameServer server = null)
 	{
-		Net.Ready();
-		GameServer.User user = Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
+		Net.Ready(server);
+		GameServer.User user = (server ?? Net.Server).Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
 		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._END;
+		if (setUp != null)
+			setUp(user);
 		MainMenu.NextMenu = MainMenu.MenuMode.Quest;
+		Start();
+		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
+		return user;
+	}
+
+	/// <summary>The game from Boot through the title's start, for the ready user.</summary>
+	public static void Start()
+	{
 		EngineHost.Reset();
 		PlayerScenes.Register(ScenesName.Boot);
 		EngineHost.LoadScene(ScenesName.Boot);
 		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Find<TitleMain>() != null && Find<TitleMain>().m_StartBtnCol.enabled, 1200);
 		Find<TitleMain>().pushStartBtn();
-		Net.Until(() => UnityEngine.Object.FindObjectOfType<PolicyWindow>() != null, 1200);
+		Net.Until(() => Find<PolicyWindow>() != null, 1200);
 		Find<PolicyWindow>().OnPushBtn_OK();
-		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
-		return user;
 	}
 
 	public static T Find<T>() where T : Component

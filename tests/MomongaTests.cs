@@ -227,20 +227,7 @@ static class Momo
 	/// <summary>A user past the tutorial reaches the main menu's quest top, against this server.</summary>
 	public static void Enter(GameServer server, Action<GameServer.User> setUp)
 	{
-		Net.Scene("NwSampleMain", server);
-		Net.Until(() => NetworkManager.Instance != null && NetworkManager.Instance.IsReady);
-		GameServer.User user = server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
-		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._END;
-		setUp(user);
-		MainMenu.NextMenu = MainMenu.MenuMode.Quest;
-		EngineHost.Reset();
-		PlayerScenes.Register(ScenesName.Boot);
-		EngineHost.LoadScene(ScenesName.Boot);
-		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Menu.Find<TitleMain>() != null && Menu.Find<TitleMain>().m_StartBtnCol.enabled, 1200);
-		Menu.Find<TitleMain>().pushStartBtn();
-		Net.Until(() => Menu.Find<PolicyWindow>() != null, 1200);
-		Menu.Find<PolicyWindow>().OnPushBtn_OK();
-		Net.Until(() => EngineHost.SceneName == "MainMenu" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
+		Menu.Enter(setUp, server);
 	}
 
 	/// <summary>The momongas' items screen, from the deck top.</summary>

@@ -11,19 +11,9 @@ public class MultiplayTests
 	[Fact]
 	public void HostGoesFromTheQuestTopThroughItsRoomIntoTheGameWithTheRoomManagerKept()
 	{
-		GameServer.User user = Multi.Enter();
-		InGameNetWorkManager manager = InGameNetWorkManager.Instance;
-		Menu.Find<SubMenu_ADV1_Area>().pushMultiHost();
-		Multi.Opened<SubMenu_ADV7_MultiEvent>();
-		Menu.Find<EventListItem>().pushItem();
-		Multi.Opened<SubMenu_ADV7_MultiStageSelect>();
-		StageButton stage = Object.FindObjectsOfType<StageButton>().First(b => b.GetComponentInParent<SubMenu_ADV7_MultiStageSelect>() != null);
-		stage.pushItem();
-		Multi.Opened<SubMenu_ADV7_MultiConfirm>().PushDecision();
-
 		// register and lobby, then the room the host makes under the registered name
-		Net.Until(() => EngineHost.SceneName == ScenesName.MultiPlay_Menu && PhotonNetwork.room != null && MainMenu.Instance != null
-			&& !MainMenu.Instance.IsMenuMove && manager.GetMyPlyaerCharaInfo(manager.UserId) != null, 1200);
+		GameServer.User user = Multi2.HostIntoTheRoom(1);
+		InGameNetWorkManager manager = InGameNetWorkManager.Instance;
 		Assert.Equal(user.MultiRoom, PhotonNetwork.room.name);
 		Assert.Equal(GameServer.MultiLobby(CommonDataManager.Instance.m_UserData.m_LV).ToString(), PhotonNetwork.room.customProperties["ALID"]);
 		Assert.Equal(user.MultiStage.ToString(), PhotonNetwork.room.customProperties["QID"]);

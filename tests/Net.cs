@@ -42,9 +42,9 @@ static class Net
 	}
 
 	/// <summary>The network debug scene, ready (boot and new-user entry done).</summary>
-	public static NetworkManager Ready()
+	public static NetworkManager Ready(GameServer server = null)
 	{
-		Scene("NwSampleMain");
+		Scene("NwSampleMain", server);
 		Until(() => NetworkManager.Instance != null && NetworkManager.Instance.IsReady);
 		return NetworkManager.Instance;
 	}

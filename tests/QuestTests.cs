@@ -193,7 +193,7 @@ public class QuestTests
 		Net.Ready();
 		GameServer.User user = Net.Server.Users.Single(u => u.Id == NetworkManager.Instance.Auth.UserId);
 		user.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._6_STAGE_SELECT_1;
-		Quest.Start();
+		Menu.Start();
 		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null && !MainMenu.Instance.IsMenuMove, 1200);
 		Scene.Frames(10);
 		Assert.Equal("QUEST_SELECT_1", MenuTutorialControl.Instance.M_RevMasterTag);
@@ -286,18 +286,6 @@ static class Quest
 		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null
 			&& MainMenu.Instance.activeMenu.GetComponent<SubMenu_ADV2_Stega>() != null && !MainMenu.Instance.IsMenuMove, 1200);
 		return user;
-	}
-
-	/// <summary>The game from Boot through the title's start, for the ready user.</summary>
-	public static void Start()
-	{
-		EngineHost.Reset();
-		PlayerScenes.Register(ScenesName.Boot);
-		EngineHost.LoadScene(ScenesName.Boot);
-		Net.Until(() => EngineHost.SceneName == ScenesName.Title && Menu.Find<TitleMain>() != null && Menu.Find<TitleMain>().m_StartBtnCol.enabled, 1200);
-		Menu.Find<TitleMain>().pushStartBtn();
-		Net.Until(() => Menu.Find<PolicyWindow>() != null, 1200);
-		Menu.Find<PolicyWindow>().OnPushBtn_OK();
 	}
 
 	/// <summary>The area at this place of a world (from the map's top, 0 the last world) tapped, and the walk there done.</summary>
