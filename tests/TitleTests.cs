@@ -78,6 +78,22 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void APartnerPastTheFirstThreeGivesTheUnitItsConfirmWindowShows()
+	{
+		NewUserUpToTheName();
+		var name = Live<TitleTutorialNameInput>();
+		Label(name, "m_InputNameLabel").text = "Momo";
+		name.OnPushBtn_OK();
+		Live<TitleTutorialPartnerSelect>().OnClickPartner_P();
+		var confirm = Live<TitleTutorialPartnerConfirm>();
+		int shown = confirm.GetComponentsInChildren<ListIconTitle>().Single().M_CharaMasterID;
+		confirm.OnPushBtn_OK();
+
+		Net.Until(() => Me.Units.Count == 1, 900);
+		Assert.Equal(shown, Me.Units.Single()._01);
+	}
+
+	[Fact]
 	public void ANameStartingWithASpaceIsRefusedAndNotSent()
 	{
 		NewUserUpToTheName();

@@ -222,7 +222,7 @@ public partial class GameServer
 		return reply;
 	}
 
-	/// <summary>The tutorial's partners by the index the client sends (red, blue, green): the units they are.</summary>
+	/// <summary>The tutorial's partners by the index the client sends (red, blue, green): the units they are; the others (yellow, pink) are red's, as the client's confirm window shows them.</summary>
 	static readonly int[] Partners = { 41, 84, 127 };
 
 	/// <summary>A deck slot with no unit.</summary>
@@ -244,7 +244,7 @@ public partial class GameServer
 	object TutorialSelect(Request r)
 	{
 		User user = Require(r);
-		NwDataPlayerUnit unit = AddUnit(user, Partners[r.Int("unit") % Partners.Length]);
+		NwDataPlayerUnit unit = AddUnit(user, Partners[r.Int("unit") < Partners.Length ? r.Int("unit") : 0]);
 		user.Decks.Clear();
 		for (int i = 0; i < 5; i++)
 		{
