@@ -188,6 +188,25 @@ public class FriendOptionTests
 	}
 
 	[Fact]
+	public void ASerialCodesRewardComesAsAPresentThatRaisesTheFriendPoints()
+	{
+		GameServer.User user = Tabs.Enter();
+		int points = user.FriendPoints;
+		Tabs.Option("Code");
+		Menu.Opened<SubMenu_OPTION1_Code>();
+		Tabs.Edit("FRIENDPOINT");
+		Assert.Equal("Option_CodeInput_Result_Success_Title", Tabs.Popup().m_TitleLabel.text);
+		Tabs.Close();
+
+		Menu.Find<FooterCntrol>().OnClickADV();
+		Menu.Opened<SubMenu_ADV1_Area>().OnPushButton3();
+		Menu.Opened<SubMenu_ADV6_Present>();
+		Quest.Presents().Single(p => p.GetData._02 == "Serial code FRIENDPOINT").pushRecive();
+		Net.Until(() => CommonDataManager.Instance.m_UserData.m_FriendPoint == points + 200);
+		Assert.Equal(points + 200, user.FriendPoints);
+	}
+
+	[Fact]
 	public void NameChangeUpdatesTheHeaderAndAnNgWordIsRefused()
 	{
 		GameServer.User user = Tabs.Enter();

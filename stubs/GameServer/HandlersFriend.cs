@@ -28,11 +28,11 @@ public partial class GameServer
 	public const int FriendPageSize = 50;
 	/// <summary>reward/input serial_type: a serial code, or an invite code (the inviting user's id).</summary>
 	const int SerialTypeInvite = 1;
-	/// <summary>The serial codes the server knows: code, its kind and the text key of its reward.</summary>
-	public static readonly Dictionary<string, (int Kind, string Text)> SerialCodes = new Dictionary<string, (int, string)>
+	/// <summary>The serial codes the server knows: code, its kind, the text key of its reward, and the reward sent as a present (goods type: 2 free stones, 3 friend points; count).</summary>
+	public static readonly Dictionary<string, (int Kind, string Text, int Goods, int Count)> SerialCodes = new Dictionary<string, (int, string, int, int)>
 	{
-		{ "WELCOME2015", (1, "Option_CodeInput_Reward_Stone") },
-		{ "FRIENDPOINT", (2, "Option_CodeInput_Reward_FriendPoint") },
+		{ "WELCOME2015", (1, "Option_CodeInput_Reward_Stone", 2, 10) },
+		{ "FRIENDPOINT", (2, "Option_CodeInput_Reward_FriendPoint", 3, 200) },
 	};
 	/// <summary>Words a name may not hold.</summary>
 	public static readonly string[] NgWords = { "NGWORD", "ばか" };
@@ -188,7 +188,7 @@ public partial class GameServer
 		return new NwCmdFriendSearch.OutParam { _00 = row._00, _01 = row._01, _02 = row._02, _03 = row._03, _04 = row._04, _05 = row._05, _06 = row._06, _07 = row._07 };
 	}
 
-	/// <summary>A serial code (once per user), or an invite code: another user's id, one per user, counted for the inviter.</summary>
+	/// <summary>A serial code (once per user, its reward to the presents), or an invite code: another user's id, one per user, counted for the inviter.</summary>
 	object RewardInput(Request r)
 	{
 		User user = Require(r);
@@ -206,12 +206,14 @@ public partial class GameServer
 			inviter.InvitesAccepted++;
 			return new NwCmdRewardInput.OutParam { _00 = SerialTypeInvite, _01 = "" };
 		}
-		(int Kind, string Text) reward;
+		(int Kind, string Text, int Goods, int Count) reward;
 		if (!SerialCodes.TryGetValue(code.ToUpperInvariant(), out reward))
 			throw new Failure((int)NetworkError.NoExistRewardCode, "no such serial code");
 		if (user.RewardCodes.Contains(code.ToUpperInvariant()))
 			throw new Failure((int)NetworkError.UsedRewardCode, "the code was used already");
 		user.RewardCodes.Add(code.ToUpperInvariant());
+		Presents(user);
+		AddPresent(user, reward.Goods, 0, reward.Count, "Serial code " + code.ToUpperInvariant(), 30);
 		return new NwCmdRewardInput.OutParam { _00 = reward.Kind, _01 = reward.Text };
 	}
 }
