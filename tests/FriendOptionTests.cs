@@ -68,12 +68,15 @@ public class FriendOptionTests
 	public void FollowerListShowsWhoFollowsAndFollowsBack()
 	{
 		GameServer.User other = Tabs.User("Shiro");
+		other.Exp = 250;
 		GameServer.User user = Tabs.Enter(u => other.Follows.Add(u.Id));
 		Tabs.Friend().OnPushButton2_();
 		Menu.Opened<SubMenu_FRIEND2_>();
 
 		FriendColumn row = Tabs.Rows().Single();
 		Assert.Equal("Shiro", row.m_FriendName.text);
+		// level 3 of PlayerExpMaster (from 200)
+		Assert.Equal("3", row.m_FriendLevel.text);
 		Assert.False(row.IsFollow);
 		row.pushActionBtn();
 		// followed, then the counts fetched again

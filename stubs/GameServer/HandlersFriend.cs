@@ -163,7 +163,7 @@ public partial class GameServer
 		{
 			_00 = user.Id,
 			_01 = user.Name,
-			_02 = 1,
+			_02 = LevelOf(user.Exp),
 			_03 = (follows ? 1 : 0) + (followed ? 2 : 0),
 			_04 = leader._00,
 			_05 = leader._01,
