@@ -184,6 +184,34 @@ public class MainMenuTests
 		Assert.Equal(stones - 5, CommonDataManager.Instance.m_UserData.m_WebMonney);
 	}
 
+	/// <summary>What the client believes it holds (as another device left it) is more than the server's: the server refuses, with the screens' popups, and nothing changes.</summary>
+	[Fact]
+	public void ATenDrawAFriendDrawAndSlotsTheServerFindsShortAreRefused()
+	{
+		GameServer.User user = Menu.Enter(u => { u.FreeStones = 25; u.FriendPoints = 100; u.UnitExpansionsLeft = 0; });
+		int units = user.Units.Count;
+		CommonDataManager.Instance.m_UserData.m_WebMonney = 60;
+		Menu.OpenShop().OnPushButton1_RareGacha();
+		Menu.Opened<SubMenu_SHOP1_RareGacha>();
+		Menu.Find<GachaSelItem>().pushManyPlayBtn();
+		Menu.Find<GachaConfirmWindow>().pushFowardBtn();
+		Assert.Equal("NwError_NotExistGacha", Tabs.Popup().m_MainText.text);
+		Tabs.Close();
+
+		CommonDataManager.Instance.m_UserData.m_FriendPoint = 200;
+		Menu.OpenShop().OnPushButton2_FriendGacha();
+		Menu.Opened<SubMenu_SHOP2_FriendGacha>();
+		Menu.Find<GachaConfirmWindow>().pushFowardBtn();
+		Assert.Equal("NwError_NotExistGacha", Tabs.Popup().m_MainText.text);
+		Tabs.Close();
+
+		Menu.OpenShop().OnPushButton4_UnitExpansion();
+		Menu.Opened<SubMenu_SHOP4_UnitExpansion>();
+		Menu.Find<UnitFrameExpansionWindow>().pushActionBtn();
+		Assert.Equal("no unit slot expansions left", Tabs.Popup().m_MainText.text);
+		Assert.Equal((25, 100, 50, units), (user.FreeStones, user.FriendPoints, user.UnitMax, user.Units.Count));
+	}
+
 	[Fact]
 	public void AGachaThatOverfillsTheUnitBoxOffersTheSlotsInsteadOfDrawing()
 	{

@@ -136,6 +136,8 @@ public partial class GameServer
 		if (unit == null)
 			throw new Failure(UnknownUnit, "no such unit");
 		List<NwDataPlayerUnit> materials = user.Units.Where(u => r.Array("materials").Contains(u._00)).ToList();
+		if (materials.Count == 0)
+			throw new Failure(UnknownUnit, "no materials");
 		CharaMaster.Param chara = Chara(unit._01);
 		int exp = materials.Sum(m => (int)Math.Ceiling(Chara(m._01).materialBase * m._02 * (Chara(m._01).element == chara.element ? 1.5 : 1.0)));
 		user.Money = Math.Max(0, user.Money - chara.powerUpValue * unit._02 * materials.Count);

@@ -128,7 +128,7 @@ public partial class GameServer
 		if (r.Int("gacha_master_id") != GachaId)
 			throw new Failure((int)NetworkError.NotExistGacha, "no such gacha");
 		bool many = r.Int("gacha_box_id") == 2;
-		Pay(user, many ? GachaManyPrice : GachaOnePrice);
+		Pay(user, many ? GachaManyPrice : GachaOnePrice, NetworkError.NotExistGacha);
 		var reply = Blank<NwCmdGachaExec.OutParam>();
 		reply._01 = Draw(user, many ? GachaManyCount : 1);
 		reply._00 = user.DataVersion;
@@ -137,12 +137,14 @@ public partial class GameServer
 		return reply;
 	}
 
-	/// <summary>A draw of the friend gacha: gacha_times units for their friend points.</summary>
+	/// <summary>A draw of the friend gacha: gacha_times units for their friend points; refused when the points are short.</summary>
 	object GachaFree(Request r)
 	{
 		User user = Require(r);
 		int times = Math.Max(1, r.Int("gacha_times"));
-		user.FriendPoints = Math.Max(0, user.FriendPoints - times * FriendGachaPrice);
+		if (user.FriendPoints < times * FriendGachaPrice)
+			throw new Failure((int)NetworkError.NotExistFreeGacha, "too few friend points");
+		user.FriendPoints -= times * FriendGachaPrice;
 		var reply = Blank<NwCmdGachaFree.OutParam>();
 		reply._01 = Draw(user, times);
 		reply._00 = user.DataVersion;
@@ -162,12 +164,14 @@ public partial class GameServer
 		return drawn.ToArray();
 	}
 
-	/// <summary>Stones paid, free ones first (the client has checked that there are enough).</summary>
-	static void Pay(User user, int stones)
+	/// <summary>Stones paid, free ones first; refused with this code (the client's purchase refusal unless named) when they are short.</summary>
+	static void Pay(User user, int stones, NetworkError shortError = NetworkError.PurchaseUnavailable)
 	{
+		if (user.FreeStones + user.PaidStones < stones)
+			throw new Failure((int)shortError, "too few stones");
 		int free = Math.Min(user.FreeStones, stones);
 		user.FreeStones -= free;
-		user.PaidStones = Math.Max(0, user.PaidStones - (stones - free));
+		user.PaidStones -= stones - free;
 	}
 
 	static NwCmdShopList.Data00 ShopItem((int Id, string Product, int Stones, int Price) product)
@@ -197,10 +201,12 @@ public partial class GameServer
 		return new NwCmdShopRecoverstamina.OutParam { _00 = user.DataVersion, _01 = user.PaidStones, _02 = user.FreeStones };
 	}
 
-	/// <summary>More unit slots for stones, while expansions are left.</summary>
+	/// <summary>More unit slots for stones, while expansions are left (else refused as a purchase).</summary>
 	object BuyUnitStorage(Request r)
 	{
 		User user = Require(r);
+		if (user.UnitExpansionsLeft == 0)
+			throw new Failure((int)NetworkError.PurchaseUnavailable, "no unit slot expansions left");
 		Pay(user, UnitSlotsPrice);
 		user.UnitMax += UnitSlotsAdded;
 		if (user.UnitExpansionsLeft > 0)
