@@ -1,5 +1,5 @@
 // The game server stand-in's quest answers: the world map's places of the normal areas and the event
-// areas with their stages (in /applstart), /dungeon/top with the day's login bonus (into the presents) and the counts the
+// areas with their stages (in /applstart), /dungeon/top and /loginbonus with the day's login bonus (into the presents) and the counts the
 // quest home shows (presents), the helpers of /rental/list, and the presents the user
 // holds (/present/list, /present/receive adding their stones, friend points and units). Each user keeps
 // the plain state these hand back: presents, the day of the last login bonus.
@@ -94,6 +94,7 @@ public partial class GameServer
 			reply._37 = user.GuerrillaGroup;
 			return reply;
 		});
+		On("/loginbonus", r => new NwCmdLoginbonus.OutParam { _00 = LoginBonus(Require(r)), _01 = r.User.DataVersion });
 		On("/rental/list", r => new NwCmdRentalList.OutParam { _00 = Helpers.Select(Helper).ToArray() });
 		On("/present/list", r => new NwCmdPresentList.OutParam
 		{
