@@ -21,6 +21,9 @@ public class FriendOptionTests
 		Assert.Equal("1", top.m_followerListCnt.text);
 		Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_FollowerCount);
 		Assert.Equal(user.Id, Tabs.Label(top, "m_PlayerCode"));
+		// the counts every KPI event carries
+		KpiCommon.Common kpi = new KpiCommon().Get();
+		Assert.Equal((1, 1), (kpi.follows, kpi.followers));
 	}
 
 	[Fact]

@@ -52,6 +52,8 @@ public partial class GameServer
 		{
 			var reply = (NwCmdDungeonTop.OutParam)dungeonTop(r);
 			reply._02 = Followers(Require(r)).Count();
+			// the counts the KPI events carry: follows, followers, invites accepted
+			reply._36 = new NwDataAdSDK { _00 = r.User.Follows.Count, _01 = reply._02, _02 = r.User.InvitesAccepted };
 			return reply;
 		});
 		Func<Request, object> login = m_handlers["/login"];
