@@ -21,6 +21,9 @@ public class FriendOptionTests
 		Assert.Equal("1", top.m_followerListCnt.text);
 		Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_FollowerCount);
 		Assert.Equal(user.Id, Tabs.Label(top, "m_PlayerCode"));
+		// the counts every KPI event carries
+		KpiCommon.Common kpi = new KpiCommon().Get();
+		Assert.Equal((1, 1), (kpi.follows, kpi.followers));
 	}
 
 	[Fact]
@@ -68,12 +71,15 @@ public class FriendOptionTests
 	public void FollowerListShowsWhoFollowsAndFollowsBack()
 	{
 		GameServer.User other = Tabs.User("Shiro");
+		other.Exp = 250;
 		GameServer.User user = Tabs.Enter(u => other.Follows.Add(u.Id));
 		Tabs.Friend().OnPushButton2_();
 		Menu.Opened<SubMenu_FRIEND2_>();
 
 		FriendColumn row = Tabs.Rows().Single();
 		Assert.Equal("Shiro", row.m_FriendName.text);
+		// level 3 of PlayerExpMaster (from 200)
+		Assert.Equal("3", row.m_FriendLevel.text);
 		Assert.False(row.IsFollow);
 		row.pushActionBtn();
 		// followed, then the counts fetched again
@@ -185,6 +191,25 @@ public class FriendOptionTests
 		MainMenu.Instance.BackMenu();
 		Menu.Opened<SubMenu_OPTION0_Menu>();
 		Assert.True(failed == null);
+	}
+
+	[Fact]
+	public void ASerialCodesRewardComesAsAPresentThatRaisesTheFriendPoints()
+	{
+		GameServer.User user = Tabs.Enter();
+		int points = user.FriendPoints;
+		Tabs.Option("Code");
+		Menu.Opened<SubMenu_OPTION1_Code>();
+		Tabs.Edit("FRIENDPOINT");
+		Assert.Equal("Option_CodeInput_Result_Success_Title", Tabs.Popup().m_TitleLabel.text);
+		Tabs.Close();
+
+		Menu.Find<FooterCntrol>().OnClickADV();
+		Menu.Opened<SubMenu_ADV1_Area>().OnPushButton3();
+		Menu.Opened<SubMenu_ADV6_Present>();
+		Quest.Presents().Single(p => p.GetData._02 == "Serial code FRIENDPOINT").pushRecive();
+		Net.Until(() => CommonDataManager.Instance.m_UserData.m_FriendPoint == points + 200);
+		Assert.Equal(points + 200, user.FriendPoints);
 	}
 
 	[Fact]
