@@ -30,7 +30,7 @@ public static partial class PlayerScenes
 			sortPanel.Link("m_Btn" + button, sort + "/" + button);
 		}
 		objects.Add(sortPanel);
-		objects.Add(new SceneObject(typeof(SubMenu_FRIEND1_).Name).Link("m_SortMenuSortPanel", sort));
+		objects.Add(new SceneObject(typeof(SubMenu_FRIEND1_).Name).Link("m_SortMenuSortPanel", sort).Prefab());
 		// a row of the lists: a user with the leader's icon and the follow button
 		objects.Add(new SceneObject("FriendColumn", typeof(FriendColumn)).Prefab());
 	}
