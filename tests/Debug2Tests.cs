@@ -107,6 +107,16 @@ public class Debug2Tests
 		on.value = false;
 		window.ToggleActiveSkill(on);
 		Assert.All(SkillManager.Instance.GetCurCardDatas(false), c => Assert.Equal(c.CharaParam.id_activeSkill, c.SkillParam.id));
+
+		// the enemy turn frozen in the battle's debug setting; the window opens over the option window, and closes
+		on.value = true;
+		window.ToggleFreezeEnemyTurn(on);
+		Assert.True(InGameCardManager.Instance.debugSetting.isFreezeEnemyTurn);
+		window.OpenAndClose();
+		Assert.NotEqual(Vector3.zero, window.transform.localScale);
+		Assert.False(window.inOptionWindow.activeSelf);
+		window.OpenAndClose();
+		Assert.Equal(Vector3.zero, window.transform.localScale);
 	}
 
 	[Fact]

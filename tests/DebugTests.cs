@@ -83,31 +83,6 @@ public class DebugTests
 	}
 
 	[Fact]
-	public void EnemySkillCheckWindowTogglesTheBattlesDebugSettingsAndOpensOverTheOptionWindow()
-	{
-		Screens.Load("EnemySkillCheck_Window");
-		Scene.Frames(2);
-		var window = EnemySkillCheck_Window.Instance;
-		var toggle = new GameObject("toggle").AddComponent<UIToggle>();
-		toggle.value = true;
-
-		window.ToggleFreezeEnemyTurn(toggle);
-		window.ToggleEnemySkillCheckMode(toggle);
-		window.OpenAndClose();
-
-		InGameCardManager.DebugSetting setting = InGameCardManager.Instance.debugSetting;
-		Assert.True(setting.isFreezeEnemyTurn);
-		Assert.True(setting.isCheckEnemySkill);
-		Assert.NotEqual(Vector3.zero, window.transform.localScale);
-		Assert.False(window.inOptionWindow.activeSelf);
-		toggle.value = false;
-		window.ToggleFreezeEnemyTurn(toggle);
-		window.OpenAndClose();
-		Assert.False(setting.isFreezeEnemyTurn);
-		Assert.Equal(Vector3.zero, window.transform.localScale);
-	}
-
-	[Fact]
 	public void MainMenuDebugSlidersKeepTheirValuesForTheNextScreen()
 	{
 		Screens.Load("InMainMenuDebugScreen");

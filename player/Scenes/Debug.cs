@@ -19,15 +19,20 @@ public static partial class PlayerScenes
 			{ "SoundDemo", Roots(typeof(SoundDemo), typeof(CybeVex.SoundManager)) },
 			{ "MapCreate", new[] {
 				new SceneObject("UI Root", typeof(UIRoot)),
-				new SceneObject("UI Root/MainMenu", typeof(MainMenu)),
+				new SceneObject("UI Root/MainMenu", typeof(MainMenu), typeof(Animation)).Link("m_Footer", "UI Root/MainMenu/Footer"),
+				new SceneObject("UI Root/MainMenu/Footer", typeof(FooterCntrol)).Size("m_Mark", 5).Size("m_MarkNum", 5),
+				// the main menu's status views (no momonga list: its icons are in the asset bundles of a login)
+				new SceneObject("UI Root/MainMenu/StetasView", typeof(StetasView)),
+				new SceneObject("UI Root/MainMenu/StetasMomonga", typeof(StetasMomonga)).Link("m_DeckMomoList", null),
 				new SceneObject("UI Root/MapCreateManager", typeof(MapCreateManager)),
-				new SceneObject("LoadEffectManager", typeof(LoadEffectManager)) } },
+				new SceneObject("LoadEffectManager", typeof(LoadEffectManager)),
+				// the lasting managers that the main menu's Start calls (Boot's, in the game)
+				new SceneObject("NetworkManager", typeof(NetworkManager)),
+				new SceneObject("NwErrorManager", typeof(NwErrorManager)),
+				new SceneObject("SoundManager", typeof(CybeVex.SoundManager)),
+				new SceneObject("TransitionManager", typeof(TransitionManager)),
+				new SceneObject("CommonDataManager", typeof(CommonDataManager)) } },
 			{ "InMainMenuDebugScreen", InMainMenuDebugScreenScene() },
-			{ "EnemySkillCheck_Window", new[] {
-				new SceneObject("DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
-				new SceneObject("InGameCardManager", typeof(InGameCardManager)),
-				new SceneObject("StageManager", typeof(StageManager)),
-				new SceneObject("SkillManager", typeof(SkillManager)) } },
 		};
 	}
 
