@@ -53,7 +53,7 @@ public static partial class PlayerScenes
 	}
 }
 
-static class Program
+public static class Program
 {
 
 	static int Main(string[] args)
@@ -107,6 +107,21 @@ static class Program
 
 	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+	/// <summary>The game's (or NGUI's) type of that name.</summary>
+	static Type TypeNamed(string name)
+	{
+		return typeof(ScenesName).Assembly.GetType(name) ?? typeof(UILabel).Assembly.GetType(name);
+	}
+
+	/// <summary>The live component "Type", or "Type#n": the n-th live one (from 0), as a tap on one item of a list.</summary>
+	static Component Target(string name)
+	{
+		string[] typeAndIndex = name.Split('#');
+		Type type = TypeNamed(typeAndIndex[0]);
+		return type == null ? null : typeAndIndex.Length > 1
+			? UnityEngine.Object.FindObjectsOfType(type).Skip(int.Parse(typeAndIndex[1])).FirstOrDefault() as Component : EngineHost.Find(type);
+	}
+
 	/// <summary>
 	/// Type.member.member=value: what the player types or picks into a field, set on the live component of that
 	/// type by following its fields and properties (the value converted to the last member's type).
@@ -115,8 +130,7 @@ static class Program
 	{
 		int eq = assignment.IndexOf('=');
 		string[] path = assignment.Substring(0, eq).Split('.');
-		Type type = typeof(ScenesName).Assembly.GetType(path[0]) ?? typeof(UILabel).Assembly.GetType(path[0]);
-		object target = type == null ? null : EngineHost.Find(type);
+		object target = Target(path[0]);
 		for (int i = 1; target != null && i < path.Length; i++)
 		{
 			Type t = target.GetType();
@@ -145,7 +159,8 @@ static class Program
 		Console.WriteLine("[player] no live " + assignment.Substring(0, eq));
 	}
 
-	static void Play(KeyValuePair<string, string> step)
+	/// <summary>One step of the scripted input (--call, --set, --click or --tap with its value), played now.</summary>
+	public static void Play(KeyValuePair<string, string> step)
 	{
 		Console.WriteLine("[player] " + step.Key.TrimStart('-') + " " + step.Value);
 		if (step.Key == "--click")
@@ -163,14 +178,10 @@ static class Program
 			Set(step.Value);
 			return;
 		}
-		// Type#n.Method: the n-th live one (from 0), as a tap on one item of a list
 		int dot = step.Value.LastIndexOf('.');
-		string[] typeAndIndex = dot < 0 ? new string[0] : step.Value.Substring(0, dot).Split('#');
-		Type type = dot < 0 ? null : typeof(ScenesName).Assembly.GetType(typeAndIndex[0]);
-		Component target = type == null ? null : typeAndIndex.Length > 1
-			? UnityEngine.Object.FindObjectsOfType(type).Skip(int.Parse(typeAndIndex[1])).FirstOrDefault() as Component : EngineHost.Find(type);
-		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-			.FirstOrDefault(m => m.Name == step.Value.Substring(dot + 1) && m.GetParameters().All(p => p.IsOptional));
+		Component target = dot < 0 ? null : Target(step.Value.Substring(0, dot));
+		MethodInfo method = target == null ? null : TypeNamed(step.Value.Substring(0, dot).Split('#')[0]).GetMethods(Members)
+			.Where(m => m.Name == step.Value.Substring(dot + 1)).OrderBy(m => m.GetParameters().Count(p => !p.IsOptional)).FirstOrDefault();
 		if (target == null || method == null)
 		{
 			Console.WriteLine("[player] no live " + step.Value);
@@ -178,7 +189,9 @@ static class Program
 		}
 		try
 		{
-			object result = method.Invoke(target, method.GetParameters().Select(p => p.DefaultValue).ToArray());
+			// an argument as the inspector sets it: the button's own object for a GameObject, else None
+			object result = method.Invoke(target, method.GetParameters().Select(p => p.IsOptional ? p.DefaultValue
+				: p.ParameterType == typeof(GameObject) ? target.gameObject : null).ToArray());
 			if (result is System.Collections.IEnumerator routine)
 				((MonoBehaviour)target).StartCoroutine(routine);
 		}

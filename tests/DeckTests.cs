@@ -123,7 +123,7 @@ public class DeckTests
 		Deck.Icon(Deck.Opened<SubMenu_DECK2_UnitMix1>(), "1").OnClickSingle();
 		Deck.Opened<SubMenu_DECK2_UnitMix1_Menu>();
 
-		mix.OnClickMatUnit(null);
+		Program.Play(new KeyValuePair<string, string>("--call", "SubMenu_DECK2_UnitMix1_Menu.OnClickMatUnit"));
 		SubMenu_DECK2_UnitMix1_Mat materials = Deck.Opened<SubMenu_DECK2_UnitMix1_Mat>();
 		Deck.Icon(materials, "3").OnClickSingle();
 		Deck.Icon(materials, "4").OnClickSingle();

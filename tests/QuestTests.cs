@@ -3,6 +3,7 @@
 // helper pick, the deck confirm and the dungeon start that loads the Game; the menu tutorial's steps;
 // and the rules these rest on (event windows, stamina cost, present order and receive limit).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -51,10 +52,8 @@ public class QuestTests
 		Assert.Same(world1.getAreaData(1).transform, chara.transform.parent);
 
 		// from the world's top area down to its first
-		MapAreaObj area0 = world1.getAreaData(0);
-		area0.pushSelectArea(area0.gameObject);
-		Net.Until(() => !world1.IsWalk);
-		Assert.Same(area0.transform, chara.transform.parent);
+		Quest.SelectArea(1, 0);
+		Assert.Same(world1.getAreaData(0).transform, chara.transform.parent);
 		Assert.Equal(QuestfooterControl.QuestMenuMode.NormalStage, QuestfooterControl.Instance.MenuMode);
 		Assert.Equal(new[] { "0-2", "0-1" }, Quest.Stages().Select(s => s.M_stageName));
 
@@ -288,11 +287,12 @@ static class Quest
 		return user;
 	}
 
-	/// <summary>The area at this place of a world (from the map's top, 0 the last world) tapped, and the walk there done.</summary>
+	/// <summary>The area at this place of a world (from the map's top, 0 the last world) tapped with the player's --call, and the walk there done.</summary>
 	public static void SelectArea(int world, int place)
 	{
 		MapListItem item = UnityEngine.Object.FindObjectsOfType<MapListItem>()[world];
-		item.getAreaData(place).pushSelectArea(null);
+		int area = Array.IndexOf(UnityEngine.Object.FindObjectsOfType<MapAreaObj>(), item.getAreaData(place));
+		Program.Play(new KeyValuePair<string, string>("--call", "MapAreaObj#" + area + ".pushSelectArea"));
 		Net.Until(() => !item.IsWalk);
 	}
 
