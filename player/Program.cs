@@ -90,13 +90,21 @@ public static class Program
 		PlayerScenes.Register(scene);
 		EngineHost.LoadScene(scene);
 		float stepAt = Time.time + wait;
+		float dueAt = -1f;
 		int next = 0;
 		while (Time.time < seconds && !EngineHost.QuitRequested)
 		{
 			if (next < steps.Count && Time.frameCount > 0 && (EngineHost.Idle || Time.time >= stepAt))
 			{
-				Play(steps[next++]);
-				stepAt = Time.time + wait;
+				// a step whose target isn't live yet waits for it, up to --wait more
+				if (dueAt < 0f)
+					dueAt = Time.time;
+				if (Live(steps[next]) || Time.time >= dueAt + wait)
+				{
+					Play(steps[next++]);
+					stepAt = Time.time + wait;
+					dueAt = -1f;
+				}
 			}
 			EngineHost.Frame();
 		}
@@ -120,6 +128,13 @@ public static class Program
 		Type type = TypeNamed(typeAndIndex[0]);
 		return type == null ? null : typeAndIndex.Length > 1
 			? UnityEngine.Object.FindObjectsOfType(type).Skip(int.Parse(typeAndIndex[1])).FirstOrDefault() as Component : EngineHost.Find(type);
+	}
+
+	/// <summary>Whether the component that a --call or --set step names is live (other steps need none).</summary>
+	static bool Live(KeyValuePair<string, string> step)
+	{
+		int end = step.Key == "--set" ? step.Value.IndexOf('.') : step.Key == "--call" ? step.Value.LastIndexOf('.') : -2;
+		return end == -2 || (end > 0 && Target(step.Value.Substring(0, end)) != null);
 	}
 
 	/// <summary>
