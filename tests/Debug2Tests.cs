@@ -29,7 +29,7 @@ public class Debug2Tests
 		int sent = AdEventReporter.SentEvents.Count;
 		Stage.Enter(1, 1, 3);
 		Stage.Until(InGameManager.E_PHASE.GAME_END, 30 * 900);
-		// the clear's tips window, the result's pages, the new unit's status view (the drop clip's event, closed), the follow window (no): taps until the result sends the stage's end
+		// the clear's tips window, the result's pages, the new unit's status view (opened by the drop clip's event, closed), the follow window (no): taps until the result sends the stage's end
 		GameResultFrame result = InGameManager.Instance.gameResultFrame;
 		TipsWindow tips = EffectController.Instance.m_TipsWindow;
 		for (int i = 0; i < 3000 && !Analytics(sent).Any(e => e.Key == "STAGE_END"); i++)
@@ -40,8 +40,6 @@ public class Debug2Tests
 					Stage.Tap(tips, "onTapBack");
 				else if (StetasView.Instance.IsOpen)
 					StetasView.Instance.ExplanationNegative_Result();
-				else if (result.m_DispDropUnits.Any(d => d.first))
-					Stage.Tap(UnityEngine.Object.FindObjectOfType<StatusViewInAnimation>(), "SetStatusViewInAnimation");
 				else if (result.m_FriendWindow.gameObject.activeInHierarchy && result.m_FriendWindow.retButtonState() == FriendWindow.BUTTONSTATE.BUTTON_NONE)
 					Stage.Tap(result.m_FriendWindow, "OnTapNo");
 				else

@@ -243,11 +243,11 @@ static class Deck
 		return list.GetComponentsInChildren<ListIcon2>().First(i => i.gameObject.activeInHierarchy && i.M_charaDATA != null && i.M_UsedNo == usedNo);
 	}
 
-	/// <summary>A mix or evolution effect played out: its animation ends (the clip's event) and the result is tapped through.</summary>
+	/// <summary>A mix or evolution effect played out: its clip plays to its end event and the result is tapped through.</summary>
 	public static void Play(SubMenu_Mix_AnimMonitoring animation, Action tap)
 	{
 		SubMenu effect = MainMenu.Instance.activeMenu.GetComponent<SubMenu>();
-		animation.AnimEnd();
+		Net.Until(() => animation.IsAnimLooping(), 30 * 10);
 		// the result comes in over two seconds before a tap moves on
 		Scene.Frames(90);
 		for (int i = 0; i < 60 && MainMenu.Instance.activeMenu == effect.gameObject && !MainMenu.Instance.IsMenuMove; i++)

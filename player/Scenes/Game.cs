@@ -125,7 +125,8 @@ public static partial class PlayerScenes
 			new SceneObject(Result + "LvUpWindow", typeof(Animator)),
 			new SceneObject(Result + "LvUpWindow/Text", typeof(TextMesh)),
 			// a unit of a kind not seen before: the drop clip's event opens its status view
-			new SceneObject(Result + "DropEffect", typeof(Animator), typeof(StatusViewInAnimation)).Link("m_GameResultFrame", "UI Root/GameResultFrame"),
+			new SceneObject(Result + "DropEffect", typeof(Animator), typeof(StatusViewInAnimation)).Link("m_GameResultFrame", "UI Root/GameResultFrame")
+				.Clip("Result_DropEF_2", 2f, (1f, "SetStatusViewInAnimation")),
 			new SceneObject("UI Root/StetasView", typeof(StetasView)),
 			new SceneObject("ListIconManager", typeof(ListIconManager)),
 			// the dropped units' and items' icons laid on the result's windows (a unit of a new kind marked)

@@ -137,10 +137,16 @@ public static partial class PlayerScenes
 		return DeckMenu(menu).Link("m_stageButtonPrefab", "UnitIcon").Link("m_SortMenuSortPanel", sort).Link("m_ListControl", window);
 	}
 
-	/// <summary>A mix or evolution effect: the places of its material icons around the base.</summary>
+	/// <summary>
+	/// A mix or evolution effect: the places of its material icons around the base; its clip, the default state of an animator that is off until
+	/// the effect starts it, whose events change the unit, play the sounds and end it.
+	/// </summary>
 	static SceneObject EffectMenu(List<SceneObject> objects, Type menu, int materials)
 	{
-		var effect = DeckMenu(menu).Link("m_MatIconPrefab", "MixEffectIcon");
+		string clip = menu.Name + "/Animation";
+		objects.Add(new SceneObject(clip, typeof(Animator), typeof(SubMenu_Mix_AnimMonitoring)).Set("enabled", false).Link("m_Animator", clip)
+			.Clip(null, 5f, (0.5f, "SoundIconLoop"), (2f, "SoundGemIn"), (2.5f, "CharaChange"), (3f, "SoundSuccess"), (5f, "AnimEnd")));
+		var effect = DeckMenu(menu).Link("m_MatIconPrefab", "MixEffectIcon").Link("m_AnimMonitoring", clip);
 		for (int i = 0; i < materials; i++)
 		{
 			objects.Add(new SceneObject(menu.Name + "/MatPos" + i));

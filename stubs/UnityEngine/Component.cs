@@ -82,6 +82,8 @@ namespace UnityEngine
 				if (m_enabled == value)
 					return;
 				m_enabled = value;
+				if (value && m_gameObject != null && m_gameObject.activeInHierarchy && this is Animator animator)
+					animator.EnterDefault();
 				if (m_gameObject != null && m_gameObject.activeInHierarchy && this is MonoBehaviour mb)
 				{
 					if (value)

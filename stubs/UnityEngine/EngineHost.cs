@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, int>> m_sizes = new List<KeyValuePair<string, int>>();
 		internal readonly List<KeyValuePair<string, object>> m_values = new List<KeyValuePair<string, object>>();
 		internal readonly List<KeyValuePair<string, string[]>> m_assets = new List<KeyValuePair<string, string[]>>();
+		internal readonly List<AnimationClip> m_clips = new List<AnimationClip>();
 
 		public SceneObject(string path, params Type[] components)
 		{
@@ -52,6 +53,16 @@ namespace UnityEngine
 		public SceneObject Prefab()
 		{
 			m_prefab = true;
+			return this;
+		}
+
+		/// <summary>
+		/// The animator here plays a clip of this length (seconds) in the state of this name (null: its default state, played when it is
+		/// enabled or its object activated), sending each event (time, function) to the object's components as the clip reaches it.
+		/// </summary>
+		public SceneObject Clip(string state, float length, params (float time, string function)[] events)
+		{
+			m_clips.Add(new AnimationClip { name = state, m_length = length, events = events.Select(e => new AnimationEvent { time = e.time, functionName = e.function }).ToArray() });
 			return this;
 		}
 
@@ -107,12 +118,12 @@ namespace UnityEngine
 			get { return Application.s_quit; }
 		}
 
-		/// <summary>No scene change waits, every behaviour has started, and no coroutine is running.</summary>
+		/// <summary>No scene change waits, every behaviour has started, and no coroutine or clip with events is running.</summary>
 		public static bool Idle
 		{
 			get
 			{
-				return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done)
+				return Engine.s_nextScene == null && Engine.s_coroutines.All(c => c.m_done) && !Animator.Playing
 					&& Engine.Behaviours().All(mb => mb.m_started || !mb.m_onEnabled);
 			}
 		}

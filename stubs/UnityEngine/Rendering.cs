@@ -244,12 +244,21 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Keeps its parameters and the state last played; states have blank clips: one played runs a second of game time (the length of a state without a motion), one entered by itself or by a transition has played through.</summary>
+	/// <summary>
+	/// Keeps its parameters and the state last played; states have blank clips: one played runs a second of game time (the length of a state
+	/// without a motion), one entered by itself or by a transition has played through. The scene data may give a state a clip of its own
+	/// (SceneObject.Clip): the state runs the clip's length and sends its events as it plays (a bool's transition leaves it playing); a clip of
+	/// the default state plays when the animator is enabled or its object activated.
+	/// </summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
 		readonly Dictionary<int, int> m_states = new Dictionary<int, int>();
 		readonly Dictionary<int, float> m_started = new Dictionary<int, float>();
+		internal readonly List<AnimationClip> m_clips = new List<AnimationClip>();	// scene data: the states' clips, by state name (null: the default state)
+		AnimationClip m_clip;	// the clip playing on the base layer
+		float m_clipStart, m_clipSent;	// when it began; its events sent up to this time of it
+		static readonly List<Animator> s_playing = new List<Animator>();
 
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -272,15 +281,72 @@ namespace UnityEngine
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
+			AnimationClip clip = m_clips.FirstOrDefault(c => c.name != null && StringToHash(c.name) == stateNameHash);
+			float length = clip != null ? clip.length : 1f;
 			m_states[Math.Max(layer, 0)] = stateNameHash;
-			m_started[Math.Max(layer, 0)] = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+			m_started[Math.Max(layer, 0)] = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * length);
+			if (layer <= 0)
+				PlayClip(clip, Time.time - m_started[0]);
 		}
 
-		/// <summary>The state last played on the layer, its time running on, or its default state (hash 0) that it enters by itself, played through.</summary>
+		/// <summary>The state last played on the layer, its time running on from 0 (1 at the end of its clip), or its default state (hash 0) that it enters by itself, played through.</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			m_states.TryGetValue(layerIndex, out int hash);
-			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = m_started.TryGetValue(layerIndex, out float started) ? Time.time - started : 1f };
+			float length = layerIndex == 0 && m_clip != null ? m_clip.length : 1f;
+			return new AnimatorStateInfo { m_hash = hash, m_normalizedTime = m_started.TryGetValue(layerIndex, out float started) ? (Time.time - started) / length : 1f };
+		}
+
+		/// <summary>The default state entered (enabled, or its object activated): its clip, if the scene data gives it one, plays from its start.</summary>
+		internal void EnterDefault()
+		{
+			AnimationClip clip = m_clips.FirstOrDefault(c => c.name == null);
+			if (clip == null)
+				return;
+			m_states[0] = 0;
+			m_started[0] = Time.time;
+			PlayClip(clip, 0f);
+		}
+
+		void PlayClip(AnimationClip clip, float from)
+		{
+			m_clip = clip;
+			m_clipStart = Time.time - from;
+			m_clipSent = from;
+			if (clip != null && !s_playing.Contains(this))
+				s_playing.Add(this);
+		}
+
+		/// <summary>A clip with events is playing on a live animator.</summary>
+		internal static bool Playing
+		{
+			get { return s_playing.Any(a => !a.m_destroyed && a.isActiveAndEnabled); }
+		}
+
+		/// <summary>Each frame, after the Updates: the events of the clips playing that their time has reached, sent to the animated object's components.</summary>
+		internal static void SendEvents()
+		{
+			foreach (Animator animator in s_playing.ToList())
+			{
+				AnimationClip clip = animator.m_clip;
+				if (animator.m_destroyed || clip == null)
+				{
+					s_playing.Remove(animator);
+					continue;
+				}
+				if (!animator.isActiveAndEnabled)
+					continue;
+				float time = Time.time - animator.m_clipStart;
+				float upTo = time >= clip.length ? float.MaxValue : time;
+				foreach (AnimationEvent e in clip.events.Where(e => e.time >= animator.m_clipSent && e.time < upTo).OrderBy(e => e.time).ToList())
+					if (animator.m_clip == clip)
+						animator.gameObject.SendMessage(e.functionName);
+				if (animator.m_clip != clip)
+					continue;
+				animator.m_clipSent = upTo;
+				if (time >= clip.length)
+					s_playing.Remove(animator);
+			}
 		}
 
 		public string GetLayerName(int layerIndex)

@@ -245,9 +245,20 @@ namespace UnityEngine
 		public float length { get { return 0f; } }
 	}
 
+	/// <summary>Blank art: no curves; scene data may give it a length and events (see SceneObject.Clip).</summary>
 	public class AnimationClip : Object
 	{
-		public float length { get { return 0f; } }
+		internal float m_length;
+
+		public float length { get { return m_length; } }
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+	}
+
+	/// <summary>A clip's event: the function sent to the animated object's components when the clip reaches the time.</summary>
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
 	}
 
 	public class Font : Object
