@@ -197,9 +197,10 @@ public class DeckTests
 		ZukanTotalUnit total = zukan.GetComponentInChildren<ZukanTotalUnit>();
 		Assert.Equal("6", Deck.Label(total, "m_UnitCnt"));
 		Assert.Equal("128", Deck.Label(total, "m_UnitMaxCnt"));
-		// seen units can be tapped, unseen ones are blank
+		// seen units can be tapped, their icon drawn from the icons' atlas; unseen ones are blank
 		ListIcon2[] icons = zukan.GetComponentsInChildren<ListIcon2>();
 		Assert.True(icons.Single(i => i.gameObject.name == "40").collider.enabled);
+		Assert.NotNull(icons.Single(i => i.gameObject.name == "40").M_SpriteChara.atlas);
 		Assert.False(icons.Single(i => i.gameObject.name == "0").collider.enabled);
 	}
 

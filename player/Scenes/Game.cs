@@ -93,6 +93,7 @@ public static partial class PlayerScenes
 		};
 		objects.AddRange(AroundTheBattle());
 		objects.AddRange(MultiBattle());
+		objects.AddRange(IconManager());
 		// each unit icon's type mark, a sprite of its own (hidden for an empty slot)
 		foreach (string path in Numbered(Cards + "/SkillIcon", 6))
 		{
@@ -128,7 +129,6 @@ public static partial class PlayerScenes
 			new SceneObject(Result + "DropEffect", typeof(Animator), typeof(StatusViewInAnimation)).Link("m_GameResultFrame", "UI Root/GameResultFrame")
 				.Clip("Result_DropEF_2", 2f, (1f, "SetStatusViewInAnimation")),
 			new SceneObject("UI Root/StetasView", typeof(StetasView)),
-			new SceneObject("ListIconManager", typeof(ListIconManager)),
 			// the dropped units' and items' icons laid on the result's windows (a unit of a new kind marked)
 			new SceneObject("UI Root/GameResultFrame").Link("prefab_iconDrop_enemy", "Prefabs/DropEnemy").Link("prefab_iconDrop", "Prefabs/DropMomonga"),
 			new SceneObject("Prefabs/DropEnemy", typeof(DropEnemyObject), typeof(SpriteRenderer)).Prefab(), new SceneObject("Prefabs/DropEnemy/New").Prefab(),

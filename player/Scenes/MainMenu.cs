@@ -10,6 +10,19 @@ public static partial class PlayerScenes
 {
 	const string MainMenuPath = "UI Root/MainMenu";
 
+	/// <summary>The list icons' manager and its blank atlases (art not here): the units' icons and their deck pictures, each one atlas up to the masters' last unit.</summary>
+	static SceneObject[] IconManager()
+	{
+		return new[]
+		{
+			new SceneObject("ListIconManager", typeof(ListIconManager))
+				.Set("m_NomalIconDATA.m_StoredNum", new[] { 128 }).Link("m_NomalIconDATA.m_IconAtlas", "IconAtlas_128")
+				.Set("m_DeckIconDATA.m_StoredNum", new[] { 128 }).Link("m_DeckIconDATA.m_IconAtlas", "deckcharaAtlas_128"),
+			new SceneObject("IconAtlas_128", typeof(UIAtlas)).Prefab(),
+			new SceneObject("deckcharaAtlas_128", typeof(UIAtlas)).Prefab(),
+		};
+	}
+
 	static SceneObject[] MainMenuScene()
 	{
 		// the top menus by MainMenu.MenuMode (Quest, Deck, Shop, Friend, Option)
@@ -54,7 +67,7 @@ public static partial class PlayerScenes
 		objects.Add(new SceneObject(MainMenuPath + "/StetasView", typeof(StetasView)));
 		objects.Add(new SceneObject(MainMenuPath + "/StetasMomonga", typeof(StetasMomonga)));
 		objects.Add(new SceneObject(MainMenuPath + "/MenuTutorialControl", typeof(MenuTutorialControl)));
-		objects.Add(new SceneObject("ListIconManager", typeof(ListIconManager)));
+		objects.AddRange(IconManager());
 		foreach (Type top in topMenus)
 		{
 			var menu = new SceneObject(MainMenuPath + "/" + top.Name, top, typeof(SubMenu), typeof(Animation)).Link("m_prev_Menu", null);

@@ -3,6 +3,7 @@
 // (the room of the host or joined, the room list, the deck change), the room's connection
 // (InGameNetWorkConnect, found by name), and the order select window and the server message found by type.
 // InGameNetWorkManager is not here: it comes from the MainMenu scene and stays.
+using System.Linq;
 using UnityEngine;
 
 public static partial class PlayerScenes
@@ -46,7 +47,6 @@ public static partial class PlayerScenes
 			new SceneObject("UI Root/RoomReadyButton", typeof(RoomReadyButton)),
 			new SceneObject("UI Root/MultiRoomPopupWindow", typeof(MultiRoomPopupWindow)),
 			new SceneObject("MultiObjectParent"),
-			new SceneObject("ListIconManager", typeof(ListIconManager)),
-		};
+		}.Concat(IconManager()).ToArray();
 	}
 }

@@ -33,7 +33,6 @@ public static partial class PlayerScenes
 			new SceneObject(QuestMenu + "/StetasView", typeof(StetasView)),
 			new SceneObject(QuestMenu + "/StetasMomonga", typeof(StetasMomonga)),
 			new SceneObject(QuestMenu + "/MenuTutorialControl", typeof(MenuTutorialControl)),
-			new SceneObject("ListIconManager", typeof(ListIconManager)),
 
 			// the map menu: the world map, the event list and the stage list over it
 			new SceneObject(QuestMap, typeof(SubMenu_ADV2_Stega), typeof(SubMenu), typeof(Animation))
@@ -90,6 +89,7 @@ public static partial class PlayerScenes
 			objects.Add(new SceneObject(dif, typeof(UIButton)));
 			objects.Add(new SceneObject(dif + "/Check"));
 		}
+		objects.AddRange(IconManager());
 		return objects.ToArray();
 	}
 }

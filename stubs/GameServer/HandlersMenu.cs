@@ -44,7 +44,7 @@ public partial class GameServer
 	};
 
 	/// <summary>The asset bundles the menus and the battle (its skills' sounds and effects) draw from (all empty here: art is not here).</summary>
-	static readonly string[] MenuBundles = new[] { "CommonMultiItemIcon", "GameUnitIcon", "GameMomongaIcon", "GameSkillSE", "GameSkillEffect" }
+	static readonly string[] MenuBundles = new[] { "CommonMultiItemIcon", "GameUnitIcon", "GameMomongaIcon", "GameSkillSE", "GameSkillEffect", "MainMenuUnitIcon", "MainMenuDeckChara" }
 		.Concat(Enumerable.Range(0, 13).Select(n => string.Format("CommonUnitIllust/CommonUnitIllust_{0:000}", n * 10))).ToArray();
 
 	partial void AddMenuHandlers()
