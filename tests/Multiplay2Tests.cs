@@ -219,19 +219,13 @@ static class Multi2
 		PhotonNetwork.LeaveRoom();
 	}
 
-	/// <summary>The debug window's auto-play and infinite cards (the game shows the window in a multi battle when InGameSettings says so).</summary>
+	/// <summary>The debug window's auto-play and infinite cards, on the live window as the player's --set reaches it (shown in a multi battle as InGameSettings says).</summary>
 	public static void AutoPlay()
 	{
-		InGameSettingsManager.GetInstance().isShowDebugUI_Multi = true;
-		try
-		{
-			Net.Until(() => InGameManager.Instance != null && InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 900);
-			Around.AutoPlay();
-		}
-		finally
-		{
-			InGameSettingsManager.GetInstance().isShowDebugUI_Multi = false;
-		}
+		Net.Until(() => InGameManager.Instance != null && InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 900);
+		var window = (EnemySkillCheck_Window)EngineHost.Find(typeof(EnemySkillCheck_Window));
+		window.toggle_AutoPlay.value = true;
+		window.toggle_InfiniteCard.value = true;
 	}
 
 	/// <summary>
