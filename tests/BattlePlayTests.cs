@@ -103,7 +103,7 @@ public class BattlePlayTests
 		// /dungeon/clear answered: the play ended on the server, the reply read back, the stage marked cleared
 		Net.Until(() => Stage.Me.PlayingStage == 0, 300);
 		Net.Until(() => InGameManager.Instance.gameResultFrame.ClearData.m_Version > 0, 300);
-		Assert.Equal(10 + 2 * 20 + 3 * 30, InGameManager.Instance.gameResultFrame.ClearData.m_DropMoney);
+		Assert.Equal(GameResultFrame.Money_get, InGameManager.Instance.gameResultFrame.ClearData.m_DropMoney);
 		Assert.Equal(1, CommonDataManager.Instance.m_StageData.m_NormalStage_DATA.Single(s => s._00 == 3)._05);
 
 		// the clear's tips window (then the result, GameResultFrame)

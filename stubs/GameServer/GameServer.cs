@@ -120,7 +120,7 @@ public partial class GameServer : IDisposable
 			foreach (User user in JsonSerializer.Deserialize<List<User>>(File.ReadAllText(DataFile), s_json))
 			{
 				m_users[user.Id] = user;
-				m_nextUserId = Math.Max(m_nextUserId, int.Parse(user.Id) + 1);
+				m_nextUserId = Math.Max(m_nextUserId, Helpers.Any(h => h.Id == user.Id) ? 0 : int.Parse(user.Id) + 1);
 			}
 		m_listener.Start();
 		new Thread(Listen) { IsBackground = true, Name = "GameServer" }.Start();

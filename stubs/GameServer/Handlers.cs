@@ -81,8 +81,8 @@ public partial class GameServer
 		});
 		On("/tutorial/select", TutorialSelect);
 		On("/applstart", Applstart);
-		On("/resume", r => Stamina());
-		On("/stamina", r => Stamina());
+		On("/resume", StaminaData);
+		On("/stamina", StaminaData);
 
 		// units and decks
 		On("/unit/decklist", r =>
@@ -335,9 +335,27 @@ public partial class GameServer
 		return new NwParseBase.Data<int> { _00 = user.DataVersion };
 	}
 
-	/// <summary>Stamina: full, at the current time.</summary>
-	static NwDataStamina Stamina()
+	/// <summary>A point of stamina regained each this many seconds below the max (the client's STAMINA_RECOVER_ONE_TIME).</summary>
+	const int StaminaRecoverSeconds = 300;
+
+	/// <summary>The user's stamina regained up to now from the time it was counted: its max, its value and the time it is full.</summary>
+	static (int, int, string) Stamina(User user)
 	{
-		return new NwDataStamina { _00 = Now, _01 = 100, _02 = 100, _03 = Now };
+		DateTime now = DateTime.Now;
+		DateTime counted = DateTime.ParseExact(user.StaminaTime, TimeFormat, CultureInfo.InvariantCulture);
+		int regained = Math.Max(0, Math.Min(user.StaminaMax - user.Stamina, (int)((now - counted).TotalSeconds / StaminaRecoverSeconds)));
+		user.Stamina += regained;
+		counted = user.Stamina >= user.StaminaMax ? now : counted.AddSeconds(regained * StaminaRecoverSeconds);
+		user.StaminaTime = counted.ToString(TimeFormat, CultureInfo.InvariantCulture);
+		DateTime full = counted.AddSeconds(Math.Max(0, user.StaminaMax - user.Stamina) * StaminaRecoverSeconds);
+		return (user.StaminaMax, user.Stamina, full.ToString(TimeFormat, CultureInfo.InvariantCulture));
+	}
+
+	/// <summary>/stamina and /resume: the server's time and the user's stamina.</summary>
+	object StaminaData(Request r)
+	{
+		var reply = new NwDataStamina { _00 = Now };
+		(reply._01, reply._02, reply._03) = Stamina(Require(r));
+		return reply;
 	}
 }

@@ -16,9 +16,12 @@ public partial class GameServer
 		public bool PlayingTutorial;
 		/// <summary>The player's experience so far (its level is PlayerExpMaster's row it reaches).</summary>
 		public int Exp;
+		/// <summary>The normal and event stages cleared (master ids).</summary>
+		public List<int> ClearedStages = new List<int>();
 	}
 
-	/// <summary>What a wave's enemy carries (the client's drop types: 2 a unit of its kind, 3 a momonga item), and the experience each enemy gives.</summary>
+	/// <summary>What a wave's enemy carries (the client's drop types: 1 a coin box of its coins, 2 a unit of its kind, 3 a momonga item), and the experience each enemy gives.</summary>
+	const int DropCoinBox = 1;
 	const int DropUnit = 2;
 	const int DropMomongaItem = 3;
 	const int DroppedItem = 1;
@@ -58,6 +61,18 @@ public partial class GameServer
 			var reply = (NwCmdApplstart.OutParam)applstart(r);
 			reply._00._01 = LevelOf(r.User.Exp);
 			reply._00._02 = r.User.Exp;
+			MarkCleared(r.User, reply._07, reply._11);
+			return reply;
+		});
+		// the stages with those cleared, at each quest top
+		Func<Request, object> dungeonTop = m_handlers["/dungeon/top"];
+		On("/dungeon/top", r =>
+		{
+			var reply = (NwCmdDungeonTop.OutParam)dungeonTop(r);
+			reply._08 = reply._09 = reply._14 = reply._15 = 1;
+			reply._10 = NormalStages();
+			reply._16 = EventStageData();
+			MarkCleared(Require(r), reply._10, reply._16);
 			return reply;
 		});
 		On("/dungeon/fail", r =>
@@ -65,15 +80,17 @@ public partial class GameServer
 			Require(r).PlayingStage = 0;
 			var reply = Blank<NwCmdDungeonFail.OutParam>();
 			reply._00 = r.User.DataVersion;
-			reply._01 = reply._02 = 100;
-			reply._03 = Now;
+			(reply._01, reply._02, reply._03) = Stamina(r.User);
+			reply._04 = r.User.GuerrillaGroup;
 			return reply;
 		});
 	}
 
-	/// <summary>A stage's waves (by its master id): one to three enemies a wave, stronger as the stages go on; the tutorial's battle weak, as its script is played through.</summary>
+	/// <summary>A stage's waves (by its master id): one to three enemies a wave, stronger as the stages go on (the event stages from the first again, four times as fast); the tutorial's battle weak, as its script is played through.</summary>
 	static NwDataWave[] StageWaves(int stage, bool tutorial = false)
 	{
+		if (stage >= FirstEventStage)
+			stage = 1 + 4 * (stage - FirstEventStage);
 		var waves = new List<NwDataWave>();
 		for (int w = 0; w < Waves; w++)
 			for (int n = 0; n <= w % 3; n++)
@@ -105,8 +122,11 @@ public partial class GameServer
 		int stage = r.Int("stage_id");
 		user.PlayingStage = stage;
 		user.PlayingTutorial = r.Int("tutorial_flg") != 0;
+		Stamina(user);
+		user.Stamina = Math.Max(0, user.Stamina - StageStamina(r.Int("dungeon_type"), stage));
 		var reply = Blank<NwCmdDungeonStart.OutParam>();
 		reply._00 = user.DataVersion;
+		reply._03 = user.FriendPoints;
 		reply._04 = StageWaves(stage, user.PlayingTutorial);
 		reply._05 = Enemies.Select(e =>
 		{
@@ -165,14 +185,9 @@ public partial class GameServer
 		NwDataWave[] waves = StageWaves(user.PlayingStage, user.PlayingTutorial);
 		var reply = Blank<NwCmdDungeonClear.OutParam>();
 		reply._00 = user.DataVersion;
-		reply._01 = reply._02 = 100;
-		reply._03 = Now;
-		reply._04 = ExpPerEnemy * waves.Length;
-		user.Exp += reply._04;
-		reply._05 = user.Exp;
-		reply._06 = waves.Sum(w => w._07);
-		user.Money += reply._06;
-		reply._07 = user.Money;
+		(reply._01, reply._02, reply._03) = Stamina(user);
+		(reply._04, reply._05, reply._06, reply._07) = Reward(user, waves);
+		reply._19 = user.GuerrillaGroup;
 		var units = new List<NwDataPlayerUnit>();
 		foreach (NwDataWave wave in waves.Where(w => w._06 == DropUnit))
 			units.Add(AddUnit(user, wave._00));
@@ -183,8 +198,45 @@ public partial class GameServer
 			AddMomongaItem(user, DroppedItem, items);
 			reply._16 = new[] { new NwCmdDungeonClear.OutParam.Data16 { _00 = DroppedItem, _01 = items } };
 		}
+		if (!user.ClearedStages.Contains(user.PlayingStage))
+			user.ClearedStages.Add(user.PlayingStage);
 		user.PlayingStage = 0;
 		return reply;
+	}
+
+	/// <summary>The normal and event stages marked cleared (_05) as the user has cleared them.</summary>
+	static void MarkCleared(User user, NwDataDungeonNormalStage[] normal, NwDataDungeonEventStage[] events)
+	{
+		foreach (NwDataDungeonNormalStage stage in normal)
+			stage._05 = user.ClearedStages.Contains(stage._00) ? 1 : 0;
+		foreach (NwDataDungeonEventStage stage in events)
+			stage._05 = user.ClearedStages.Contains(stage._00) ? 1 : 0;
+	}
+
+	/// <summary>
+	/// The experience (ExpPerEnemy each) and the coins the battle collected added to the user's: (experience gained, experience, coins
+	/// gained, coins). The client collects each enemy's coins for its defeat (_09) and a coin box's coins (_07).
+	/// </summary>
+	static (int, int, int, int) Reward(User user, NwDataWave[] waves)
+	{
+		int coins = waves.Sum(w => w._09 + (w._06 == DropCoinBox ? w._07 : 0));
+		user.Exp += ExpPerEnemy * waves.Length;
+		user.Money += coins;
+		return (ExpPerEnemy * waves.Length, user.Exp, coins, user.Money);
+	}
+
+	/// <summary>The stamina a stage costs by dungeon_type (0 normal, its area's stamina-half event applied as the client shows it; 1 event; 2 multi).</summary>
+	static int StageStamina(int type, int stage)
+	{
+		if (type == (int)CommonDataManager.AreaType.Event)
+			return EventStageData().Where(s => s._00 == stage).Select(s => s._04).FirstOrDefault();
+		if (type == (int)CommonDataManager.AreaType.MultiEvent)
+			return MultiStages.Where(s => s.Id == stage).Select(s => s.Stamina).FirstOrDefault();
+		NwDataDungeonNormalStage normal = NormalStages().FirstOrDefault(s => s._00 == stage);
+		if (normal == null)
+			return 0;
+		EventTypeMaster.EventType half = DataLoader.GetMasterData<EventTypeMaster>().list.FirstOrDefault(e => e.id == AreaPlaces[normal._01].Event && e.eventType == 4);
+		return half == null ? normal._04 : (int)Math.Ceiling(normal._04 * half.value);
 	}
 
 	/// <summary>The player level this much experience reaches (PlayerExpMaster's totals).</summary>

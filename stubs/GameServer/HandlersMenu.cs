@@ -15,6 +15,8 @@ public partial class GameServer
 		public int FriendPoints = 400;
 		public int Stamina = 10;
 		public int StaminaMax = 20;
+		/// <summary>The time the stamina was counted at (it is regained from there).</summary>
+		public string StaminaTime = Now;
 		public int UnitMax = 50;
 		/// <summary>How many more times the unit slots may be bought (-1: no limit).</summary>
 		public int UnitExpansionsLeft = 5;
@@ -55,8 +57,7 @@ public partial class GameServer
 		{
 			var reply = (NwCmdApplstart.OutParam)applstart(r);
 			User user = r.User;
-			reply._00._03 = user.StaminaMax;
-			reply._00._04 = user.Stamina;
+			(reply._00._03, reply._00._04, reply._00._05) = Stamina(user);
 			reply._00._06 = user.UnitMax;
 			reply._00._07 = user.PaidStones;
 			reply._00._08 = user.FreeStones;
@@ -189,6 +190,7 @@ public partial class GameServer
 	object RecoverStamina(Request r)
 	{
 		User user = Require(r);
+		Stamina(user);
 		if (user.Stamina >= user.StaminaMax)
 			throw new Failure((int)NetworkError.StaminaRecoveryMax, "stamina is full");
 		Pay(user, StaminaRecoveryPrice);

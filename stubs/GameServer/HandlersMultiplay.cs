@@ -23,6 +23,8 @@ public partial class GameServer
 		public string[] MultiPlayers = new string[0];
 		/// <summary>Rooms registered so far (their ids count up).</summary>
 		public int MultiRooms;
+		/// <summary>The multi stages cleared (master ids).</summary>
+		public List<int> ClearedMultiStages = new List<int>();
 	}
 
 	/// <summary>The multi event (an area) and its stages: master id, stage number, name, stamina; each with its waves and a 20 s battle timer, as the normal stages.</summary>
@@ -49,6 +51,8 @@ public partial class GameServer
 				reply._29 = 1;
 				reply._30 = 1;
 				reply._31 = MultiStages.Select(MultiStageInfo).ToArray();
+				foreach (NwDataMultiStageInfo stage in reply._31)
+					stage._05 = Require(r).ClearedMultiStages.Contains(stage._00) ? 1 : 0;
 			}
 			return reply;
 		});
@@ -79,8 +83,10 @@ public partial class GameServer
 			EndMultiplay(Require(r));
 			var reply = Blank<NwCmdMultiplayClear.OutParam>();
 			reply._00 = r.User.DataVersion;
-			reply._01 = reply._02 = 100;
-			reply._03 = Now;
+			(reply._01, reply._02, reply._03) = Stamina(r.User);
+			(reply._04, reply._05, reply._06, reply._07) = Reward(r.User, StageWaves(r.User.MultiStage));
+			if (!r.User.ClearedMultiStages.Contains(r.User.MultiStage))
+				r.User.ClearedMultiStages.Add(r.User.MultiStage);
 			return reply;
 		});
 		On("/multiplay/guestclear", r =>
@@ -88,8 +94,7 @@ public partial class GameServer
 			EndMultiplay(Require(r));
 			var reply = Blank<NwCmdMultiplayGuestclear.OutParam>();
 			reply._00 = r.User.DataVersion;
-			reply._01 = reply._02 = 100;
-			reply._03 = Now;
+			(reply._01, reply._02, reply._03) = Stamina(r.User);
 			return reply;
 		});
 		foreach (string fail in new[] { "/multiplay/fail", "/multiplay/guestfail" })
@@ -98,8 +103,7 @@ public partial class GameServer
 				EndMultiplay(Require(r));
 				var reply = Blank<NwCmdMultiplayFail.OutParam>();
 				reply._00 = r.User.DataVersion;
-				reply._01 = reply._02 = 100;
-				reply._03 = Now;
+				(reply._01, reply._02, reply._03) = Stamina(r.User);
 				return reply;
 			});
 		On("/multiplay/error", r => new NwCmdMultiplayError.OutParam { _00 = Require(r).MultiRoom != "" ? 1 : 0 });
@@ -114,7 +118,7 @@ public partial class GameServer
 		{
 			User = user,
 			Headers = r.Headers,
-			Form = new NameValueCollection { { "stage_id", user.MultiStage.ToString() }, { "area_id", user.MultiArea.ToString() } },
+			Form = new NameValueCollection { { "stage_id", user.MultiStage.ToString() }, { "area_id", user.MultiArea.ToString() }, { "dungeon_type", ((int)CommonDataManager.AreaType.MultiEvent).ToString() } },
 		});
 		var reply = Blank<NwCmdMultiplayStart.OutParam>();
 		reply._00 = user.DataVersion;

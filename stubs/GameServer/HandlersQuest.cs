@@ -55,12 +55,12 @@ public partial class GameServer
 	/// <summary>The login bonus table: 9 days, stones on each (free stones, type 2), friend points on the 5th (type 3).</summary>
 	const int LoginBonusDays = 9;
 
-	/// <summary>The helpers /rental/list offers: user id, name, level, unit (CharaMaster id), unit's experience.</summary>
-	static readonly (string Id, string Name, int Level, int Unit, int Exp)[] Helpers =
+	/// <summary>The helpers /rental/list offers, users of the server: user id, name, experience (its level), leader unit (CharaMaster id), unit's experience.</summary>
+	static readonly (string Id, string Name, int Exp, int Unit, int UnitExp)[] Helpers =
 	{
-		("2000001", "Aoi", 12, 17, 300),
-		("2000002", "Ren", 25, 58, 1200),
-		("2000003", "Kai", 8, 90, 80),
+		("2000001", "Aoi", 900, 17, 300),
+		("2000002", "Ren", 500, 58, 1200),
+		("2000003", "Kai", 300, 90, 80),
 	};
 
 	/// <summary>The asset bundles the quest screens draw from (empty here: art is not here): the worlds' maps, the event banners, the area icons.</summary>
@@ -68,6 +68,12 @@ public partial class GameServer
 
 	partial void AddQuestHandlers()
 	{
+		foreach (var h in Helpers)
+		{
+			var helper = new User { Id = h.Id, Name = h.Name, Exp = h.Exp };
+			AddUnit(helper, h.Unit)._03 = h.UnitExp;
+			m_users[h.Id] = helper;
+		}
 		Func<Request, object> applstart = m_handlers["/applstart"];
 		On("/applstart", r =>
 		{
@@ -94,7 +100,7 @@ public partial class GameServer
 			reply._37 = user.GuerrillaGroup;
 			return reply;
 		});
-		On("/rental/list", r => new NwCmdRentalList.OutParam { _00 = Helpers.Select(Helper).ToArray() });
+		On("/rental/list", r => new NwCmdRentalList.OutParam { _00 = Helpers.Select(h => Helper(Require(r), Find(h.Id))).ToArray() });
 		On("/present/list", r => new NwCmdPresentList.OutParam
 		{
 			_00 = Presents(Require(r)).Select(p => new NwCmdPresentList.Data00(p.Kind, p.Id, p.Name, p.Type, p.Master, p.Count, p.Date)).ToArray(),
@@ -155,6 +161,7 @@ public partial class GameServer
 				stage._06 = 1;
 				stage._07 = Waves;
 				stage._13 = 1;
+				stage._15 = 20;
 				stages.Add(stage);
 			}
 		return stages.ToArray();
@@ -192,16 +199,18 @@ public partial class GameServer
 		return day == 5 ? new NwDataLoginbonus.ItemData { _00 = 3, _02 = 200, _03 = -1 } : new NwDataLoginbonus.ItemData { _00 = 2, _02 = 1, _03 = -1 };
 	}
 
-	static NwCmdRentalList.Data00 Helper((string Id, string Name, int Level, int Unit, int Exp) helper)
+	/// <summary>A helper as the viewer sees it: id, name, level, follow state, its leader (master, id, experience).</summary>
+	NwCmdRentalList.Data00 Helper(User viewer, User helper)
 	{
+		NwDataPlayerUnit leader = Leader(helper);
 		var data = Blank<NwCmdRentalList.Data00>();
 		data._00 = helper.Id;
 		data._01 = helper.Name;
-		data._03 = helper.Level;
-		data._04 = 0;
-		data._05 = helper.Unit;
-		data._06 = helper.Id + "-1";
-		data._07 = helper.Exp;
+		data._03 = LevelOf(helper.Exp);
+		data._04 = FriendRow(viewer, helper)._03;
+		data._05 = leader._01;
+		data._06 = leader._00;
+		data._07 = leader._03;
 		return data;
 	}
 
@@ -268,9 +277,7 @@ public partial class GameServer
 		reply._01 = results.ToArray();
 		reply._02 = units.ToArray();
 		reply._03 = totals.Select(t => new NwCmdPresentReceive.Data03 { _00 = t.Key, _02 = t.Value }).ToArray();
-		reply._04 = user.StaminaMax;
-		reply._05 = user.Stamina;
-		reply._06 = Now;
+		(reply._04, reply._05, reply._06) = Stamina(user);
 		return reply;
 	}
 }
