@@ -14,17 +14,12 @@ static class Around2
 	public static StringWriter Log;
 	static TextWriter s_console;
 
-	/// <summary>Stage.Enter with another user of the server as the helper, not yet followed, the game's log kept from the battle's start.</summary>
+	/// <summary>Stage.Enter with the first helper the server offers, not yet followed, the game's log kept from the battle's start.</summary>
 	public static GameServer.User Enter(int area, int number, int masterId, Action<GameServer.User> setup = null, bool autoPlay = true)
 	{
 		Log = new StringWriter();
 		s_console = s_console ?? Console.Out;
 		Console.SetOut(TextWriter.Synchronized(Log));
-		if (!Net.Server.Users.Any())
-		{
-			Net.Scene(ScenesName.Boot);
-			Net.Until(() => NetworkManager.Instance != null && NetworkManager.Instance.IsReady);
-		}
 		GameServer.User me = Stage.Enter(area, number, masterId, autoPlay, setup, false);
 		Log.GetStringBuilder().Clear();
 		return me;

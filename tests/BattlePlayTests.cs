@@ -17,7 +17,7 @@ static class Stage
 	/// <summary>
 	/// A returning user (tutorial done, the three partners in deck 0; what else <paramref name="setup"/> sets on the server before
 	/// login) logs in and starts a normal stage (area, number, master id) as the quest confirm does, with a followed helper
-	/// (2000001) or another user of the server not yet followed; the game's auto-play fights when asked.
+	/// (2000001) or the first helper the server offers, not yet followed; the game's auto-play fights when asked.
 	/// </summary>
 	public static GameServer.User Enter(int area, int number, int masterId, bool autoPlay = true, Action<GameServer.User> setup = null, bool followedHelper = true)
 	{
@@ -47,8 +47,9 @@ static class Stage
 		stage.m_SelectArea = area;
 		stage.m_SelectStage = number;
 		stage.m_SelectStageMasterId = masterId;
+		CommonDataManager.Instance.SetRental_NetWorkUpdate();
 		var friends = CommonDataManager.Instance.m_FriendData;
-		var helper = new CommonDataManager.cls_oneFriendData(followedHelper ? "2000001" : Net.Server.Users.First(u => u != me).Id, "Helper", 10, "1", 84, 5, "2000-01-01 00:00:00", followedHelper ? 1 : 0);
+		var helper = followedHelper ? new CommonDataManager.cls_oneFriendData("2000001", "Helper", 10, "1", 84, 5, "2000-01-01 00:00:00", 1) : friends.M_FriendDataS[0];
 		friends.M_FriendDataS.Clear();
 		friends.M_FriendDataS.Add(helper);
 		friends.M_selectFriendNo = 0;
@@ -124,8 +125,7 @@ public class BattlePlayTests
 		Net.Until(() => Stage.Field<int>(menu, "m_State") == 2, 300);
 		Stage.Tap(menu, "ContinueNO");
 		Stage.Until(InGameManager.E_PHASE.GAME_END, 300);
-		Net.Until(() => new DungeonNetWork().GetDungeonFail_DATA != null, 300);
-		Assert.Equal(0, Stage.Me.PlayingStage);
+		Net.Until(() => Stage.Me.PlayingStage == 0, 300);
 
 		// the game over's tips window, closed: back to the quest menu
 		Net.Until(() => EffectController.Instance.m_TipsWindow.gameObject.activeInHierarchy, 600);

@@ -25,6 +25,7 @@ public class Multiplay2Tests
 		Net.Until(() => CommonDataManager.Instance.m_StageData.m_MultiEventStage_DATA.Single(s => s._00 == 1)._05 == 1, 300);
 		Assert.Equal("", user.MultiRoom);
 		Assert.Empty(user.MultiPlayers);
+		Assert.Equal(10 * 6, user.Exp);
 
 		// the tips, the result, then the room leaves for the main menu
 		Multi2.PlayUntil(() => EngineHost.SceneName == ScenesName.MainMenu && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null, 30 * 300);

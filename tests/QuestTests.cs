@@ -100,6 +100,46 @@ public class QuestTests
 		Assert.Equal(QuestfooterControl.QuestMenuMode.EventStage, QuestfooterControl.Instance.MenuMode);
 		Assert.Equal(new[] { "Slime festival 2", "Slime festival 1" }, Quest.Stages().Select(s => s.M_stageName));
 		Assert.Equal(3, Quest.Stages()[0].M_stamina);
+
+		// a stage of it picked: its battle timer, as the normal stages have it
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Assert.Equal(20, StageManager.GetStageBattleTimer());
+	}
+
+	[Fact]
+	public void AfterALostBattleTheEventListOpensWithTheUsersGuerrillaEventAndTheServersStamina()
+	{
+		GameServer.User user = Quest.Map();
+		// the defeat's /dungeon/fail, its reply read as the continue's "no" reads it
+		var fail = new NwCmdDungeonFail((int)CommonDataManager.AreaType.Event);
+		Net.Send(fail);
+		new DungeonNetWork.DungeonFailDATA(fail.outParam);
+		Assert.Equal(user.Stamina, CommonDataManager.Instance.m_UserData.m_stamina);
+		Menu.Find<SubMenu_ADV2_Stega>().pushEventBtn();
+		Assert.Contains("Guerrilla golems", UnityEngine.Object.FindObjectsOfType<EventListItem>().Select(e => e.EventName));
+	}
+
+	[Fact]
+	public void TheServersStaminaIsRegainedOverTimeSpentAtAStagesStartAndTooLittleOpensTheRecovery()
+	{
+		// two points regained since the stamina was counted: 3, less than the stage's 5
+		GameServer.User user = Quest.Map(u => { u.Stamina = 1; u.StaminaTime = DateTime.Now.AddSeconds(-610).ToString("yyyy-MM-dd HH:mm:ss"); });
+		Assert.Equal(3, CommonDataManager.Instance.m_UserData.m_stamina);
+		Quest.SelectArea(1, 0);
+		Quest.Stages().Last().pushItem();
+		Menu.Find<StaminaRecoveryWindow>().pushActionBtn();
+		Net.Until(() => Menu.Find<ShopResultPopupWindow>() != null);
+		Assert.Equal(23, user.Stamina);
+		Menu.Find<ShopResultPopupWindow>().pushActBtn();
+
+		// now the stage starts, its cost spent
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Menu.Find<FriendColumn>().pushActionBg();
+		Menu.Opened<SubMenu_ADV4_Confirm>().OnClickGoToGame();
+		Net.Until(() => EngineHost.SceneName == ScenesName.Game, 1200);
+		Assert.Equal(18, user.Stamina);
 	}
 
 	[Fact]
@@ -278,10 +318,10 @@ public class QuestTests
 /// <summary>The quest side from the start: the Quest scene's map reached through the quest home, its lists.</summary>
 static class Quest
 {
-	/// <summary>A user past the tutorial at the quest home, gone to the Quest scene's map (single play).</summary>
-	public static GameServer.User Map()
+	/// <summary>A user past the tutorial (what <paramref name="setUp"/> sets on the server) at the quest home, gone to the Quest scene's map (single play).</summary>
+	public static GameServer.User Map(Action<GameServer.User> setUp = null)
 	{
-		GameServer.User user = Menu.Enter();
+		GameServer.User user = Menu.Enter(setUp);
 		Menu.Find<SubMenu_ADV1_Area>().pushSinglePlay();
 		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null
 			&& MainMenu.Instance.activeMenu.GetComponent<SubMenu_ADV2_Stega>() != null && !MainMenu.Instance.IsMenuMove, 1200);
