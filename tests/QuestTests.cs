@@ -33,7 +33,7 @@ public class QuestTests
 	[Fact]
 	public void TheMapShowsTheWorldsOfTheAreasAndAnAreaWalksTheCharacterThereAndListsItsStages()
 	{
-		Quest.Map();
+		Quest.Map(u => u.ClearedStages.Add(1));
 		MapListItem[] worlds = UnityEngine.Object.FindObjectsOfType<MapListItem>();
 		Assert.Equal(new[] { 2, 1 }, worlds.Select(w => w.CurWolrdID));
 		MapListItem world1 = worlds[1];
@@ -57,6 +57,8 @@ public class QuestTests
 		Assert.Same(area0.transform, chara.transform.parent);
 		Assert.Equal(QuestfooterControl.QuestMenuMode.NormalStage, QuestfooterControl.Instance.MenuMode);
 		Assert.Equal(new[] { "0-2", "0-1" }, Quest.Stages().Select(s => s.M_stageName));
+		// the stage the server holds cleared shows so
+		Assert.Equal(new[] { false, true }, Quest.Stages().Select(s => Quest.Field<GameObject>(s, "m_ClearLabel").activeSelf));
 
 		// back closes the stage list
 		MainMenu.Instance.BackMenu();
