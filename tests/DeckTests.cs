@@ -18,8 +18,8 @@ public class DeckTests
 		UnitDeck deck = decks.m_UnitDeck[0];
 		Assert.Equal("2", deck.m_Icons[1].M_UsedNo);
 
-		// the second unit of deck 0 swapped for unit 3 from the list, then saved
-		decks.OnClickChangeBeforIcon(deck, deck.m_Icons[1]);
+		// the second unit of deck 0 tapped, swapped for unit 3 from the list, then saved
+		deck.m_Icons[1].OnClickSingle();
 		SubMenu_DECK1_UnitList list = Deck.Opened<SubMenu_DECK1_UnitList>();
 		Deck.Icon(list, "3").OnClickSingle();
 		list.OnClickDecision();
@@ -27,6 +27,20 @@ public class DeckTests
 		Deck.Opened<SubMenu_DECK1_DeckList>();
 		Assert.Equal("3", user.Decks[0]._02);
 		Assert.Equal("3", CommonDataManager.Instance.GetUseNo_5cards(0, 1));
+	}
+
+	[Fact]
+	public void TheRemoveButtonLeavesTheChosenSlotEmpty()
+	{
+		GameServer.User user = Deck.Enter();
+		Deck.Top().OnPushButton1_Deck();
+		Deck.Opened<SubMenu_DECK1_DeckList>().m_UnitDeck[0].m_Icons[1].OnClickSingle();
+		SubMenu_DECK1_UnitList list = Deck.Opened<SubMenu_DECK1_UnitList>();
+		list.GetComponentsInChildren<UIButton>().First(b => b.name == "RemoveButton").SendMessage("OnClick");
+		list.OnClickDecision();
+
+		Deck.Opened<SubMenu_DECK1_DeckList>();
+		Assert.Equal(new[] { "1", "0" }, new[] { user.Decks[0]._01, user.Decks[0]._02 });
 	}
 
 	[Fact]

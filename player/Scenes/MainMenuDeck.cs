@@ -38,6 +38,9 @@ public static partial class PlayerScenes
 		// the units to swap in: the deck being edited (small and large icons) over the list
 		objects.Add(ListMenu(objects, typeof(SubMenu_DECK1_UnitList)).Link("m_UnitDeck", typeof(SubMenu_DECK1_UnitList).Name + "/Deck").Link("m_NextSubMenuPrefab", null));
 		objects.Add(new SceneObject(typeof(SubMenu_DECK1_UnitList).Name + "/Deck", typeof(UnitDeckEdit)).Size("m_Icons_S", 5).Size("m_Icons_L", 5));
+		// its remove button: the chosen unit out of the deck
+		objects.Add(new SceneObject(typeof(SubMenu_DECK1_UnitList).Name + "/RemoveButton", typeof(UIButton))
+			.Set("onClick.mMethodName", "RemuveDeckCard").Link("onClick.mTarget", typeof(SubMenu_DECK1_UnitList).Name));
 
 		// power-up: the mix top (base, materials, exp and coins) loads the base list, the material list and the effect, each of which
 		// comes back to it (their next menu is the mix top's prefab, which the loader has already made)

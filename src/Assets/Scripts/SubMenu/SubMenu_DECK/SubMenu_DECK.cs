@@ -71,6 +71,8 @@ public abstract class SubMenu_DECK : SubMenuBase {
 				m_btns.Add( j );
 				j.gameObject.name = i.ToString();
 				j.transform.SetPosX(i);
+				UnitDeck deck = j.GetComponentInChildren<UnitDeck>( true );
+				for( int k = 0; k < 5; k++ ){ deck.m_Icons[k].AddClickSingleEvent( (ListIcon2 icon) => OnClickChangeBeforIcon( deck, icon ) ); }
 			}
 			
 			m_buttonGrid.GetComponent<UIGrid>().Reposition();

@@ -348,6 +348,12 @@ public class SubMenu_DECK1_UnitList : SubMenuIconListBase
 	/// </summary>
 	public void RemuveDeckCard()
 	{
+		int BeforNo = m_UnitUsedNoList.FindIndex(n => n == m_selectCard_BeforUsedNo);
+		if (BeforNo == -1) return;
+		m_ChangeFlag = true;
+		m_UnitUsedNoList[BeforNo] = "0";
+		SetCharaIcon();
+		SelectIconCansel();
 	}
 
 	/// <summary>
@@ -432,6 +438,9 @@ public class SubMenu_DECK1_UnitList : SubMenuIconListBase
 	/// </summary>
 	private void SelectIconCansel()
 	{
+		m_selectCard_BeforUsedNo = string.Empty;
+		m_selectCard_AfterUsedNo = string.Empty;
+		SrotIconPosition_();
 	}
 
 	/// <summary>
