@@ -124,8 +124,6 @@ public class AroundBattle2Tests
 	{
 		try
 		{
-			foreach (var product in GameServer.StoneProducts)
-				GoogleIABTestHook.SetSkuDetails(product.Product, product.Stones + " stones", "", "¥" + product.Price);
 			ContinueMenu menu = Around2.Defeated(u => u.FreeStones = 4);
 			Stage.Tap(menu, "ContinueYES");
 			// "not enough stones: buy some?" yes: the shop's list (/shop/list), a product bought, which billing answers unpaid
@@ -146,7 +144,6 @@ public class AroundBattle2Tests
 		}
 		finally
 		{
-			GoogleIABTestHook.Reset();
 			Around2.Done();
 		}
 	}

@@ -115,26 +115,17 @@ public class MainMenuTests
 	public void StonePurchaseListsTheStoresPricedProductsAndAnUnpaidPurchaseBuysNothing()
 	{
 		GameServer.User user = Menu.Enter();
-		try
-		{
-			foreach (var product in GameServer.StoneProducts)
-				GoogleIABTestHook.SetSkuDetails(product.Product, product.Stones + " stones", "", "¥" + product.Price);
-			Menu.OpenShop().OnPushButton3_BuyMoney();
-			Menu.Opened<SubMenu_SHOP3_Purchase>();
-			PurchaseListItem[] rows = UnityEngine.Object.FindObjectsOfType<PurchaseListItem>();
-			Assert.Equal(GameServer.StoneProducts.Length, rows.Length);
+		Menu.OpenShop().OnPushButton3_BuyMoney();
+		Menu.Opened<SubMenu_SHOP3_Purchase>();
+		PurchaseListItem[] rows = UnityEngine.Object.FindObjectsOfType<PurchaseListItem>();
+		Assert.Equal(GameServer.StoneProducts.Length, rows.Length);
 
-			int stones = CommonDataManager.Instance.m_UserData.m_WebMonney;
-			rows[0].pushBuyBtn();
-			Scene.Frames(60);
-			Assert.Equal(stones, CommonDataManager.Instance.m_UserData.m_WebMonney);
-			Assert.Equal(0, user.PaidStones);
-			Assert.Null(UnityEngine.Object.FindObjectOfType<ShopResultPopupWindow>());
-		}
-		finally
-		{
-			GoogleIABTestHook.Reset();
-		}
+		int stones = CommonDataManager.Instance.m_UserData.m_WebMonney;
+		rows[0].pushBuyBtn();
+		Scene.Frames(60);
+		Assert.Equal(stones, CommonDataManager.Instance.m_UserData.m_WebMonney);
+		Assert.Equal(0, user.PaidStones);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<ShopResultPopupWindow>());
 	}
 
 	[Fact]
@@ -221,6 +212,21 @@ public class MainMenuTests
 		Menu.Opened<SubMenu_GotchaUnitInformation>();
 		Menu.Tap();
 		Menu.Opened<SubMenu_RareGotcha>();
+	}
+
+	[Fact]
+	public void OlderLocalFriendGachaSpendsFriendPointsNotStones()
+	{
+		Menu.Enter();
+		int stones = CommonDataManager.Instance.m_UserData.m_WebMonney;
+		Menu.Find<SubMenu_ShopMenu>().OnClickButton_FriendGotcha();
+		Menu.Opened<SubMenu_FriendGotcha>();
+		Menu.Find<SubMenu_FriendGotcha>().OnClickButton_OneGotcha();
+		Menu.Opened<SubMenu_DoGotcha>();
+		Menu.Tap();
+		Menu.Opened<SubMenu_GotchaEffect>();
+		Assert.Equal(stones, CommonDataManager.Instance.m_UserData.m_WebMonney);
+		Assert.Equal(200, GotchaTransitionManager.Instance.point_friend);
 	}
 }
 

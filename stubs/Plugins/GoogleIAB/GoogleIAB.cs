@@ -1,8 +1,9 @@
 // Stand-in for Prime31's Google IAB plugin (GoogleIAB): there is no Play store here. Billing is
-// supported, an inventory query answers the requested products with no purchases, and every purchase
-// answers unpaid (purchaseFailedEvent). Only a test's own call to GoogleIABTestHook makes it answer
+// supported, an inventory query answers the requested products with no purchases and with their details
+// from the store's product table (products.csv), and every purchase answers unpaid (purchaseFailedEvent). Only a test's own call to GoogleIABTestHook makes it answer
 // otherwise. The answers come as GoogleIABManager's events on the next frame, as the plugin's do.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -84,14 +85,14 @@ public static class GoogleIAB
 }
 
 /// <summary>
-/// For tests only: what the stand-in store answers. Untouched, every purchase answers unpaid and each
-/// product's details are its id, no description and no price.
+/// For tests only: what the stand-in store answers. Untouched, every purchase answers unpaid; a
+/// product's details are its row of the store's table (id, title, description, price), else its id alone.
 /// </summary>
 public static class GoogleIABTestHook
 {
 	internal static bool s_paid;
 	internal static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
-	static readonly Dictionary<string, GoogleSkuInfo> s_skus = new Dictionary<string, GoogleSkuInfo>();
+	static readonly Dictionary<string, GoogleSkuInfo> s_skus = ReadProducts();
 
 	/// <summary>From now on purchases answer paid (true) or unpaid (false, as untouched).</summary>
 	public static void AnswerPurchasesPaid(bool paid)
@@ -99,23 +100,23 @@ public static class GoogleIABTestHook
 		s_paid = paid;
 	}
 
-	/// <summary>The details an inventory query gives for this product.</summary>
-	public static void SetSkuDetails(string productId, string title, string description, string price)
-	{
-		s_skus[productId] = new GoogleSkuInfo(productId, title, description, price);
-	}
-
-	/// <summary>Back to untouched: unpaid, no details, nothing owned.</summary>
+	/// <summary>Back to untouched: unpaid, nothing owned.</summary>
 	public static void Reset()
 	{
 		s_paid = false;
 		s_owned.Clear();
-		s_skus.Clear();
 	}
 
 	internal static GoogleSkuInfo SkuInfo(string productId)
 	{
 		GoogleSkuInfo info;
 		return s_skus.TryGetValue(productId, out info) ? info : new GoogleSkuInfo(productId, productId, string.Empty, string.Empty);
+	}
+
+	static Dictionary<string, GoogleSkuInfo> ReadProducts()
+	{
+		using (var reader = new StreamReader(typeof(GoogleIABTestHook).Assembly.GetManifestResourceStream("products.csv")))
+			return reader.ReadToEnd().Split('\n').Where(line => line.Trim().Length > 0).Select(line => line.Trim().Split(','))
+				.ToDictionary(row => row[0], row => new GoogleSkuInfo(row[0], row[1], row[2], row[3]));
 	}
 }

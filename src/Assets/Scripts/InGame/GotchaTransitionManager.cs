@@ -134,7 +134,7 @@ public class GotchaTransitionManager : SingletonMonoBehaviour<GotchaTransitionMa
         }
         else {
 	        // お金減らす
-            SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_WebMonney -= cost_money;
+            point_friend -= cost_friend;
             Header.Instance.m_WEB_MONEY.text = SingletonMonoBehaviour<CommonDataManager>.Instance.m_UserData.m_WebMonney.ToString("n0");
 
 	        // 獲得したモンスターのエフェクトを表示
