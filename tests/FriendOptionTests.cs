@@ -97,6 +97,20 @@ public class FriendOptionTests
 	}
 
 	[Fact]
+	public void ARowOfALongFollowerListKeepsItsFollowAfterOneTap()
+	{
+		var others = Enumerable.Range(0, GameServer.FriendPageSize + 2).Select(i => Tabs.User("F" + i)).ToList();
+		GameServer.User user = Tabs.Enter(u => others.ForEach(o => o.Follows.Add(u.Id)));
+		Tabs.Friend().OnPushButton2_();
+		FriendColumn row = Menu.Opened<SubMenu_FRIEND2_>().GetComponentsInChildren<FriendColumn>().First(r => !r.IsFollow);
+		row.pushActionBtn();
+		Net.Until(() => user.Follows.Count == 1);
+		Scene.Frames(30);
+		Assert.True(row.IsFollow);
+		Assert.Equal("Friend_FollowRelease", row.m_FollowBtnLabel.text);
+	}
+
+	[Fact]
 	public void FollowingIsRefusedAtTheFollowLimit()
 	{
 		GameServer.User other = Tabs.User("Aka");
@@ -150,7 +164,7 @@ public class FriendOptionTests
 		SubMenu_FRIEND4_ invite = Menu.Opened<SubMenu_FRIEND4_>();
 		Tabs.Field<UILabel>(invite, "m_InputLabel").text = user.Id;
 		invite.pushFix();
-		Assert.Equal(string.Format("Friend_Invite_Dialog_FText", user.Id), Tabs.Popup().m_MainText.text);
+		Assert.Equal("Invite code " + user.Id + " could not be used.", Tabs.Popup().m_MainText.text);
 		Tabs.Close();
 
 		Tabs.Field<UILabel>(invite, "m_InputLabel").text = inviter.Id;
@@ -214,8 +228,9 @@ public class FriendOptionTests
 		Tabs.Option("Info");
 		Menu.Opened<SubMenu_OPTION2_PlayerInfo>();
 		Tabs.Push("Option_PlayerInfo_History");
-		Menu.Opened<SubMenu_OPTION2_PurchaseHistory>();
+		SubMenu_OPTION2_PurchaseHistory history = Menu.Opened<SubMenu_OPTION2_PurchaseHistory>();
 		Assert.Equal(12, CommonDataManager.Instance.m_UserData.m_WebMonneyToll);
+		Assert.Equal("12 stones", Tabs.Field<UILabel>(history, "m_PurchaseStoneCount").text);
 		Assert.Equal(user.FreeStones, CommonDataManager.Instance.m_UserData.m_WebMonneyFree);
 		MainMenu.Instance.BackMenu();
 		Menu.Opened<SubMenu_OPTION2_PlayerInfo>();

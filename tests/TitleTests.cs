@@ -211,7 +211,7 @@ public class TitleTests
 		TitleMain first = Title();
 		first.pushStartBtn();
 		var window = Live<ShopResultPopupWindow>();
-		Assert.Equal("NWError_An_Unforeseen", window.m_MainText.text);
+		Assert.StartsWith("An unexpected error occurred (", window.m_MainText.text);
 
 		window.pushActBtn();
 		Net.Until(() => TitleMain.Instance != null && TitleMain.Instance != first);

@@ -100,6 +100,7 @@ public class UIScrollView : MonoBehaviour
 	public UIScrollBar verticalScrollBar;
 	public OnDragNotification onDragFinished;
 	UIPanel mPanel;
+	Vector2 mBarOffset;
 
 	public UIPanel panel
 	{
@@ -132,10 +133,13 @@ public class UIScrollView : MonoBehaviour
 		UpdateScrollbars(true);
 	}
 
+	/// <summary>The bar follows the panel: its change handlers run only when the panel has moved since the last update, as NGUI's value does.</summary>
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
-		if (verticalScrollBar != null)
-			verticalScrollBar.ForceUpdate();
+		if (verticalScrollBar == null || panel.clipOffset == mBarOffset)
+			return;
+		mBarOffset = panel.clipOffset;
+		verticalScrollBar.ForceUpdate();
 	}
 }
 

@@ -42,7 +42,7 @@ public static class MobageAdSDK
 
 	public static void SendAnalyticsEvent(string eventId, List<KeyValuePair<string, string>> payload)
 	{
-		var analytics = new AnalyticsEvent(eventId);
+		var analytics = new AnalyticsEvent(eventId) { UserId = SingletonMonoBehaviour<NetworkManager>.Instance.Auth.UserId };
 		foreach (KeyValuePair<string, string> item in payload)
 			analytics.PutPayload(item.Key, item.Value);
 		m_Reporter.SendAnalyticsEvent(analytics, null, OnError);
