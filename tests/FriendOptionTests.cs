@@ -21,6 +21,7 @@ public class FriendOptionTests
 		Assert.Equal("1", top.m_followerListCnt.text);
 		Assert.Equal(1, CommonDataManager.Instance.m_UserData.m_FollowerCount);
 		Assert.Equal(user.Id, Tabs.Label(top, "m_PlayerCode"));
+		Assert.Equal("Friends invited: 0/20", Tabs.Label(top, "m_InviteCount"));
 	}
 
 	[Fact]

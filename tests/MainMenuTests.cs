@@ -172,6 +172,7 @@ public class MainMenuTests
 		Assert.Equal(100, CommonDataManager.Instance.m_UserData.m_UnitCntMax);
 		Assert.Equal(100, user.UnitMax);
 		Assert.Equal(4, user.UnitExpansionsLeft);
+		Assert.Equal("Unit slots now: 50", Menu.Find<UnitFrameExpansionWindow>().m_NowMax.text);
 		Assert.Equal(stones - 5, CommonDataManager.Instance.m_UserData.m_WebMonney);
 	}
 
