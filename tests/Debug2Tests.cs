@@ -1,5 +1,5 @@
 // The rest of the debug screens' jobs: the battle's KPI as the ad SDK stand-in records it through one clear of
-// stage 1-1 (auto-play, the result tapped through), the battle debug window's skill sliders, and the map tool.
+// stage 1-1 (auto-play, the result tapped through), the battle debug window's toggles and skill sliders, and the map tool.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,7 +75,7 @@ public class Debug2Tests
 	}
 
 	[Fact]
-	public void BattleDebugWindowsSlidersPickTheEnemiesNextSkillsInTurnAndTheUnitsActiveSkill()
+	public void BattleDebugWindowsTogglesTappedPickTheEnemiesNextSkillsTheUnitsActiveSkillTheSpeedAndTheFrozenTurn()
 	{
 		Stage.Enter(1, 1, 3, false);
 		EnemySkillCheck_Window window = EnemySkillCheck_Window.Instance;
@@ -84,11 +84,11 @@ public class Debug2Tests
 		// each slider spans the master's skills from 1, and starts at the first
 		Assert.Equal(new[] { 1, 2, 1 }, new[] { enemySlider.minSkillID, enemySlider.maxSkillID, enemySlider.GetSkillID() });
 		Assert.Equal(new[] { 1, 2, 1 }, new[] { activeSlider.minSkillID, activeSlider.maxSkillID, activeSlider.GetSkillID() });
-		var on = new GameObject("toggle").AddComponent<UIToggle>();
-		on.value = true;
+		// a toggle of the window tapped as README's command does: the scene's wiring calls its handler with the toggle
+		Action<int> tap = n => Program.Play(new KeyValuePair<string, string>("--call", "UIToggle#" + n + ".OnClick"));
 
 		// the enemy skill check: each enemy skill is the slider's, which then moves to the next (the strike, then the poison, then round)
-		window.ToggleEnemySkillCheckMode(on);
+		tap(0);
 		EnemyData enemy = StageManager.Instance.CurEnemyDatas[0];
 		int atk = enemy.GetATK(enemy.e_data.GetTiming());
 		Assert.Equal(atk, EnemySkillManager.Instance.SkillEnemy_First(enemy, null).damage_player);
@@ -98,18 +98,29 @@ public class Debug2Tests
 		Assert.Equal(1, enemySlider.GetSkillID());
 
 		// the active skill check: every unit on the table takes the slider's skill, its right button the next one; off, their own again
-		window.ToggleActiveSkill(on);
+		tap(1);
 		activeSlider.OnPressRight(null);
 		Scene.Frames(2);
 		Assert.All(SkillManager.Instance.GetCurCardDatas(false), c => Assert.Equal("Tidal Wave", c.SkillParam.name));
-		on.value = false;
-		window.ToggleActiveSkill(on);
+		// the skills' countdown limits follow (the ready icons lit with each skill's own, as a turn's start does)
+		InGameCardManager.Instance.Highlight_ReadySkillIcons();
+		tap(1);
 		Assert.All(SkillManager.Instance.GetCurCardDatas(false), c => Assert.Equal(c.CharaParam.id_activeSkill, c.SkillParam.id));
+		InGameCardManager.Instance.Highlight_ReadySkillIcons();
 
-		// the enemy turn frozen in the battle's debug setting; the window opens over the option window, and closes
-		on.value = true;
-		window.ToggleFreezeEnemyTurn(on);
-		Assert.True(InGameCardManager.Instance.debugSetting.isFreezeEnemyTurn);
+		// high speed: game time at 3.5 times, and back
+		tap(2);
+		Assert.Equal(3.5f, Time.timeScale);
+		tap(2);
+		Assert.Equal(1f, Time.timeScale);
+		// the enemy turn frozen: a turn counter no longer goes down
+		tap(3);
+		int turn = enemy.GetTurn();
+		enemy.DecTurn();
+		Scene.Frames(30);
+		Assert.Equal(turn, enemy.GetTurn());
+
+		// the window opens over the option window, and closes
 		window.OpenAndClose();
 		Assert.NotEqual(Vector3.zero, window.transform.localScale);
 		Assert.False(window.inOptionWindow.activeSelf);

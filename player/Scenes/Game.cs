@@ -88,9 +88,8 @@ public static partial class PlayerScenes
 			new SceneObject("UI Root/GameResultFrame", typeof(GameResultFrame), typeof(Animator))
 				.Link("m_DropUnitWindowAnim", Result + "DropUnitWindow").Link("m_LvUpWindowAnim", Result + "LvUpWindow").Link("m_DropEfAnim", Result + "DropEffect")
 				.Link("m_DropMomongaEfAnim", Result + "DropMomongaEffect").Link("m_DropItemWindowAnim", Result + "DropItemWindow").Link("animator_RankUP", Result + "RankUp"),
-			// the debug window (auto-play, skill checks), shown as InGameSettings says (under the UI, whence a multi battle lifts its panel)
-			new SceneObject("UI Root/DebugUI/EnemySkillCheck_Window", typeof(EnemySkillCheck_Window)),
 		};
+		objects.AddRange(DebugWindow());
 		objects.AddRange(AroundTheBattle());
 		objects.AddRange(MultiBattle());
 		objects.AddRange(IconManager());
@@ -110,6 +109,27 @@ public static partial class PlayerScenes
 	}
 
 	const string Result = "UI Root/GameResultFrame/";
+	const string DebugWindowPath = "UI Root/DebugUI/EnemySkillCheck_Window";
+
+	/// <summary>
+	/// The battle's debug window (auto-play, skill checks), shown as InGameSettings says (under the UI, whence a multi battle lifts
+	/// its panel): its toggles (UIToggle#0 to #3 of the scene: enemy skill check, next active skill, high speed, enemies' turn frozen),
+	/// each calling its handler with itself, and its two skill id sliders with their label and slider.
+	/// </summary>
+	static IEnumerable<SceneObject> DebugWindow()
+	{
+		yield return new SceneObject(DebugWindowPath, typeof(EnemySkillCheck_Window)).Link("slider_enemySkillID", DebugWindowPath + "/EnemySkill").Link("slider_activeSkillID", DebugWindowPath + "/ActiveSkill");
+		foreach (string handler in new[] { "ToggleEnemySkillCheckMode", "ToggleActiveSkill", "ToggleHighspeed", "ToggleFreezeEnemyTurn" })
+			yield return new SceneObject(DebugWindowPath + "/" + handler, typeof(UIToggle))
+				.Link("onChange.mTarget", DebugWindowPath).Set("onChange.mMethodName", handler).Link("onChange.mParameters", DebugWindowPath + "/" + handler);
+		foreach (var slider in new[] { ("EnemySkill", typeof(EnemySkillCheck_SliderObject)), ("ActiveSkill", typeof(ActiveSkillCheck_SliderObject)) })
+		{
+			string path = DebugWindowPath + "/" + slider.Item1;
+			yield return new SceneObject(path, slider.Item2).Link("label_skillID", path + "/Label").Link("slider_skillID", path + "/Slider");
+			yield return new SceneObject(path + "/Label", typeof(UILabel));
+			yield return new SceneObject(path + "/Slider", typeof(UISlider));
+		}
+	}
 
 	/// <summary>
 	/// Around the fight: the party's HP (an object of its own, kept past the scene), the story scenes' prefabs,

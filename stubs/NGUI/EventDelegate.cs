@@ -1,6 +1,8 @@
 // Stand-in for NGUI's EventDelegate: a callback, or a target and a method name, that Execute calls;
 // the static helpers set, add to and run the lists the widgets hold (onClick, onChange, onFinished…).
+// A method with parameters gets the objects the inspector sets for them (mParameters), each as its component of the parameter's type.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -11,6 +13,7 @@ public class EventDelegate
 
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] GameObject[] mParameters;
 	Callback mCachedCallback;
 	public bool oneShot;
 
@@ -45,14 +48,22 @@ public class EventDelegate
 			return false;
 		for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.Where(x => x.Name == mMethodName).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 			if (m != null)
 			{
-				m.Invoke(mTarget, null);
+				m.Invoke(mTarget, m.GetParameters().Select((p, i) => Parameter(p.ParameterType, i)).ToArray());
 				return true;
 			}
 		}
 		return false;
+	}
+
+	/// <summary>The object set for the i-th parameter (None if unset), or its component of the parameter's type.</summary>
+	object Parameter(System.Type type, int i)
+	{
+		GameObject go = mParameters != null && i < mParameters.Length ? mParameters[i] : null;
+		return go == null || type == typeof(GameObject) ? go : go.GetComponent(type);
 	}
 
 	bool Same(Callback call)

@@ -166,6 +166,7 @@ public class EnemySkillCheck_Window : SingletonMonoBehaviour<EnemySkillCheck_Win
 			{
 				cardData.SkillParam = masterSkill.sheets[0].list[cardData.CharaParam.id_activeSkill];
 			}
+			SingletonMonoBehaviour<InGameManager>.Instance.InitSkillOverlaid();
 		}
 	}
 
@@ -197,6 +198,8 @@ public class EnemySkillCheck_Window : SingletonMonoBehaviour<EnemySkillCheck_Win
 			{
 				cardData.SkillParam = param;
 			}
+			//カウントダウン制限も変更後のスキルで持ち直す
+			SingletonMonoBehaviour<InGameManager>.Instance.InitSkillOverlaid();
 		}
 	}
 
