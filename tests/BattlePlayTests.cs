@@ -96,6 +96,14 @@ public class BattlePlayTests
 		Stage.Enter(1, 1, 3);
 		Assert.Equal(3, Stage.Me.PlayingStage);
 		Assert.Equal(3, StageManager.Instance.GetWaveMax());
+		// the dealt field cards lie face up and active (only their back hidden), after the deal and after a draw
+		Action fieldCardsShown = () => Assert.All(InGameCardManager.Instance.FieldCardInfos.Where(l => l.card_now != null),
+			l => Assert.True(l.card_now.CardObj.gameObject.activeSelf && !l.card_now.CardObj.backCard.gameObject.activeSelf));
+		fieldCardsShown();
+		int stock = InGameCardManager.Instance.GetStockCardsArray().Length;
+		Net.Until(() => InGameCardManager.Instance.GetStockCardsArray().Length < stock, 30 * 60);
+		Scene.Frames(30);
+		fieldCardsShown();
 
 		Stage.Until(InGameManager.E_PHASE.GAME_END, 30 * 900);
 		Assert.False(StageManager.Instance.IsNextWave());

@@ -61,8 +61,10 @@ public static partial class PlayerScenes
 				.Size("effectList.att_magic_react", (int)CharaMaster.Element.MAX)
 				.Size("effectList.stanbySkillReadyEffect", (int)CharaMaster.Element.MAX),
 			// the prefabs the battle instantiates
-			new SceneObject("Prefabs/Card", typeof(CardObject)).Prefab()
+			new SceneObject("Prefabs/Card", typeof(CardObject)).Link("faceCard", "Prefabs/Card/Face").Link("backCard", "Prefabs/Card/Back").Prefab()
 				.Size("sprite_arabic", 13).Size("sprite_roman", 13).Size("sprite_kanji", 13).Size("sprite_stone", CardObject.NUM_STONECARDSPRITE),
+			new SceneObject("Prefabs/Card/Face", typeof(SpriteRenderer)).Prefab(),
+			new SceneObject("Prefabs/Card/Back", typeof(SpriteRenderer)).Prefab(),
 			new SceneObject("Prefabs/Enemy", typeof(EnemySprite)).Link("render", "Prefabs/Enemy/Sprite").Prefab(),
 			new SceneObject("Prefabs/Enemy/Sprite", typeof(SpriteRenderer)).Prefab(),
 			new SceneObject("Prefabs/DamageSprite", typeof(DamageSprite)).Prefab(),
