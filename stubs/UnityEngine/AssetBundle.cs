@@ -29,6 +29,11 @@ namespace UnityEngine
 		{
 			return new AssetBundleRequest { asset = Load(name, type) };
 		}
+
+		/// <summary>Its assets are placeholders that hold nothing, so there is nothing to release.</summary>
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+		}
 	}
 
 	public class AssetBundleRequest : AsyncOperation

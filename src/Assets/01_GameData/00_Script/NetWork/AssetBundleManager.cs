@@ -110,6 +110,9 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 	/// </summary>
 	public void CleanCache()
 	{
+		foreach (AssetBundle bundle in m_Bundles.Values)
+			if (bundle != null)
+				bundle.Unload(false);
 		m_Bundles.Clear();
 		m_Processed.Clear();
 	}
