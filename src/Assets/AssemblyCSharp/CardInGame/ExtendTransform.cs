@@ -173,7 +173,7 @@ public static class ExtendTransform {
 
 	public static IEnumerator LocalRotationOnZ(this Transform transform, float rotation, float time){
 		float t = 0;
-		float from = transform.localPosition.z;
+		float from = transform.localEulerAngles.z;
 		float to = from + rotation;
 		while (t < time){
 			t += Time.deltaTime;
