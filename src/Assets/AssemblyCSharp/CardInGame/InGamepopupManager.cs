@@ -51,6 +51,7 @@ public class InGamePopupManager : MonoBehaviour {
 	}
 
 	public void OpenPopup(){
+		StopAllCoroutines();
 		this.isOpen = true;
 		this.popupWindow.transform.localPosition = Vector3.zero;
 		this.popupWindow.SetActive(true);
@@ -61,6 +62,7 @@ public class InGamePopupManager : MonoBehaviour {
 	}
 
 	public void ClosePopup(){
+		StopAllCoroutines();
 		this.isOpen = false;
 		StartCoroutine(Anim(this.curve_close,()=>{
 			popupWindow.SetActive(false);
