@@ -173,8 +173,8 @@ public abstract class LeaderSkillCorrectionParamBase : LeaderSkillCorrectionPara
 		public void Copy(Float2 value)
 		{
 			userId_last = value.userId_last;
-			value_add = value.value_add;
-			value_mul = value.value_mul;
+			value_add = (float[])value.value_add.Clone();
+			value_mul = (float[])value.value_mul.Clone();
 		}
 		
 		// 存在指定リーダースキルのパッシブ補正値を上書き
@@ -314,7 +314,7 @@ public abstract class LeaderSkillCorrectionParamBase : LeaderSkillCorrectionPara
 			case ParamType.DamageSelf_Normal:
 			case ParamType.DamageSelf_Skill:
 				if (correctionData.group == null || correctionData.group.IsInclude(value.esElement)) {
-					target = correctionData.GetValue(type).Calc (target, overlaidType);
+					target = correctionData.GetValue(ParamType.DamageSelf).Calc (target, overlaidType);
 					if (value.IsNormalEnemyAttack ()) {
 						target = correctionData.GetValue (ParamType.DamageSelf_Normal).Calc (target, overlaidType);
 					} else {
