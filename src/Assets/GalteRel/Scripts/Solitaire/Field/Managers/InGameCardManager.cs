@@ -716,7 +716,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 
 			for ( int i = start; i < end; ++i)
 			{
-				if ( !lineInfo.cards[i].reversed)
+				if ( lineInfo.cards[i] != null && !lineInfo.cards[i].reversed)
 				{
 					StartCoroutine( TurnUpCard( lineInfo.cards[i], 0.2f, 0.5f));
 				}
@@ -848,7 +848,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 
 			// ターゲットの番号のカードを探す
 			foreach ( var card in lineCards.cards) {
-				if ( !card.isCharacter && card.Number == number) {
+				if ( card != null && !card.isCharacter && card.Number == number) {
 					removeIndex.Add( card);
 				}
 			}
@@ -861,7 +861,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 			removeIndex.Clear();
 
 			// 最後のカードがキャラクターカードならアタックに遷移させる
-			if ( lineCards.card_now.isCharacter) {
+			if ( lineCards.card_now != null && lineCards.card_now.isCharacter) {
 				OnGetCharacterAttackCard( lineCards.card_now, i);
 			}
 		}
