@@ -221,7 +221,7 @@ public class SubMenu_DECK2_UnitMix1_Menu : SubMenuBase
 
 				LoadEffectManager.Instance.endConnect();
 				//終了フラグ折る
-				if (result.Error == NetworkError.NoError)
+				if (result.Error != NetworkError.Retry)
 				{
 					m_NwTutorialCorect = true;
 				}
