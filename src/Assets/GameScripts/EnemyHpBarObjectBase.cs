@@ -35,7 +35,7 @@ public class EnemyHpBarObjectBase : MonoBehaviour
 
 	void Update()
 	{
-		if(DesiredHpRange - CurrentHpRange > 0.0001f)
+		if(Mathf.Abs(DesiredHpRange - CurrentHpRange) > 0.0001f)
 		{
 			CurrentHpRange = Mathf.Lerp(CurrentHpRange, DesiredHpRange, Time.deltaTime * GageSpeedRate);
 			SetHpMaterialParam(CurrentHpRange);
