@@ -259,6 +259,7 @@ public class LoginSample : MonoBehaviour
 		string  json = LitJson.JsonMapper.ToJson(saveData);
 		
 		// プロジェクト直下にファイル作成
+		System.IO.Directory.CreateDirectory(Application.dataPath + saveFileDir);
 		string path = Application.dataPath + saveFileDir + saveFileBase + ".txt";
 		using(System.IO.StreamWriter w = new System.IO.StreamWriter(path, false)){
 			w.Write(json);
