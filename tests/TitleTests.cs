@@ -114,6 +114,7 @@ public class TitleTests
 		Live<TitleTutorialNameInput>();
 		string id = NetworkManager.Instance.Auth.UserId;
 		Me.TutorialProgress = 99;
+		Me.Exp = 130;
 		int users = Net.Server.Users.Count();
 
 		TitleMain title = Restart();
@@ -123,6 +124,8 @@ public class TitleTests
 		Assert.Equal(id, NetworkManager.Instance.Auth.UserId);
 		Assert.Equal(users, Net.Server.Users.Count());
 		Assert.Equal(MainMenu.MenuMode.Quest, MainMenu.NextMenu);
+		// level 2 starts at 100 exp and the next at 200: 70 still to go
+		Assert.Equal((2, 70), (CommonDataManager.Instance.m_UserData.m_LV, CommonDataManager.Instance.m_UserData.m_NextExp));
 	}
 
 	/// <summary>GoToMainMenuFadeWait: where each tutorial step leads after login.</summary>

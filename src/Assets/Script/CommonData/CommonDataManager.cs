@@ -282,9 +282,9 @@ public class CommonDataManager : SingletonMonoBehaviour<CommonDataManager>
             return;
         }
 
-        ret_hp = _maegin * (_ret_hp / (_ret_hp + _ret_atk + _ret_sp));
-        ret_atk = _maegin * (_ret_atk / (_ret_hp + _ret_atk + _ret_sp));
-        ret_sp = _maegin * (_ret_sp / (_ret_hp + _ret_atk + _ret_sp));
+        ret_hp = _maegin * _ret_hp / (_ret_hp + _ret_atk + _ret_sp);
+        ret_atk = _maegin * _ret_atk / (_ret_hp + _ret_atk + _ret_sp);
+        ret_sp = _maegin * _ret_sp / (_ret_hp + _ret_atk + _ret_sp);
 
 
         LHDebug.Log("_maegin:" + _maegin + " ret_hp:" + ret_hp + " ret_atk:" + ret_atk + " ret_sp:" + ret_sp);
@@ -294,16 +294,16 @@ public class CommonDataManager : SingletonMonoBehaviour<CommonDataManager>
         {
 
             ret_hp++;
-            _maegin -= (ret_hp + ret_atk + ret_sp);
+            _maegin--;
             if (_maegin <= 0) break;
 
             ret_atk++;
-            _maegin -= (ret_hp + ret_atk + ret_sp);
+            _maegin--;
 
             if (_maegin <= 0) break;
 
             ret_sp++;
-            _maegin -= (ret_hp + ret_atk + ret_sp);
+            _maegin--;
             if (_maegin <= 0) break;
 
 
@@ -864,7 +864,7 @@ public class CommonDataManager : SingletonMonoBehaviour<CommonDataManager>
 
         if (m_UserData.m_ExpTotal > fromEXP)
         {
-            m_UserData.m_NextExp = m_UserData.m_ExpTotal - fromEXP;
+            m_UserData.m_NextExp = fromEXP + difEXP - m_UserData.m_ExpTotal;
 
             Debug.Log("################# m_NextExp " + m_UserData.m_NextExp + " m_ExpTotal " + m_UserData.m_ExpTotal + " exp " + fromEXP);
         }
