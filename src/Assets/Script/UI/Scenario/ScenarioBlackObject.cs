@@ -147,7 +147,7 @@ public class ScenarioBlackObject : MonoBehaviour
         m_Text.text += COLOR_DEFAULT_START;
         int allCount = m_charCount;
         while(m_charCount < m_TextChar.Length){
-            if(m_TextChar[m_charCount] == '>'){
+            while(m_charCount < m_TextChar.Length && m_TextChar[m_charCount] == '>'){
                 ///ここからのデータはテキスト制御命令
                 m_charCount += 1;
                 allCount += 1;
@@ -287,7 +287,7 @@ public class ScenarioBlackObject : MonoBehaviour
             });
         }else{
             this.GetComponent<TweenAlpha>().enabled = true;       
-            this.GetComponent<TweenAlpha>().PlayForward();
+            TweenAlpha.Begin(this.gameObject,1f,0f);
             EventDelegate.Set(this.gameObject.GetComponent<TweenAlpha>().onFinished,()=>{
                     endEvent();
                     m_State = BLACK_STATE.STATE_ENDREQUEST;
