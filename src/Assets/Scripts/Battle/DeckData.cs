@@ -89,9 +89,9 @@ public class DeckData : SingletonMonoBehaviour<DeckData>
 			valueRecoveryLeaderSkillOnPlayerAttack = Mathf.Max(a, b);
 			break;
 		case RecoveryType.PlayerDamage:
-			a = valueRecoveryLeaderSkillOnPlayerAttack;
+			a = valueRecoveryLeaderSkillOnPlayerDamage;
 			b = recovery;
-			valueRecoveryLeaderSkillOnPlayerAttack = Mathf.Max(a, b);
+			valueRecoveryLeaderSkillOnPlayerDamage = Mathf.Max(a, b);
 			break;
 		case RecoveryType.Other:
 			valueRecoveryLeaderSkillOther += recovery;
@@ -269,7 +269,7 @@ bool IsMulti()
 			return 0;
 		}
 
-		return ReceiveDamage(-Mathf.Abs(recovery), pos_damageSprite, sortingOrder_damageSprite, waitTime_damageSprite, checkConvertRecovery);
+		return ReceiveDamage(-Mathf.Abs(recovery), pos_damageSprite, sortingOrder_damageSprite, waitTime_damageSprite, false, checkConvertRecovery: checkConvertRecovery);
 	}
 
 	/// <summary>
