@@ -148,6 +148,15 @@ public class FriendOptionTests
 		Menu.Find<EditWindow>().m_editLabel.text = "";
 		Menu.Find<EditWindow>().pushFixBtn();
 		Assert.Equal("Option_NameChange_Result_Empty", Tabs.Popup().m_MainText.text);
+		Tabs.Close();
+
+		// the recommended users' tab hides the search, whose tab brings it back
+		SubMenu_FRIEND3_ search = Menu.Find<SubMenu_FRIEND3_>();
+		search.pushRecommend();
+		Assert.Empty(Tabs.Live<EditWindow>());
+		search.pushSearchBtn();
+		Tabs.Edit(other.Id);
+		Net.Until(() => Tabs.Rows().Length == 1 && Tabs.Rows()[0].m_FriendName.text == "Ao");
 	}
 
 	[Fact]

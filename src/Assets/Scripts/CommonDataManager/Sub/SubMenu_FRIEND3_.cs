@@ -94,12 +94,12 @@ public class SubMenu_FRIEND3_ : FriendListBase
 	private void updateList()
 	{
 		// ボタン作成
-		for (int i = 0; m_datas.Count > i; i++)
+		for (int i = 0; m_datas.Count > i + m_nowListMaxCnt; i++)
 		{
 			m_btns.Add(NGUITools.AddChild(m_buttonGrid, m_stageButtonPrefab));
 			FriendColumn btn = m_btns[i + m_nowListMaxCnt].GetComponent<FriendColumn>();
 			// フレンド情報セット
-			btn.setFriendStatus(this, i + m_nowListMaxCnt, m_datas[i], FriendColumn.ColumnType.FOLLOW_LIST);
+			btn.setFriendStatus(this, i + m_nowListMaxCnt, m_datas[i + m_nowListMaxCnt], FriendColumn.ColumnType.FOLLOW_LIST);
 			// フォローアクションボタン押下時処理セット
 			btn.setBtnPushDel(pushFolloActBtn);
 		}
@@ -160,6 +160,7 @@ public class SubMenu_FRIEND3_ : FriendListBase
 	private void createEditWindow()
 	{
 		DereatBtns();
+		m_editWindow.gameObject.SetActive(true);
 		m_editWindow.Title = Localization.Get("Friend_Search_ID");
 		m_editWindow.MainText = Localization.Get("Friend_Search_Edit_MText");
 		m_editWindow.SubText = string.Format(Localization.Get("Friend_Search_Edit_SText"), NetworkManager.Instance.DisplayUserId);
@@ -232,8 +233,7 @@ public class SubMenu_FRIEND3_ : FriendListBase
 		// ID検索を閉じる
 		if (m_showEditWindow)
 		{
-			m_editWindow.windowDestroy();
-			m_editWindow = null;
+			m_editWindow.gameObject.SetActive(false);
 			m_showEditWindow = false;
 		}
 
