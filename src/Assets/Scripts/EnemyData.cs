@@ -81,6 +81,7 @@ public class EnemyData {
       }
 
       public void Reset() {
+         isDamaged_Attack = false;
          isDamaged_NormalAttack = false;
          isDamaged_ActiveSkillAttack = false;
          isDamaged_StandbySkillAttack = false;
@@ -648,7 +649,7 @@ public class EnemyData {
          }
       }
 
-      int _afterHp = Mathf.Max(0, afterHp - damage);
+      int _afterHp = Mathf.Clamp(afterHp - damage, 0, maxHp);
 
       //HPが１残りのカウンターは小ダメージ、残り全部で死ぬ
       if(damage > 0 && e_data.IsCounterActive(EnemySkillManager.SkillExecutionData.CounterType.MINHP_1) && _afterHp == 0) {
