@@ -358,6 +358,7 @@ public class GameResultFrame : SingletonMonoBehaviour<GameResultFrame>
                     }
                 }
                 obj_.transform.parent = m_DropUnitWindowAnim.gameObject.transform;
+                obj_.transform.localPosition = m_DispDropUnits[i].pos;
                 cnt_icon++;
             }
         }
@@ -1253,10 +1254,11 @@ public class GameResultFrame : SingletonMonoBehaviour<GameResultFrame>
     IEnumerator DropEffectWait()
     {
         bool end = false;
-        AnimatorStateInfo _animInfo = m_DropEfAnim.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo _animInfo;
         while (!end)
         {
-            if (_animInfo.normalizedTime < 1f)
+            _animInfo = m_DropEfAnim.GetCurrentAnimatorStateInfo(0);
+            if (_animInfo.normalizedTime >= 1f)
             {
                 end = true;
             }
