@@ -481,14 +481,20 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
         {
             foreach (GameObject gameObject in this.effectBoostCard[index])
             {
-                gameObject.transform.SetPosZ(10000f);
+                if (gameObject != null)
+                {
+                    gameObject.transform.SetPosZ(10000f);
+                }
             }
         }
         else
         {
             foreach (GameObject gameObject2 in this.effectBoostCard[index])
             {
-                gameObject2.transform.SetPosZ(0f);
+                if (gameObject2 != null)
+                {
+                    gameObject2.transform.SetPosZ(0f);
+                }
             }
         }
     }
@@ -585,7 +591,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 "TouchAvailableSkill  SkillCardData[5] ",
                 this.SkillCardData[5],
                 " SkillCardData[5].IsUseSkill ",
-                this.SkillCardData[5].IsUseSkill
+                this.SkillCardData[5] != null && this.SkillCardData[5].IsUseSkill
             }));
             if (this.SkillCardData[5] != null)
             {
@@ -609,7 +615,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 " SkillCardData[i] ",
                 this.SkillCardData[i],
                 " SkillCardData[i].IsUseSkill ",
-                this.SkillCardData[i].IsUseSkill
+                this.SkillCardData[i] != null && this.SkillCardData[i].IsUseSkill
             }));
             if (this.SkillCardData[i] != null)
             {
