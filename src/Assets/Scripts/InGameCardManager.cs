@@ -689,8 +689,6 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 }
             }
 
-            UpdateGetFieldCard();
-
             UpdateFieldCard();
 
             
