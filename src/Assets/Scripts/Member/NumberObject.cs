@@ -77,7 +77,7 @@ public class NumberObject : MonoBehaviour
 					int miss_count = 0;
 					for(int i = 1; i < Digit; i++)
 					{
-						if(number[i] == 0)
+						if(i >= num.ToString().Length)
 						{
 							Objects[i].gameObject.SetActive(false);
 							miss_count++;
@@ -115,7 +115,7 @@ public class NumberObject : MonoBehaviour
 	{
 		for(int i = 1; i < Objects.Count; i++)
 		{
-			Destroy(Objects[i]);
+			Destroy(Objects[i].gameObject);
 		}
 		Objects.Clear();
 
