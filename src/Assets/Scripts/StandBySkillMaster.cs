@@ -81,6 +81,10 @@ public class StandBySkillMaster : ScriptableObject
 			this.effectID_Hit		= source.effectID_Hit; 
 			this.effectDescription	= source.effectDescription;
 			this.name				= source.name;
+			this.name_or			= source.name_or;
+			this.groudID			= source.groudID;
+			this.effectID_Recovery	= source.effectID_Recovery;
+			this.effectID_AttackBuff	= source.effectID_AttackBuff;
 			this.type				= source.type;
 			this.value				= source.value;
 			this.subValue1			= source.subValue1;
@@ -91,8 +95,12 @@ public class StandBySkillMaster : ScriptableObject
 			this.seId_Ballstic		= source.seId_Ballstic; 
 			this.seId_Hit			= source.seId_Hit;
 			this.seId_Recovery		= source.seId_Recovery;
+			this.seId_AttackBuff	= source.seId_AttackBuff;
 			this.bonus				= source.bonus;
 			this.charaType			= source.charaType;
+			this.charaTribe1		= source.charaTribe1;
+			this.charaTribe2		= source.charaTribe2;
+			this.charaTribe3		= source.charaTribe3;
 			this.mainSrc			= source.mainSrc; 
 			this.damageWait			= source.damageWait;
 			this.skillWait			= source.skillWait;
