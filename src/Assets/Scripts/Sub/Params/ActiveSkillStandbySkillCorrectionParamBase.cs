@@ -162,7 +162,7 @@ public abstract class ActiveSkillStandbySkillCorrectionParamBase
 	//------------------------------------------------
 	public void Network_SetValue(ParamType type, float value)
 	{
-		 Network_SetValue(type, ValueConvert(value), false);
+		 Network_SetValue(type, ValueConvert(value), true);
 	}
 
 	//------------------------------------------------
@@ -173,6 +173,7 @@ public abstract class ActiveSkillStandbySkillCorrectionParamBase
 		LHDebug.Log("Network_SetValue type = " + type + " value=" + value + "isReset : " + isReset);
 		float before = GetValue(type);
 		if (isReset) { ResetValue (type); }
+		values[type.GetHashCode()].Add(value);
 		float after = GetValue(type);	
 		CheckChange(type, before, after);
 	}
