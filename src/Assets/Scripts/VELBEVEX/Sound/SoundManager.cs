@@ -266,13 +266,18 @@ namespace CybeVex
         private IEnumerator FadeOutSound(ChannelData channel, SoundPlayerType player)
         {
             float curVolume = channel.src.volume;
+            SoundData fadingData = channel.soundData;
             float fadeOutTime = channel.soundData.fadeOutTime;
             float time = 0;
-            while (time < fadeOutTime)
+            while (channel.soundData == fadingData && time < fadeOutTime)
             {
                 channel.src.volume = curVolume * (1.0f - time / fadeOutTime);
                 yield return 0;
                 time += Time.deltaTime;
+            }
+            if (channel.soundData != fadingData)
+            {
+                yield break;
             }
             channel.src.volume = 0.0f;
             channel.src.Stop();
