@@ -32,7 +32,7 @@ public class EventListItem : MonoBehaviour
 	}
 
 	public bool IsTouch {
-		get { return m_DisablePanel.activeSelf; }
+		get { return !m_DisablePanel.activeSelf; }
 		set { m_DisablePanel.SetActive( !value ); }
 	}
 
