@@ -2826,6 +2826,12 @@ static readonly int[] tipsID_GameOver =
 
 		LHDebug.Log("PhaseSkill End");
 
+		// コンティニューフェーズへ移行した場合は以降の処理を行わない
+		if (!IsMulti() && NowPhase != E_PHASE.SKILL)
+		{
+			yield break;
+		}
+
 		CheckSkillFase();
 
 		SingletonMonoBehaviour<InGameCardManager>.Instance.m_EnemyTarget.SetActive(false);
@@ -3904,21 +3910,19 @@ static readonly int[] tipsID_GameOver =
 	{
 		// 火傷／毒の表示
 		// ターン一致判定
-		if (SingletonMonoBehaviour<PlayerStatusAilement>.Instance.GetTurnLeft(PlayerStatusAilement.STATUS.POISON_STOCK) == buffIcon_poison.number)
+		if (SingletonMonoBehaviour<PlayerStatusAilement>.Instance.GetTurnLeft(PlayerStatusAilement.STATUS.POISON_STOCK) != buffIcon_poison.number)
 		{
-			return;
-		}
-
-		if (SingletonMonoBehaviour<PlayerStatusAilement>.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_FIELD)
-		||  SingletonMonoBehaviour<PlayerStatusAilement>.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_STOCK)
-		)
-		{
-			buffIcon_poison.SetNumber(SingletonMonoBehaviour<PlayerStatusAilement>.Instance.GetTurnLeft(PlayerStatusAilement.STATUS.POISON_STOCK));
-			buffIcon_poison.SetAlpha(1.0f);
-		}
-		else
-		{
-			buffIcon_poison.SetAlpha(0.0f);
+			if (SingletonMonoBehaviour<PlayerStatusAilement>.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_FIELD)
+			||  SingletonMonoBehaviour<PlayerStatusAilement>.Instance.IsAilement(PlayerStatusAilement.STATUS.POISON_STOCK)
+			)
+			{
+				buffIcon_poison.SetNumber(SingletonMonoBehaviour<PlayerStatusAilement>.Instance.GetTurnLeft(PlayerStatusAilement.STATUS.POISON_STOCK));
+				buffIcon_poison.SetAlpha(1.0f);
+			}
+			else
+			{
+				buffIcon_poison.SetAlpha(0.0f);
+			}
 		}
 
 		// 麻痺の表示
