@@ -61,6 +61,16 @@ public partial class MapCreateManager : MonoBehaviour
         }
     }
 
+    private void addAreaObj()
+    {
+        int index = m_AreaObjs.Count;
+        GameObject temp = NGUITools.AddChild(m_BG.gameObject, m_AreaObjPrefs);
+        m_AreaObjs.Add(temp.GetComponent<MapAreaObj>());
+        m_AreaObjs[index].gameObject.transform.localPosition = m_AreaObjPos[index];
+        m_AreaObjs[index].name = "Area" + (index + 1).ToString();
+        m_AreaObjs[index].AreaName = "エリア" + (index + 1).ToString();
+    }
+
     protected void listClear()
     {
         foreach (var n in m_AreaObjs)
@@ -192,12 +202,21 @@ public partial class MapCreateManager : MonoBehaviour
             m_AreaID++;
             if (m_AreaID > m_AreaObjs.Count - 1)
             {
-                m_AreaID = m_AreaObjs.Count - 1;
+                m_AreaID = Mathf.Max(0, m_AreaObjs.Count - 1);
             }
         });
         
         //Area表示
         GUI.TextArea(new Rect(0, 200, 80, 20), "エリア" + (m_AreaID + 1));
+        if (m_AreaObjs.Count == 0)
+        {
+            guiButton(160, 200, "エリア追加", delegate
+            {
+                m_AreaObjPos.Add(Vector2.zero);
+                addAreaObj();
+            });
+            return;
+        }
         //Area座標
         string xText = m_AreaObjs[m_AreaID].transform.localPosition.x.ToString();
         xText = GUI.TextField(new Rect(80, 200, 40, 20), xText);
@@ -261,7 +280,7 @@ public partial class MapCreateManager : MonoBehaviour
         {
             m_AreaObjPos.Add(Vector2.zero);
 
-            createAreaObjs();
+            addAreaObj();
         });
 
     }
