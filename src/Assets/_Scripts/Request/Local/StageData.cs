@@ -19,7 +19,7 @@ public class StageData : ScriptableObject
 	}
 	
 	public EnemyData[] GetWaveEnemy(int stageId, int subStageId, int waveId, DungeonNetWork.DungeonDATA datas, bool isInstantiate = true){
-		return GetWaveEnemy_Normal(stageId, subStageId, waveId, datas);
+		return GetWaveEnemy_Normal(stageId, subStageId, waveId, datas, isInstantiate);
 	}
 	
 	private EnemyData[] GetWaveEnemy_Normal(int stageId, int subStageId, int waveId, DungeonNetWork.DungeonDATA datas, bool isInstantiate = true){
