@@ -226,6 +226,7 @@ public class SubMenu_DECK3_UnitMix2_Menu : SubMenuBase {
 		m_MatFrame.Mix2_ErrCheck(icon);
 		m_NotUsedMatrix = m_MatFrame.SetUnit(m_BaseUnit,selectParam,new List<CommonDataManager.cls_OneCardData>(m_SortCardList) , m_MatDataList );
 		m_Mix2_Warning.SetUnit(m_BaseUnit,selectParam,new List<CommonDataManager.cls_OneCardData>(m_SortCardList) , m_MatDataList );
+		ButtonWorning();
 	}	
 
 	
