@@ -411,6 +411,8 @@ public class EnemySprite : MonoBehaviour
 
             yield return new WaitForSeconds(this.waitDeadTime);
 
+            transform.localScale = Vector3.one;
+
 
             TweenData fadeOutData = new TweenData(this.gameObject,
                                                TweenType.EaseOutQuad,
@@ -477,15 +479,15 @@ public class EnemySprite : MonoBehaviour
 
             //各Effect
             Data.e_data.StopAllSkill();
+
+            SingletonMonoBehaviour<GameResultFrame>.Instance.moneyLastMonster = Data.DropMoney;
+
+            // 報酬
+            DropMoneyMust();
+
+            //ドロップ抽選
+            SingletonMonoBehaviour<GameResultFrame>.Instance.TestDrop(Data, Data.DropItemType);
         }
-
-        SingletonMonoBehaviour<GameResultFrame>.Instance.moneyLastMonster = Data.DropMoney;
-
-        // 報酬
-        DropMoneyMust();
-
-        //ドロップ抽選
-        SingletonMonoBehaviour<GameResultFrame>.Instance.TestDrop(Data, Data.DropItemType);
 
     }
 
@@ -504,14 +506,14 @@ public class EnemySprite : MonoBehaviour
 
             //各Effect
             Data.e_data.StopAllSkill();
+
+            SingletonMonoBehaviour<GameResultFrame>.Instance.moneyLastMonster = Data.DropMoney;
+
+            // 報酬
+            DropMoneyMust();
+            //ドロップ抽選
+            SingletonMonoBehaviour<GameResultFrame>.Instance.TestDrop(Data, Data.DropItemType);
         }
-
-        SingletonMonoBehaviour<GameResultFrame>.Instance.moneyLastMonster = Data.DropMoney;
-
-        // 報酬
-        DropMoneyMust();
-        //ドロップ抽選
-        SingletonMonoBehaviour<GameResultFrame>.Instance.TestDrop(Data, Data.DropItemType);
 
         m_MultiIsDead = true;
 
