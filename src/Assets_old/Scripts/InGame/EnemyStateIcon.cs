@@ -31,7 +31,7 @@ public class EnemyStateIcon : MonoBehaviour
     void Update()
     {
 
-        if (EnemyStateNum == 0) { EnemyIcon.SetActive(false); return; }
+        if (EnemyStateNum == 0) { EnemyIcon.SetActive(false); EnemyStateOldNum = 0; return; }
 
         if (EnemyStateNum != EnemyStateOldNum) { EnemyIcon.SetActive(true); SetParam(EnemyStateNum); EnemyStateOldNum = EnemyStateNum; }
 
