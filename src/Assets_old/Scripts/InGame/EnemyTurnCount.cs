@@ -76,13 +76,15 @@ public class EnemyTurnCount : NumberObject
 
         float tlen = time;
 
-        while (t < 0.3f)
+        while (t < tlen)
         {
             this.transform.localScale = Vector3.Lerp(Vector3.zero, scale, t / tlen);
             t += Time.deltaTime;
 
             yield return null;
         }
+
+        this.transform.localScale = scale;
 
         yield return null;
     }
