@@ -246,6 +246,7 @@ public class SkillIconObject : MonoBehaviour {
 	{
 		MPBIcon.Clear();
         MPBIcon.AddTexture("_MainTex", ResourceManager.LoadTexture("card/icon/icon_empty") );
+		IconRenderer.SetPropertyBlock(MPBIcon);
 	}
 
 	public CardData GetCardData()
