@@ -177,6 +177,10 @@ public class ScenarionObject : MonoBehaviour {
 				OutOffset = 1000;
 				m_TweenPos = TweenPosition.Begin (this.gameObject, time, new Vector3(m_InitPos.x + OutOffset ,m_InitPos.y, m_InitPos.z ));
 	        }
+	        else
+	        {
+				m_MoveFin = true;
+	        }
 		}
     }
 
