@@ -1048,7 +1048,7 @@ public class CardData {
 	/// </summary>
 	public void AddSkillCount(int value)
 	{
-		skillCount += 10;
+		skillCount += value;
 	}
 
 
