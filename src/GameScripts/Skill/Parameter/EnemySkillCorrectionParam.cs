@@ -345,7 +345,7 @@ public class EnemySkillCorrectionParam
 	}
 	public float Correction_Float(int value, Param param, CorrectionData.ConditionData conditionData = null)
 	{
-		return Correction(param, value, null );
+		return Correction(param, value, conditionData );
 	}
 	public void Reset()
 	{
