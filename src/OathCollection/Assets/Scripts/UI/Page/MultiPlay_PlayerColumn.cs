@@ -192,7 +192,7 @@ public class MultiPlay_PlayerColumn : Photon.MonoBehaviour
             M_PlayerId = _p_id;
             m_PlayerName.text = _name;
             m_CharaIcon.SetCharaParam_No_ID(_idx, cDatas[0].m_CardMaster_ID);
-            m_CharaIcon.M_charaDATA = charaData;
+            m_CharaIcon.M_charaDATA = cDatas[0];
             m_CharaIcon.SetCharaParam_LV(cDatas[0].M_LV);
             m_RoomCount = _roomCount;
             LHDebug.Log("########## mDatas.M_MomongaId " + mDatas.M_MomongaId + " m_id " + _m_id);
