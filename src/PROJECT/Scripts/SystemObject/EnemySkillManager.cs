@@ -502,8 +502,8 @@ public class EnemySkillManager : SingletonMonoBehaviour<EnemySkillManager> {
 		}
 
 		private void RunSkillAction(int id_skill) {
-			if(UserRandom.Range(0f, 1f) <= esParam.probability_skill_action) {
-				var param = Instance.GetMasterData(id_skill);
+			var param = Instance.GetMasterData(id_skill);
+			if(UserRandom.Range(0f, 1f) <= param.probability_skill_action) {
 				enemySkillActionDatas.Add(new EnemySkillActionDataArray(parent, param));
 			}
 		}
