@@ -94,7 +94,8 @@ public class UnitDeck : MonoBehaviour {
 
 	public int Get_L_Skill_ID( int num )
 	{
-		return GetCardData( num ).M_L_skillId;
+		CommonDataManager.cls_OneCardData card = GetCardData( num );
+		return card != null ? card.M_L_skillId : 0;
 	}
 	public int Get_L_Skill_ID_L()
 	{
@@ -107,7 +108,8 @@ public class UnitDeck : MonoBehaviour {
 
 	public string Get_L_SkillName( int num )
 	{
-		return GetCardData( num ).M_L_skill_NAME;
+		CommonDataManager.cls_OneCardData card = GetCardData( num );
+		return card != null ? card.M_L_skill_NAME : "";
 	}
 	public string Get_L_SkillName_L()
 	{
@@ -120,7 +122,8 @@ public class UnitDeck : MonoBehaviour {
 
 	public string Get_L_SkillText( int num )
 	{
-		return GetCardData( num ).M_L_skill_EXPLANTION;
+		CommonDataManager.cls_OneCardData card = GetCardData( num );
+		return card != null ? card.M_L_skill_EXPLANTION : "";
 	}
 	public string Get_L_SkillText_L()
 	{
