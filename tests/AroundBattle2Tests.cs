@@ -99,10 +99,13 @@ public class AroundBattle2Tests
 			ContinueMenu menu = Around2.Defeated();
 			me = Stage.Me;
 			Assert.Equal(0, DeckData.Instance.curHp);
+			PlayerStatusAilement.Instance.Set(PlayerStatusAilement.STATUS.POISON_FIELD, me.Id, 3);
 			Stage.Tap(menu, "ContinueYES");
 			Net.Until(() => Stage.Field<int>(menu, "m_State") == -1, 300);
 			Assert.True(menu.IsToContinue());
 			Assert.Equal(DeckData.Instance.totalHp, DeckData.Instance.curHp);
+			// the continue lifts the poison with the rest of the ailments
+			Assert.False(PlayerStatusAilement.Instance.baseData[(int)PlayerStatusAilement.STATUS.POISON_FIELD].enabled);
 			Assert.Equal(25, me.FreeStones);
 			Assert.Equal(25, CommonDataManager.Instance.m_UserData.m_WebMonney);
 			Net.Until(() => InGameManager.Instance.NowPhase == InGameManager.E_PHASE.PLAY, 600);

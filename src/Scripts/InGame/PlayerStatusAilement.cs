@@ -865,8 +865,10 @@ public class PlayerStatusAilement : SingletonMonoBehaviour<PlayerStatusAilement>
                     if (N == 14) { N = 1; }
                 }
                 if (firstFlag) break;
-                int a = UnityEngine.Random.Range(0, 6);
-                int b = (a + UnityEngine.Random.Range(1, 5)) % 6;
+                int lineCount = InGameCardManager.Instance.FieldCardInfos.Length;
+                int a = UnityEngine.Random.Range(0, lineCount);
+                int b = (a + UnityEngine.Random.Range(1, 5)) % lineCount;
+                if (M > InGameCardManager.Instance.FieldCardInfos[a].cards.Count - 1 || M > InGameCardManager.Instance.FieldCardInfos[b].cards.Count - 1) continue;
                 var aCardInfo = InGameCardManager.Instance.FieldCardInfos[a].GetCardsReverse(M);
                 var bCardInfo= InGameCardManager.Instance.FieldCardInfos[b].GetCardsReverse(M);
                 if (aCardInfo.isCharacter == true ||bCardInfo.isCharacter==true)continue;
@@ -1240,6 +1242,13 @@ public class PlayerStatusAilement : SingletonMonoBehaviour<PlayerStatusAilement>
     public void UnSet(STATUS status)
     {
         cnt_RunData[status] = 0;
+        BaseData data = baseData[(int)status];
+        if (data.enabled)
+        {
+            data.turnleft = -1;
+            data.ExecAction_End();
+            data.isWait_Action_EndLate = true;
+        }
     }
 
     /// <summary>
@@ -1247,6 +1256,10 @@ public class PlayerStatusAilement : SingletonMonoBehaviour<PlayerStatusAilement>
     /// </summary>
     public void UnSetAll()
     {
+        foreach (var data in baseData)
+        {
+            UnSet(data.type);
+        }
         cnt_RunData.Clear();
     }
 
@@ -1439,8 +1452,8 @@ public class PlayerStatusAilement : SingletonMonoBehaviour<PlayerStatusAilement>
         {
             if (data.isEndNextWave)
             {
-                UnSet(data.type);
                 data.turnleft = -1;
+                UnSet(data.type);
                 data.ExecAction_NextWave();
             }
         }
@@ -1540,7 +1553,7 @@ public class PlayerStatusAilement : SingletonMonoBehaviour<PlayerStatusAilement>
         DebugMethods.ValueChangeViewerManager.GUIInfo info = new DebugMethods.ValueChangeViewerManager.GUIInfo("DEFCorrection_Enemy", new string[] { this.GetType().ToString(), "Enemy"+target.index});
         DebugMethods.ValueChangeViewerManager.Add(defense, DebugMethods.ValueChangeViewerManager.ValueType.Before, info);
         DungeonNetWork.DungeonDATA.EnemyMasterDATA mainEnemyData = target.m_EnemyMasterDATA;
-        float mag = target.activeSkillCorrectionParam.GetValue(ActiveSkillStandbySkillCorrectionParamBase.ParamType.DamageSelf);
+        float mag = target.activeSkillCorrectionParam.GetValue(ActiveSkillStandbySkillCorrectionParamBase.ParamType.Defense);
         bool flag = mag != 1;
         if (flag)
         {
