@@ -111,7 +111,7 @@ public class StageButton : MonoBehaviour
 		m_data       = param;
 		Index        = i;
 
-		if (m_NormalData == null)
+		if (m_data == null)
 		{
 			return;
 		}
