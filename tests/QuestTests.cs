@@ -164,6 +164,26 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void ADungeonStartTheServerRefusesLeavesTheStartForAnotherTap()
+	{
+		var server = new GameServer();
+		int starts = 0;
+		server.On("/dungeon/start", r => { starts++; throw new GameServer.Failure(10099, "test"); });
+		server.Start();
+		Quest.Map(null, server);
+		Quest.SelectArea(1, 0);
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Menu.Find<FriendColumn>().pushActionBg();
+		SubMenu_ADV4_Confirm confirm = Menu.Opened<SubMenu_ADV4_Confirm>();
+		confirm.OnClickGoToGame();
+		Tabs.Popup();
+		Tabs.Close();
+		confirm.OnClickGoToGame();
+		Net.Until(() => starts == 2);
+	}
+
+	[Fact]
 	public void AStageWithTooLittleStaminaOffersTheRecoveryAndAFullUnitBoxTheSlots()
 	{
 		Quest.Map();
@@ -320,9 +340,9 @@ public class QuestTests
 static class Quest
 {
 	/// <summary>A user past the tutorial (what <paramref name="setUp"/> sets on the server) at the quest home, gone to the Quest scene's map (single play).</summary>
-	public static GameServer.User Map(Action<GameServer.User> setUp = null)
+	public static GameServer.User Map(Action<GameServer.User> setUp = null, GameServer server = null)
 	{
-		GameServer.User user = Menu.Enter(setUp);
+		GameServer.User user = Menu.Enter(setUp, server);
 		Menu.Find<SubMenu_ADV1_Area>().pushSinglePlay();
 		Net.Until(() => EngineHost.SceneName == "Quest" && MainMenu.Instance != null && MainMenu.Instance.activeMenu != null
 			&& MainMenu.Instance.activeMenu.GetComponent<SubMenu_ADV2_Stega>() != null && !MainMenu.Instance.IsMenuMove, 1200);

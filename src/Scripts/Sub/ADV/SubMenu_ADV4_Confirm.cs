@@ -481,6 +481,7 @@ public class SubMenu_ADV4_Confirm : SubMenuBase {
 				SingletonMonoBehaviour<LoadEffectManager>.Instance.endConnect();
 				end = true;
 				ok = false;
+				m_LoadActive = false;
 				Debug.Log("############### OnClickGoToGame  result.Error " + result.Error);
 				
 			}
@@ -648,6 +649,12 @@ public class SubMenu_ADV4_Confirm : SubMenuBase {
 				M_MainMenu.PlayStage();
 			}else
 			{
+				if(SingletonMonoBehaviour<QuestfooterControl>.Instance != null)
+				{
+					SingletonMonoBehaviour<QuestfooterControl>.Instance.setFooterEnable(false);
+				}
+				m_LoadActive = false;
+				Debug.Log("############### connectTutorialUpdate  result.Error " + result.Error);
 				
 			}
 		});
