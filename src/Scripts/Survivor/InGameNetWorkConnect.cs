@@ -430,7 +430,7 @@ public class InGameNetWorkConnect : Photon.MonoBehaviour {
 		// ホストの方が切断した場合の処理
 		MultiPlay_PlayerInfo info = InGameNetWorkManager.Instance.GetPlayerInfo ().Find (x => x.m_PhotonId == player.ID);
 
-		if( InGameNetWorkManager.Instance.IsMaster() && !InGameNetWorkManager.Instance.RoomHostExit && info.m_IsHost ){
+		if( InGameNetWorkManager.Instance.IsMaster() && !InGameNetWorkManager.Instance.RoomHostExit && info != null && info.m_IsHost ){
 
             InGameNetWorkManager.Instance.SendRoomHostExit();
         }
