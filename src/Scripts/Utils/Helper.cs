@@ -26,7 +26,9 @@ public static class Helper
 			yield return new WaitForSeconds(delay);
 		if (target == null || clip == null)
 			yield break;
-		Animation anim = target.GetComponent<Animation>() ?? target.AddComponent<Animation>();
+		Animation anim = target.GetComponent<Animation>();
+		if (anim == null)
+			anim = target.AddComponent<Animation>();
 		if (anim[clip.name] == null)
 			anim.AddClip(clip, clip.name);
 		anim.Stop();
