@@ -17,7 +17,7 @@ public class CameraSettings : MonoBehaviour
 				float rateAspect = (float)Screen.width / (float)Screen.height;
                 float height = rateAspect / screenAspect;
 
-				if (height >= 1f) {
+				if (height < 1f) {
 						cameraRect.x = 0f;
 						cameraRect.y = (1f - height) * 0.5f;
 						cameraRect.width = 1f;
