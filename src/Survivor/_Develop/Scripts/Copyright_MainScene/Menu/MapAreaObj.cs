@@ -153,13 +153,13 @@ public class MapAreaObj : MonoBehaviour
 		
 		for(int i = 0; i < m_data.Length;i++)
 		{
-			if(temp > m_data[i]._05)id = i;
+			if(temp > m_data[i]._05){ id = i; temp = m_data[i]._05; }
 		}
 		return m_data[id];
 	}
 	void setEventInfo()
 	{
-		if(getEventActive()){
+		if(m_data[0]._09 == 0 || getEventActive()){
 			m_EventInfo.SetActive(false);
 			return;
 		}
