@@ -16,7 +16,7 @@ public class TweenScl : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		transform.position = From;
+		transform.localScale = From;
 	}
 	
 	// Update is called once per frame
