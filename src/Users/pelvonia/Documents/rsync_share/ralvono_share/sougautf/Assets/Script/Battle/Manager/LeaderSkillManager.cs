@@ -1047,7 +1047,7 @@ public class LeaderSkillManager : SingletonMonoBehaviour<LeaderSkillManager>
                 } 
                 else 
                 {
-                    isInclude = isTypeTribe;
+                    isInclude = ignoreTribe ? isType : isTypeTribe;
                 }
             } 
             else if (ignoreType) 
@@ -3954,7 +3954,7 @@ public class LeaderSkillManager : SingletonMonoBehaviour<LeaderSkillManager>
             {
                 if (index_unit == friendID) 
                 {
-                    yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (true, leaderSkillParam, LeaderSkillMaster.AdditiveAction_Condition.OnEnemyDamage_SkillUser, attacker, isExec));
+                    yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (true, friendSkillParam, LeaderSkillMaster.AdditiveAction_Condition.OnEnemyDamage_SkillUser, attacker, isExec));
                 } 
                 else if (index_unit == leaderID) 
                 {
@@ -3964,7 +3964,7 @@ public class LeaderSkillManager : SingletonMonoBehaviour<LeaderSkillManager>
                     } 
                     else 
                     {
-                        yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (true, leaderSkillParam, LeaderSkillMaster.AdditiveAction_Condition.OnEnemyDamage_SkillUser, attacker, isExec));
+                        yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (false, leaderSkillParam, LeaderSkillMaster.AdditiveAction_Condition.OnEnemyDamage_SkillUser, attacker, isExec));
                     }
                 }
             }
@@ -3999,7 +3999,12 @@ public class LeaderSkillManager : SingletonMonoBehaviour<LeaderSkillManager>
                 else 
                 {
                     yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (false, leaderSkillParam, condition, attacker, isExec));
+                    bool isExec_leader = (isExec != null && isExec.value);
                     yield return CoroutineManager.Start(_LeaderSkillProcess_Battle_AdditiveAction (true, friendSkillParam, condition, attacker, isExec));
+                    if (isExec != null && isExec_leader)
+                    {
+                        isExec.value = true;
+                    }
                 }
             }
         }
