@@ -799,6 +799,10 @@ public class SubMenu_ADV2_StageSelect : SingletonMonoBehaviour<SubMenu_ADV2_Stag
 
                 m_Parent.GotoHelperList();
             }
+            else
+            {
+                IsSelect = false;
+            }
 
             //選択キャンセル処理
             cbSelectStage();
