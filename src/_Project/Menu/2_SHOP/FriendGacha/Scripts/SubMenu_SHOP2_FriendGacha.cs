@@ -186,6 +186,8 @@ public class SubMenu_SHOP2_FriendGacha : SubMenuBase
 				}
 				else
 				{
+					m_IsStartGacha = false;
+					SingletonMonoBehaviour<MainMenu>.Instance.M_BackEneable = true;
 					switch (result.Error)
 					{
 						case NetworkError.NotExistGacha:
