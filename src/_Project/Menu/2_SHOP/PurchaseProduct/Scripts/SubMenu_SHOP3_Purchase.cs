@@ -131,8 +131,8 @@ public class SubMenu_SHOP3_Purchase : SubMenuBase
         float fHeight = 0;
         for (int i = 1; i < m_datas.Count; i++)
         {
-            //0以下はカウントしない
-            if (m_datas[i].m_TradeCnt <= 0)
+            //0以下かつ、-1（無制限回数販売）以外はカウントしない
+            if (m_datas[i].m_TradeCnt <= 0 && (m_datas[i].m_TradeCnt != -1))
                 continue;
 
             fHeight += (m_datas[i].IsShowDesc) ? m_ColSaleHeightInfo.x : m_ColNormalHeightInfo.x;
