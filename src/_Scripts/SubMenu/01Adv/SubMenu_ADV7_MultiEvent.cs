@@ -60,6 +60,7 @@ public class SubMenu_ADV7_MultiEvent : SubMenuBase
 
 		createList();
 
+		if(m_EmptyWin != null) NGUITools.Destroy(m_EmptyWin.gameObject);
 		if(m_data.Count <= 0){
 			createEmptyWindow();
 		}
