@@ -304,8 +304,8 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
 
         Vector3 pos_min, pos_max;
         float scale = card.transform.localScale.x * x_resolution_rate;
-        Vector3 ncMin = renderer.sprite.bounds.min;
-        Vector3 ncMax = renderer.sprite.bounds.max;
+        Vector3 ncMin = renderer.sprite != null ? renderer.sprite.bounds.min : Vector3.zero;
+        Vector3 ncMax = renderer.sprite != null ? renderer.sprite.bounds.max : Vector3.zero;
         ncMin.x += rect_add.min.x;
         ncMin.y += rect_add.min.y;
         ncMax.x += rect_add.max.x;
@@ -667,9 +667,9 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
                 {
                     CardInfo c = listCard[i];
                     c.Type = InGameCardManager.E_CARD_TYPE.E_CARD_TYPE_HEAD_USED;
-                    if (FieldCardInfos[i].cards.Count > 0)
+                    if (FieldCardInfos[listID[i]].cards.Count > 0)
                     {
-                        FieldCardInfos[i].cards.Remove(FieldCardInfos[i].cards[FieldCardInfos[i].cards.Count - 1]);
+                        FieldCardInfos[listID[i]].cards.Remove(FieldCardInfos[listID[i]].cards[FieldCardInfos[listID[i]].cards.Count - 1]);
                     }
                 }
             }
@@ -880,7 +880,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
     {
         CharaMaster.Element[] elements =
             element == CharaMaster.Element.None ? null : new CharaMaster.Element[]{element};
-        return GetAttackUnitCount(elements, null, LogicOperator.OR);
+        return GetAttackUnitCount(elements, new CharaMaster.Type[0], LogicOperator.OR);
     }
 
     public int GetAttackUnitCount(CharaMaster.Element element, CharaMaster.Type type, LogicOperator logic = LogicOperator.OR)
@@ -957,7 +957,7 @@ public partial class InGameCardManager : SingletonMonoBehaviour<InGameCardManage
     {
         List<CardData> list = new List<CardData>();
 
-        if (elements == null && types == null)
+        if (elements == null && types == null && tribes == null)
         {
             return GetAttackUnits();
         }
