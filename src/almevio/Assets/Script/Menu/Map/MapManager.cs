@@ -310,8 +310,8 @@ public class MapManager : MonoBehaviour
 			if(new_map._03 > memIdx)
 			{
 				IsNewMap = true;
-				m_MapListItems[m_WorldCnt].gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
-				m_MapListItems[m_WorldCnt].CharaEnable = false;
+				m_MapListItems[ret].gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
+				m_MapListItems[ret].CharaEnable = false;
 
 				GameObject obj = NGUITools.AddChild(gameObject, m_ShortCutAnimPrefs);
 				m_ShortCutAnim = obj.GetComponent<Animator>();
@@ -404,6 +404,10 @@ public class MapManager : MonoBehaviour
 
 	protected void listClear()
 	{
+		// 移動オブジェを削除対象の配下から外す
+		m_MapClearance.transform.parent = transform;
+		m_BlindCloud = null;
+
 		// 配下にセットしたカードを外す
 		foreach(MapListItem item in m_MapListItems)
 		{
