@@ -71,11 +71,13 @@ public class PopupManager : MonoBehaviour
 
 	public void OpenPopUp()
 	{
+		StopAllCoroutines();
 		StartCoroutine(_OpenPopUp());
 	}
 
 	public void ClosePopUp()
 	{
+		StopAllCoroutines();
 		if ((bool)PopupCloseFrame.Instance)
 		{
 			PopupCloseFrame.Instance.gameObject.SetActive(false);
