@@ -101,7 +101,7 @@ public class PurchaseWindow : MonoBehaviour {
 	private void calcAncherPoint(){
 		float total_height = 0f;
 		for(int key = 1; key < m_datas.Count; key++){
-			if( m_datas[key].m_TradeCnt <= 0 ){ continue; }
+			if( m_datas[key].m_TradeCnt <= 0 && m_datas[key].m_TradeCnt != -1 ){ continue; }
 			total_height += m_datas[key].IsShowDesc ? m_ColSaleHeightInfo.x : m_ColNormalHeightInfo.x;
 		}
 
