@@ -323,6 +323,7 @@ public class SubMenu_DECK2_UnitMix1_Menu : SubMenuBase
 				else
 				{
 					MenuTutorialControl.Instance.ViewOff();
+					m_LoadActive = false;
 				}
 			});
 		}
