@@ -189,10 +189,12 @@ public class SubMenu_DECK3_UnitMix2_Effect : SubMenuBase {
 				m_MatIconList[i].NEW_Off();
 				m_MatIconList[i].Rare_Off();
 				m_MatIconList[i].setDrawParam( CommonDataManager.E_SORT_TYPE.MAX);	// 有効化してはならないセッティングに変更
+				m_MatIconList[i].gameObject.SetActive(true);
 				m_MatIconPosS[i].gameObject.SetActive(true);
 			}
 			else
 			{
+				m_MatIconList[i].gameObject.SetActive(false);
 				m_MatIconPosS[i].gameObject.SetActive(false);
 			}
 		}
