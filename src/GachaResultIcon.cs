@@ -55,9 +55,6 @@ public class GachaResultIcon : MonoBehaviour
 	{
 		m_data = data;
 
-		// 全レアリティを取得
-		setRareStateus();
-
 		m_Icon.SetCharaParam_No_ID( idx, m_data._00 );
 
 		CommonDataManager.cls_OneCardData _data = new CommonDataManager.cls_OneCardData( m_data._00, 0, m_data._02, 0, 0, 0, 1, 0 );
@@ -68,6 +65,8 @@ public class GachaResultIcon : MonoBehaviour
 		_data.m_NewCheck = m_data._07 == 1;
 
 		m_Icon.M_charaDATA = _data;
+		// 全レアリティを取得
+		setRareStateus();
 		m_Icon.setDrawParam(CommonDataManager.E_SORT_TYPE.SORT_2_Rare);
 		m_Icon.FavoriteCheck = false;
 		m_Icon.M_NEW.gameObject.SetActive(_data.m_NewCheck);

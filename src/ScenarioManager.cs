@@ -379,8 +379,8 @@ public class ScenarioManager : MonoBehaviour {
 						}
 					}
 
-					SetBalloon( m_ScenerioDataParams[m_ActiveNum], 1f, GetBalloonIndex(true) );
 					m_State = STATE.TALKING;
+					SetBalloon( m_ScenerioDataParams[m_ActiveNum], 1f, GetBalloonIndex(true) );
 				break;
 				case STATE.TALKING:
 

@@ -89,6 +89,34 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void ATenDrawShowsEachDrawnUnitWithItsOwnRarity()
+	{
+		Menu.Enter(u => u.FreeStones = 100);
+		// the gacha's first unit made a super rare for this draw
+		CharaMaster.Param drawn = DataLoader.GetMasterData<CharaMaster>().sheets[0].list[3];
+		CharaMaster.Rare was = drawn.rare;
+		drawn.rare = CharaMaster.Rare.Rare_4;
+		try
+		{
+			Menu.OpenShop().OnPushButton1_RareGacha();
+			Menu.Opened<SubMenu_SHOP1_RareGacha>();
+			Menu.Find<GachaSelItem>().pushManyPlayBtn();
+			Menu.Find<GachaConfirmWindow>().pushFowardBtn();
+			Menu.Opened<SubMenu_SHOP6_GachaEffect>();
+			Menu.Effect();
+			Menu.Opened<SubMenu_SHOP7_GachaResult>();
+			GachaResultIcon[] icons = UnityEngine.Object.FindObjectsOfType<GachaResultIcon>();
+			Assert.Equal(10, icons.Length);
+			Assert.Equal(9, icons.Count(i => i.IsRareType == GachaResultIcon.RareType.Normal));
+			Assert.Single(icons, i => i.IsRareType == GachaResultIcon.RareType.SuperRare);
+		}
+		finally
+		{
+			drawn.rare = was;
+		}
+	}
+
+	[Fact]
 	public void FriendGachaSpendsFriendPointsAndIsRefusedWhenThePointsAreShort()
 	{
 		GameServer.User user = Menu.Enter();

@@ -184,6 +184,20 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void AStageStartedAtTheDeckEditsEndLeavesTheTutorialWhereItStands()
+	{
+		GameServer.User user = Quest.Map();
+		user.TutorialProgress = NetworkManager.Instance.Auth.TutorialProgress = (int)NwCmdTutorialUpdate.PROGRES._13_DECK_EDIT_END;
+		Quest.SelectArea(1, 0);
+		Quest.Stages().Last().pushItem();
+		Menu.Opened<SubMenu_ADV3_Friend>();
+		Menu.Find<FriendColumn>().pushActionBg();
+		Menu.Opened<SubMenu_ADV4_Confirm>().OnClickGoToGame();
+		Net.Until(() => EngineHost.SceneName == ScenesName.Game, 1200);
+		Assert.Equal((int)NwCmdTutorialUpdate.PROGRES._13_DECK_EDIT_END, user.TutorialProgress);
+	}
+
+	[Fact]
 	public void AStageWithTooLittleStaminaOffersTheRecoveryAndAFullUnitBoxTheSlots()
 	{
 		Quest.Map();

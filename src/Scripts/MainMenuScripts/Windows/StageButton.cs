@@ -8,6 +8,7 @@ public class StageButton : MonoBehaviour
 		Normal,
 		Event,
 		Debug,
+		Master,
 	};
 
 	public delegate void PushItemDel(int i,StageMaster.Param data);
@@ -15,6 +16,7 @@ public class StageButton : MonoBehaviour
 	public delegate void PushEventItemDel(NwDataDungeonEventStage data);
 	public delegate void PushDebugItemDel(NwDataDungeonNormalArea data);
 
+	private PushItemDel m_push_del = null;
 	private PushNormalItemDel m_push_normal_del = null;
 	private PushEventItemDel m_push_event_del = null;
 	private PushDebugItemDel m_push_debug_del = null;
@@ -109,7 +111,9 @@ public class StageButton : MonoBehaviour
 	public void setData(int i,StageMaster.Param param,PushItemDel del = null,EventTypeMaster.EventType type = null)
 	{
 		m_data       = param;
+		m_push_del   = del;
 		Index        = i;
+		m_Mode       = ItemMode.Master;
 
 		if (m_data == null)
 		{
@@ -298,6 +302,11 @@ public class StageButton : MonoBehaviour
 			case ItemMode.Debug:
 			if(m_push_debug_del != null){
 				m_push_debug_del(m_test_data);
+			}
+			break;
+			case ItemMode.Master:
+			if(m_push_del != null){
+				m_push_del(Index,m_data);
 			}
 			break;
 		}

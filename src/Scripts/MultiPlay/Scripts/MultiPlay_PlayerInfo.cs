@@ -423,10 +423,10 @@ public class MultiPlay_PlayerInfo : Photon.MonoBehaviour
 		LHDebug.Log("############ CreateCardData " + userId);
 
 		int selectDeckNumber = CommonDataManager.Instance.M_SelectDeck;
-		int momongaId = CommonDataManager.Instance.m_AllItemData.M_DeckList[selectDeckNumber].m_selectMomongaID;
+		int momongaId = monData_ != null ? monData_.M_MomongaId : CommonDataManager.Instance.m_AllItemData.M_DeckList[selectDeckNumber].m_selectMomongaID;
 		MomongaMaster momonga = DataLoader.GetMasterData<MomongaMaster>();
 		MomongaMaster.Param momongaParam = momonga.sheets[0].list.Find((MomongaMaster.Param n) => { return n.MomongaId == momongaId; });
-		CommonDataManager.cls_Data_Momonga momongaSave = CommonDataManager.Instance.GetMomongaData(momongaId);
+		CommonDataManager.cls_Data_Momonga momongaSave = monData_;
 
 
 		CardData card = null;

@@ -634,6 +634,7 @@ public class SubMenu_ADV4_Confirm : SubMenuBase {
 			updateProgres = NwCmdTutorialUpdate.PROGRES._7_BATTLE_BOOST_SKILL_1;
 			break;
 		default:
+			updateProgres = (NwCmdTutorialUpdate.PROGRES)progress;
 			break;
 		}
 		LHDebug.LogWarning("Update Progress:" + updateProgres );

@@ -131,7 +131,7 @@ static readonly int[] tipsID_GameOver =
 
 	[Header("タイマー")]
 	public TimerGauge m_TimerObject;
-	public PlayerBoadBgPanel m_PlayerBoard_Bg = null;
+	public PlayerBoardBgPanel m_PlayerBoard_Bg = null;
 	public GameObject m_TimerCount;
 
 	public OtherPlayerWaitSprite m_OtherPlayerWaitSprite = null;

@@ -163,6 +163,10 @@ public class SubMenu_MultiPlay_In : SubMenuBase
 			{
 				ret = true;
 			}
+			if (SingletonMonoBehaviour<InGameNetWorkManager>.Instance.m_OnFailedToConnectToPhoton)
+			{
+				ret = true;
+			}
 			yield return null;
 		}
 	}

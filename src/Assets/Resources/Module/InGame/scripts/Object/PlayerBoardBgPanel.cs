@@ -2,7 +2,7 @@ using UnityEngine;
 
 [RequireComponent (typeof(Animator))]//追加
 [RequireComponent(typeof(Animation))]//animationを追加
-public class PlayerBoadBgPanel : MonoBehaviour 
+public class PlayerBoardBgPanel : MonoBehaviour 
 {
 	
 
